@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class CraftingToolSubtractButton : CraftingToolButton {
+	
+	/// <summary>
+	/// Same press and release pattern as the add button, without sounds.
+	/// </summary>
+	protected override void OnPress(bool isPressed){
+		if(isPressed){
+			controller.ToolSubtract(tool);
+		}else{
+			controller.ToolButtonReleased();
+		}
+		base.OnPress (isPressed);
+	}
+}

@@ -1,0 +1,100 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// One cell of the recipe grid at row i, column j; it shows the material icon when unlocked and its
+/// silhouette otherwise.
+/// </summary>
+public class RecipeGridObject : MonoBehaviour
+{
+	public BaseMaterialType materialType;
+
+	public BaseMaterialType altMaterialType;
+
+	private CraftingController _controller;
+
+	private UIButton shownButton;
+
+	private UIButton hiddenButton;
+
+	public int i;
+
+	public int j;
+
+	/// <summary>
+	/// Cells that lead to this one in the recipe tree; the list is replaced, not copied, by
+	/// SetPreviousNodes.
+	/// </summary>
+	public List<RecipeGridObject> previousNodes = new List<RecipeGridObject>();
+
+	private CraftingController controller
+	{
+		get
+		{
+			if (this._controller == null)
+			{
+				this._controller = GameObject.Find("CraftingController").GetComponent<CraftingController>();
+			}
+			return this._controller;
+		}
+		set
+		{
+			this._controller = value;
+		}
+	}
+
+	public bool isActive
+	{
+		get
+		{
+			// False before the first UpdateState call, since the buttons are looked up lazily
+			// there.
+			return this.shownButton != null && this.shownButton.gameObject.activeSelf;
+		}
+	}
+
+	public void Setup(BaseMaterialType materialType, BaseMaterialType altMaterialType, int i, int j)
+	{
+		this.materialType = materialType;
+		this.altMaterialType = altMaterialType;
+		this.i = i;
+		this.j = j;
+		BaseMaterial material = MaterialsController.get.GetMaterial(materialType);
+		UIButton component = base.gameObject.transform.FindChild("Image_Full").gameObject.GetComponent<UIButton>();
+		component.normalSprite = (component.hoverSprite = (component.pressedSprite = material.iconName));
+		component = base.gameObject.transform.FindChild("Image_Empty").gameObject.GetComponent<UIButton>();
+		component.normalSprite = (component.hoverSprite = (component.pressedSprite = material.silhouetteIconName));
+	}
+
+	public void SetPreviousNodes(List<RecipeGridObject> previousNodes)
+	{
+		this.previousNodes = previousNodes;
+	}
+
+	public void UpdateState(bool show)
+	{
+		// The buttons are looked up on first use, so UpdateState works even if Setup has not run.
+		if (this.shownButton == null || this.hiddenButton == null)
+		{
+			this.shownButton = base.gameObject.transform.FindChild("Image_Full").gameObject.GetComponent<UIButton>();
+			this.hiddenButton = base.gameObject.transform.FindChild("Image_Empty").gameObject.GetComponent<UIButton>();
+		}
+		if (show)
+		{
+			this.shownButton.gameObject.SetActive(true);
+			this.hiddenButton.gameObject.SetActive(false);
+		}
+		else
+		{
+			this.shownButton.gameObject.SetActive(false);
+			this.hiddenButton.gameObject.SetActive(true);
+		}
+	}
+
+	public void Pressed()
+	{
+		Sounds.get.PlayPopupOpening();
+		// The controller receives only the grid position, not the material.
+		this.controller.PressedRecipeButton(this.i, this.j);
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Members follow submission order; SuccessfulSubmit comes last.
+/// </summary>
+public enum SubmitScoreStep
+{
+	EnterSchool,
+	VerifySchool,
+	SuccessfulSubmit
+}
