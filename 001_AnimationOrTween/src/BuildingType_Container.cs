@@ -35,9 +35,9 @@ public class BuildingType_Container : MonoBehaviour {
 			return false;
 		}
 		
-		// House and House2 can go in each other's slots. Every other type needs an exact match.
-		if (type == BuildingType.House || type == BuildingType.House2) {
-			if (this.type == BuildingType.House ||
+		// House1 and House2 can go in each other's slots. Every other type needs an exact match.
+		if (type == BuildingType.House1 || type == BuildingType.House2) {
+			if (this.type == BuildingType.House1 ||
 			    this.type == BuildingType.House2) {
 				return true;
 			}

@@ -74,7 +74,7 @@ public class CraftingController : MonoBehaviour
         }
     }
 
-    BaseMaterialType _dragMaterial = BaseMaterialType.None;
+    BaseMaterialType _dragMaterial = BaseMaterialType.Undefined;
     public BaseMaterialType dragMaterial
     {
         get { return _dragMaterial; }
@@ -84,7 +84,7 @@ public class CraftingController : MonoBehaviour
         }
     }
 
-    InteractionToolType _dragTool = InteractionToolType.None;
+    InteractionToolType _dragTool = InteractionToolType.Undefined;
     public InteractionToolType dragTool
     {
         get { return _dragTool; }
@@ -964,7 +964,7 @@ public class CraftingController : MonoBehaviour
 
                 if (currentRecipe.layout.elements[row, col].use)
                 {
-                    if (currentRecipe.layout.elements[row, col].material == BaseMaterialType.None)
+                    if (currentRecipe.layout.elements[row, col].material == BaseMaterialType.Undefined)
                     {
                         Debug.LogWarning("A recipe cell is set to active but no material is assigned to it! " + row + " " + col);
                         button.SetActive(false);
@@ -1203,22 +1203,22 @@ public class CraftingController : MonoBehaviour
 
         // A silhouette is forced to show once that material is unlocked on the grid. Tools never
         // get this override.
-        if (rle.mat1 != BaseMaterialType.None)
+        if (rle.mat1 != BaseMaterialType.Undefined)
         {
             string suffix = rle.mat1ImageType == ImageType.Silhouette && !ForceShow(rle.mat1) ? "__SILHOUETTE__" : string.Empty;
             names.Add(ExtractName(rle.mat1, rle.mat1ImageType) + suffix);
         }
-        if (rle.mat2 != BaseMaterialType.None)
+        if (rle.mat2 != BaseMaterialType.Undefined)
         {
             string suffix = rle.mat2ImageType == ImageType.Silhouette && !ForceShow(rle.mat2) ? "__SILHOUETTE__" : string.Empty;
             names.Add(ExtractName(rle.mat2, rle.mat2ImageType) + suffix);
         }
-        if (rle.mat3 != BaseMaterialType.None)
+        if (rle.mat3 != BaseMaterialType.Undefined)
         {
             string suffix = rle.mat3ImageType == ImageType.Silhouette && !ForceShow(rle.mat3) ? "__SILHOUETTE__" : string.Empty;
             names.Add(ExtractName(rle.mat3, rle.mat3ImageType) + suffix);
         }
-        if (rle.tool != InteractionToolType.None)
+        if (rle.tool != InteractionToolType.Undefined)
         {
             string suffix = rle.toolImageType == ImageType.Silhouette ? "__SILHOUETTE__" : string.Empty;
             names.Add(ExtractName(rle.tool, rle.toolImageType) + suffix);
@@ -1486,7 +1486,7 @@ public class CraftingController : MonoBehaviour
                 {
                     foundAtLeastOneToolRuleThatMatchedMaterials = true;
 
-                    if ((rule.conditional == Conditional.EqualTo && temperature == rule.conditionalValue) ||
+                    if ((rule.conditional == Conditional.Equal && temperature == rule.conditionalValue) ||
                         (rule.conditional == Conditional.GreaterThanOrEqualTo && temperature >= rule.conditionalValue) ||
                         (rule.conditional == Conditional.LessThanOrEqualTo && temperature <= rule.conditionalValue))
                     {
@@ -1566,7 +1566,7 @@ public class CraftingController : MonoBehaviour
                 if (found)
                 {
                     foundAtLeastOneToolRuleThatMatchedMaterials = true;
-                    if ((rule.conditional == Conditional.EqualTo && pressure == rule.conditionalValue) ||
+                    if ((rule.conditional == Conditional.Equal && pressure == rule.conditionalValue) ||
                         (rule.conditional == Conditional.GreaterThanOrEqualTo && pressure >= rule.conditionalValue) ||
                         (rule.conditional == Conditional.LessThanOrEqualTo && pressure <= rule.conditionalValue))
                     {
@@ -1634,10 +1634,10 @@ public class CraftingController : MonoBehaviour
                 }
                 if (found)
                 {
-                    // EqualTo compares floats exactly. A value that changes every frame by
+                    // Equal compares floats exactly. A value that changes every frame by
                     // rate*deltaTime will rarely hit conditionalValue exactly except at the clamp
                     // bounds or the reset value.
-                    if ((rule.conditional == Conditional.EqualTo && time == rule.conditionalValue) ||
+                    if ((rule.conditional == Conditional.Equal && time == rule.conditionalValue) ||
                         (rule.conditional == Conditional.GreaterThanOrEqualTo && time >= rule.conditionalValue) ||
                         (rule.conditional == Conditional.LessThanOrEqualTo && time <= rule.conditionalValue))
                     {
@@ -1947,7 +1947,7 @@ public class CraftingController : MonoBehaviour
                 adjustingPressure = true;
             }
         }
-        else if (interactionTool.category == InteractionToolCategory.Seperator)
+        else if (interactionTool.category == InteractionToolCategory.OneShot)
         {
             IncreaseCost(interactionTool.useCost);
 

@@ -762,7 +762,7 @@ public class CraftingGUI : MonoBehaviour
 	public void HideToolInteractions()
 	{
 		bool show = true;
-		if (shopGUI.showingShop && shopGUI.shopType == ShopType.Tools)
+		if (shopGUI.showingShop && shopGUI.shopType == ShopGUI.ShopType.Tools)
 		{
 			show = false;
 		}
@@ -782,7 +782,7 @@ public class CraftingGUI : MonoBehaviour
 	{
 		// Only show the button if we still need to find materials
 		bool show = !craftingController.MaterialsSlotsFull();
-		bool shopping = (shopGUI.showingShop && shopGUI.shopType == ShopType.Materials);
+		bool shopping = (shopGUI.showingShop && shopGUI.shopType == ShopGUI.ShopType.Materials);
 		materialInventoryAddButtonObject.SetActive(show && !shopping);
 		materialInventoryEmptySlotObject.SetActive(false);
 		
@@ -803,7 +803,7 @@ public class CraftingGUI : MonoBehaviour
 	public void HideMaterialInteractions()
 	{
 		bool show = true;
-		if (shopGUI.showingShop && shopGUI.shopType == ShopType.Materials)
+		if (shopGUI.showingShop && shopGUI.shopType == ShopGUI.ShopType.Materials)
 		{
 			show = false;
 		}

@@ -411,7 +411,7 @@ public class EraSelectGUI : MonoBehaviour {
 
 	void SetTimeLabel(){
 		SchoolCompetitionState state = SaveController.instance.competitionState;
-		string startLabelString = (state == SchoolCompetitionState.BeforeStart) ? Local.STR["GUI_DaysLeft"] : Local.STR["GUI_TimeLeft"];
+		string startLabelString = (state == SchoolCompetitionState.NotStarted) ? Local.STR["GUI_DaysLeft"] : Local.STR["GUI_TimeLeft"];
 		competitionTimeObject.transform.FindChild("Header").gameObject.GetComponent<UILabel>().text = startLabelString;
 
 		SetTimeString();

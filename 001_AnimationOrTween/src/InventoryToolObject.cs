@@ -202,8 +202,8 @@ public class InventoryToolObject : MonoBehaviour
 			this.minusButton.gameObject.SetActive(false);
 			return;
 		}
-		// Other tools turn the add button into an on switch with its own sprites.
-		if (this.t.category == InteractionToolCategory.OtherTool)
+		// One-shot tools turn the add button into an on switch with its own sprites.
+		if (this.t.category == InteractionToolCategory.OneShot)
 		{
 			gameObject.SetActive(false);
 			this.minusButton.gameObject.SetActive(false);

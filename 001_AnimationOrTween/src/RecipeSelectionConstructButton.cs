@@ -8,7 +8,7 @@ public class RecipeSelectionConstructButton : MonoBehaviour {
     /// An undefined target does nothing, with no sound and no scene change.
     /// </summary>
     private void OnClick() {
-        if (targetTechnology != BaseMaterialType.undefined) {
+        if (targetTechnology != BaseMaterialType.Undefined) {
             // Building bricks outside tutorial step 6 starts the crafting-only tutorial. At step 6
             // the main tutorial already covers crafting.
             if (targetTechnology == BaseMaterialType.Brick_1 && TutorialController.instance.tutorialIndex != 6) {

@@ -109,21 +109,21 @@ public class RecipeSelectionGUI : MonoBehaviour {
 			{
 				LevelSet thisSet = levelSets[actualIndex];
 				
-				// Tiers set to None get no button, so a column can hold fewer than three buttons.
-				if(thisSet.tierOne != BaseMaterialType.None)
+				// Tiers set to Undefined get no button, so a column can hold fewer than three buttons.
+				if(thisSet.tierOne != BaseMaterialType.Undefined)
 				{
 					GameObject newButtonObject = NGUITools.AddChild(columnGridParent, recipeButtonPrefab) as GameObject;
 					SetupMaterialButton(newButtonObject, thisSet.tierOne);
 				}
 				
 				
-				if(thisSet.tierTwo != BaseMaterialType.None)
+				if(thisSet.tierTwo != BaseMaterialType.Undefined)
 				{
 					GameObject newButtonObject = NGUITools.AddChild(columnGridParent, recipeButtonPrefab) as GameObject;
 					SetupMaterialButton(newButtonObject, thisSet.tierTwo);
 				}
 				
-				if(thisSet.tierThree != BaseMaterialType.None)
+				if(thisSet.tierThree != BaseMaterialType.Undefined)
 				{
 					GameObject newButtonObject = NGUITools.AddChild(columnGridParent, recipeButtonPrefab) as GameObject;
 					SetupMaterialButton(newButtonObject, thisSet.tierThree);

@@ -1,0 +1,336 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// One run of the game as the Unity player would run it: the six scenes registered under the names
+/// LevelLoader loads, MainMenu booted first, and the user's commands turned into input and frames.
+/// </summary>
+public class Session
+{
+	public static readonly string[] sceneNames = { "MainMenu", "EraSelect", "ChapterIntro", "City", "RecipeSelection", "Crafting" };
+
+	/// <summary>
+	/// Set by the quit command; Program stops reading input.
+	/// </summary>
+	public bool quit { get; private set; }
+
+	/// <summary>
+	/// Game exceptions already shown; those of the boot show with the first command.
+	/// </summary>
+	int exceptionsShown = 0;
+
+	public Session()
+	{
+		string serverUrl = Environment.GetEnvironmentVariable("COMPETITION_SERVER_URL");
+		if (!string.IsNullOrEmpty(serverUrl))
+			ServerCommunication.serverUrl = serverUrl;
+
+		EngineHost.Reset();
+		EngineHost.RegisterScene("MainMenu", MainMenuScene.Build);
+		EngineHost.RegisterScene("EraSelect", EraSelectScene.Build);
+		EngineHost.RegisterScene("ChapterIntro", ChapterIntroScene.Build);
+		EngineHost.RegisterScene("City", CityScene.Build);
+		EngineHost.RegisterScene("RecipeSelection", RecipeSelectionScene.Build);
+		EngineHost.RegisterScene("Crafting", CraftingScene.Build);
+		EngineHost.Boot("MainMenu");
+	}
+
+	/// <summary>
+	/// Runs one command line and returns what it printed (the game's own output included).
+	/// </summary>
+	public string Execute(string line)
+	{
+		StringWriter output = new StringWriter();
+		TextWriter previous = Console.Out;
+		Console.SetOut(output);
+		try
+		{
+			Run(line == null ? string.Empty : line.Trim(), output);
+		}
+		catch (Exception e)
+		{
+			output.WriteLine("error: " + e.GetType().Name + ": " + e.Message);
+			Console.Error.WriteLine(e);
+		}
+		finally
+		{
+			Console.SetOut(previous);
+		}
+		// Exceptions the game threw inside its messages (the engine logs them and goes on, as Unity does).
+		for (; exceptionsShown < EngineHost.exceptions.Count; exceptionsShown++)
+		{
+			Exception e = EngineHost.exceptions[exceptionsShown];
+			output.WriteLine("exception: " + e.GetType().Name + ": " + e.Message + Where(e));
+		}
+		return output.ToString();
+	}
+
+	void Run(string line, TextWriter output)
+	{
+		if (line.Length == 0 || line.StartsWith("#"))
+			return;
+
+		string command = line;
+		string rest = string.Empty;
+		int space = line.IndexOfAny(new char[] { ' ', '\t' });
+		if (space >= 0)
+		{
+			command = line.Substring(0, space);
+			rest = line.Substring(space + 1).Trim();
+		}
+
+		switch (command)
+		{
+		case "click":
+			WithObject(rest, output, go => UICamera.Click(go));
+			break;
+		case "press":
+			WithObject(rest, output, go => UICamera.Press(go, true));
+			break;
+		case "release":
+			WithObject(rest, output, go => UICamera.Press(go, false));
+			break;
+		case "drag":
+			Drag(rest, output);
+			break;
+		case "type":
+			Type(rest, output);
+			break;
+		case "tap":
+			Tap(rest, output);
+			break;
+		case "wait":
+			Wait(rest, output);
+			break;
+		case "look":
+			EngineHost.Step();
+			Look(output);
+			break;
+		case "buttons":
+			EngineHost.Step();
+			Buttons(output);
+			break;
+		case "quit":
+			quit = true;
+			break;
+		default:
+			output.WriteLine("error: unknown command '" + command + "' (click, press, release, drag, type, tap, wait, look, buttons, quit)");
+			break;
+		}
+	}
+
+	void WithObject(string spec, TextWriter output, Action<GameObject> action)
+	{
+		string error;
+		GameObject go = SceneQuery.Find(Unquote(spec), out error);
+		if (go == null)
+		{
+			output.WriteLine("error: " + error);
+			return;
+		}
+		action(go);
+		EngineHost.Step();
+	}
+
+	void Drag(string rest, TextWriter output)
+	{
+		List<string> tokens = Tokenize(rest);
+		GameObject item = null;
+		GameObject surface = null;
+		string error = "drag needs an object and a surface";
+		// Names may hold spaces ("UI Root/..."): without quotes, every split point is tried.
+		for (int split = 1; split < tokens.Count && item == null; split++)
+		{
+			string itemSpec = string.Join(" ", tokens.GetRange(0, split));
+			string surfaceSpec = string.Join(" ", tokens.GetRange(split, tokens.Count - split));
+			string itemError, surfaceError;
+			GameObject i = SceneQuery.Find(itemSpec, out itemError);
+			GameObject s = SceneQuery.Find(surfaceSpec, out surfaceError);
+			if (i != null && s != null)
+			{
+				item = i;
+				surface = s;
+			}
+			else if (split == 1 || i != null)
+			{
+				error = i == null ? itemError : surfaceError;
+			}
+		}
+		if (item == null)
+		{
+			output.WriteLine("error: " + error);
+			return;
+		}
+		// A drop on a world object (a resident) happens where the pointer is: the game reads the
+		// drop point from InputController, so the pointer goes down there first and up after.
+		bool world = Camera.main != null && surface.transform.root.gameObject.name != "UI Root";
+		Vector2 position = Vector2.zero;
+		if (world)
+		{
+			Vector3 screen = Camera.main.WorldToScreenPoint(surface.transform.position);
+			position = new Vector2(screen.x, screen.y);
+			EngineHost.SetPointer(position, true);
+			EngineHost.Step();
+		}
+		UICamera.DragAndDrop(item, surface);
+		EngineHost.Step();
+		if (world)
+		{
+			EngineHost.SetPointer(position, false);
+			EngineHost.Step();
+		}
+	}
+
+	void Type(string rest, TextWriter output)
+	{
+		List<string> tokens = Tokenize(rest);
+		if (tokens.Count == 0)
+		{
+			output.WriteLine("error: type needs an input and a text");
+			return;
+		}
+		string error;
+		GameObject go = SceneQuery.Find(tokens[0], out error);
+		if (go == null)
+		{
+			output.WriteLine("error: " + error);
+			return;
+		}
+		UIInput input = SceneQuery.ComponentOn<UIInput>(go);
+		if (input == null)
+		{
+			output.WriteLine("error: '" + tokens[0] + "' is not an input");
+			return;
+		}
+		input.value = string.Join(" ", tokens.GetRange(1, tokens.Count - 1));
+		EngineHost.Step();
+	}
+
+	void Tap(string spec, TextWriter output)
+	{
+		string error;
+		GameObject go = SceneQuery.Find(Unquote(spec), out error);
+		if (go == null)
+		{
+			output.WriteLine("error: " + error);
+			return;
+		}
+		if (Camera.main == null)
+		{
+			output.WriteLine("error: this scene has no main camera");
+			return;
+		}
+		Vector3 screen = Camera.main.WorldToScreenPoint(go.transform.position);
+		Vector2 position = new Vector2(screen.x, screen.y);
+		EngineHost.SetPointer(position, true);
+		EngineHost.Step();
+		EngineHost.SetPointer(position, false);
+		EngineHost.Step();
+	}
+
+	void Wait(string rest, TextWriter output)
+	{
+		float seconds;
+		if (!float.TryParse(Unquote(rest), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds) || seconds < 0)
+		{
+			output.WriteLine("error: wait needs a number of seconds");
+			return;
+		}
+		EngineHost.Run(seconds);
+		EngineHost.Step();
+	}
+
+	/// <summary>
+	/// The scene's name, then the text of every active, enabled label that shows any.
+	/// </summary>
+	void Look(TextWriter output)
+	{
+		output.WriteLine("scene: " + Application.loadedLevelName);
+		foreach (UILabel label in SceneQuery.VisibleLabels())
+		{
+			output.WriteLine(Flatten(label.text));
+		}
+	}
+
+	/// <summary>
+	/// Names of the active objects a click can reach (game OnClick handlers or wired UIButtons).
+	/// </summary>
+	void Buttons(TextWriter output)
+	{
+		foreach (string name in SceneQuery.ClickableNames())
+		{
+			output.WriteLine(name);
+		}
+	}
+
+	/// <summary>
+	/// The game method an exception came from.
+	/// </summary>
+	static string Where(Exception e)
+	{
+		System.Diagnostics.StackTrace trace = new System.Diagnostics.StackTrace(e, false);
+		foreach (System.Diagnostics.StackFrame frame in trace.GetFrames())
+		{
+			System.Reflection.MethodBase method = frame.GetMethod();
+			if (method != null && method.DeclaringType != null && method.DeclaringType.Assembly == typeof(LevelLoader).Assembly)
+				return " (in " + method.DeclaringType.Name + "." + method.Name + ")";
+		}
+		return string.Empty;
+	}
+
+	static string Flatten(string text)
+	{
+		StringBuilder sb = new StringBuilder();
+		foreach (string part in text.Split('\n'))
+		{
+			string p = part.Trim();
+			if (p.Length == 0)
+				continue;
+			if (sb.Length > 0)
+				sb.Append(' ');
+			sb.Append(p);
+		}
+		return sb.ToString();
+	}
+
+	static string Unquote(string s)
+	{
+		s = s.Trim();
+		if (s.Length >= 2 && s[0] == '"' && s[s.Length - 1] == '"')
+			return s.Substring(1, s.Length - 2);
+		return s;
+	}
+
+	static List<string> Tokenize(string s)
+	{
+		List<string> tokens = new List<string>();
+		int i = 0;
+		while (i < s.Length)
+		{
+			if (char.IsWhiteSpace(s[i]))
+			{
+				i++;
+				continue;
+			}
+			if (s[i] == '"')
+			{
+				int end = s.IndexOf('"', i + 1);
+				if (end < 0)
+					end = s.Length;
+				tokens.Add(s.Substring(i + 1, end - i - 1));
+				i = end + 1;
+			}
+			else
+			{
+				int start = i;
+				while (i < s.Length && !char.IsWhiteSpace(s[i]))
+					i++;
+				tokens.Add(s.Substring(start, i - start));
+			}
+		}
+		return tokens;
+	}
+}

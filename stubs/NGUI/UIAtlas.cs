@@ -1,0 +1,20 @@
+// Stands in for NGUI's UIAtlas: a list of named sprites, or a replacement atlas that stands for it.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIAtlas : MonoBehaviour
+{
+	public UIAtlas replacement;
+	public List<UISpriteData> spriteList = new List<UISpriteData>();
+
+	public UISpriteData GetSprite(string name)
+	{
+		if (replacement != null) return replacement.GetSprite(name);
+		if (string.IsNullOrEmpty(name) || spriteList == null) return null;
+		for (int i = 0; i < spriteList.Count; ++i)
+		{
+			if (spriteList[i] != null && spriteList[i].name == name) return spriteList[i];
+		}
+		return null;
+	}
+}

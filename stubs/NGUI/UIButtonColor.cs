@@ -1,0 +1,35 @@
+// Stands in for NGUI's UIButtonColor: the button state that press and release change.
+public class UIButtonColor : UIWidgetContainer
+{
+	public enum State
+	{
+		Normal,
+		Hover,
+		Pressed,
+		Disabled,
+	}
+
+	protected State mState = State.Normal;
+
+	public State state
+	{
+		get { return mState; }
+		set { SetState(value, false); }
+	}
+
+	public virtual bool isEnabled
+	{
+		get { return enabled; }
+		set { enabled = value; }
+	}
+
+	protected virtual void OnPress(bool isPressed)
+	{
+		if (isEnabled) SetState(isPressed ? State.Pressed : State.Normal, false);
+	}
+
+	public virtual void SetState(State state, bool instant)
+	{
+		mState = state;
+	}
+}

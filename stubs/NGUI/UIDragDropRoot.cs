@@ -1,0 +1,22 @@
+// Stands in for NGUI's UIDragDropRoot: the object dragged items are parented to while dragged.
+using UnityEngine;
+
+public class UIDragDropRoot : MonoBehaviour
+{
+	public static Transform root;
+
+	void Awake()
+	{
+		root = transform;
+	}
+
+	void OnEnable()
+	{
+		root = transform;
+	}
+
+	void OnDisable()
+	{
+		if (root == transform) root = null;
+	}
+}

@@ -1,0 +1,14 @@
+// Stands in for NGUI's UIPanel: its alpha, kept as a value.
+using UnityEngine;
+
+public class UIPanel : UIRect
+{
+	[SerializeField]
+	float mAlpha = 1f;
+
+	public override float alpha
+	{
+		get { return mAlpha; }
+		set { mAlpha = value; }
+	}
+}
