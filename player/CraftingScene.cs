@@ -80,10 +80,10 @@ public static class CraftingScene
 		Kit.Obj<RecipeInfoCloseButton>("CloseButton", recipePopupBackground).gui = gui;
 
 		gui.intermediateStepPopupObject = Kit.Obj("intermediateStepPopupObject", guiObject, false);
-		Kit.Obj<IntermediateStepContinueButton>("ContinueButton", gui.intermediateStepPopupObject).gui = gui;
+		Kit.Obj<IntermediateStepContinueButton>("IntermediateStepContinueButton", gui.intermediateStepPopupObject).gui = gui;
 
 		gui.completedTechnologyPopupObject = Kit.Obj("completedTechnologyPopupObject", guiObject, false);
-		GameObject completedContinue = Kit.Obj("ContinueButton", gui.completedTechnologyPopupObject);
+		GameObject completedContinue = Kit.Obj("TechnologyCompleteButton", gui.completedTechnologyPopupObject);
 		completedContinue.AddComponent<TutorialTechnologyCompleteButtonHack>();
 		completedContinue.AddComponent<SceneChangeButton>().levelToLoad = LevelLoader.LevelNames.City;
 
@@ -122,10 +122,10 @@ public static class CraftingScene
 		GameObject buy = Kit.Obj("BuyButton", buyBackground);
 		shop.itemPurchaseButton = buy.AddComponent<CraftingItemPurchaseButton>();
 		Kit.Obj<UILabel>("Label", buy);
-		Kit.Obj<ShopItemInfoCloseButton>("CloseButton", buyBackground).gui = shop;
+		Kit.Obj<ShopItemInfoCloseButton>("ShopItemInfoCloseButton", buyBackground).gui = shop;
 
 		shop.itemInfoPanel = Kit.Obj("itemInfoPanel", shopObject, false);
-		Kit.Obj<ItemInfoCloseButton>("CloseButton", shop.itemInfoPanel).gui = shop;
+		Kit.Obj<ItemInfoCloseButton>("ItemInfoCloseButton", shop.itemInfoPanel).gui = shop;
 
 		GameObject tutorials = Tutorials.Panel(uiRoot);
 		Tutorials.Next(tutorials, 7);

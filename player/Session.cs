@@ -10,8 +10,6 @@ using UnityEngine;
 /// </summary>
 public class Session
 {
-	public static readonly string[] sceneNames = { "MainMenu", "EraSelect", "ChapterIntro", "City", "RecipeSelection", "Crafting" };
-
 	/// <summary>
 	/// Set by the quit command; Program stops reading input.
 	/// </summary>

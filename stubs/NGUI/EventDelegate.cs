@@ -1,11 +1,18 @@
 // Stands in for NGUI's EventDelegate: a handler a button runs.
+using System;
 using System.Collections.Generic;
+using UnityEngine;
 
+[Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
 
-	Callback mCallback;
+	// Serialized as NGUI does, so Instantiate points a cloned button at the clone's component.
+	[SerializeField] MonoBehaviour mTarget;
+	[SerializeField] string mMethodName;
+
+	[NonSerialized] Callback mCachedCallback;
 
 	public EventDelegate()
 	{
@@ -13,13 +20,22 @@ public class EventDelegate
 
 	public EventDelegate(Callback call)
 	{
-		mCallback = call;
+		mCachedCallback = call;
+		if (call != null)
+		{
+			mTarget = call.Target as MonoBehaviour;
+			mMethodName = call.Method.Name;
+		}
 	}
 
 	public bool Execute()
 	{
-		if (mCallback == null) return false;
-		mCallback();
+		if (mCachedCallback == null || (mTarget != null && !ReferenceEquals(mCachedCallback.Target, mTarget)))
+		{
+			if (mTarget == null || string.IsNullOrEmpty(mMethodName)) return false;
+			mCachedCallback = (Callback)Delegate.CreateDelegate(typeof(Callback), mTarget, mMethodName);
+		}
+		mCachedCallback();
 		return true;
 	}
 
@@ -30,12 +46,5 @@ public class EventDelegate
 		{
 			if (list[i] != null) list[i].Execute();
 		}
-	}
-
-	public static EventDelegate Add(List<EventDelegate> list, Callback callback)
-	{
-		EventDelegate del = new EventDelegate(callback);
-		if (list != null) list.Add(del);
-		return del;
 	}
 }
