@@ -170,15 +170,21 @@ public static class CityScene
 
 	/// <summary>
 	/// A resident's UI speech bubble: its animated large and small bubbles are found by name, and a
-	/// click on it counts as a click on the resident.
+	/// click on it counts as a click on the resident. The large one holds the need's name,
+	/// description and price, seen only while it is open.
 	/// </summary>
 	static GameObject SpeechBubbleWidgetPrefab()
 	{
 		SpeechBubbleWidget widget = Kit.Prefab<SpeechBubbleWidget>("SpeechBubbleWidget");
 		widget.largeSpeechBubble = Kit.PrefabChild("LargeSpeechBubble", widget.gameObject);
 		widget.largeSpeechBubble.AddComponent<Animator>();
+		widget.largeSpeechBubble.AddComponent<BubbleAnimation>().Set("OpenBig", "CloseBig");
+		widget.largeTechnologyName = Kit.PrefabChild("Name", widget.largeSpeechBubble).AddComponent<UILabel>();
+		widget.largeTechnologyDescription = Kit.PrefabChild("Description", widget.largeSpeechBubble).AddComponent<UILabel>();
+		widget.largeTechnologyPrice = Kit.PrefabChild("Price", widget.largeSpeechBubble).AddComponent<UILabel>();
 		widget.smallSpeechBubble = Kit.PrefabChild("SmallSpeechBubble", widget.gameObject);
 		widget.smallSpeechBubble.AddComponent<Animator>();
+		widget.smallSpeechBubble.AddComponent<BubbleAnimation>().Set("OpenSmall", "CloseSmall");
 		widget.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(widget.PressedSpeechBubble));
 		return widget.gameObject;
 	}
@@ -194,5 +200,35 @@ public static class CityScene
 		button.restriction = UIDragDropItem.Restriction.PressAndHold;
 		widget.technologyButton = button;
 		return widget.gameObject;
+	}
+}
+
+/// <summary>
+/// Stands in for a speech bubble's animator controller: the bubble starts closed (scaled to
+/// nothing); its open trigger scales it up and its close trigger back down, as the clips do.
+/// </summary>
+public class BubbleAnimation : MonoBehaviour
+{
+	public string openTrigger;
+	public string closeTrigger;
+
+	public void Set(string open, string close)
+	{
+		openTrigger = open;
+		closeTrigger = close;
+	}
+
+	void Awake()
+	{
+		transform.localScale = Vector3.zero;
+	}
+
+	void Update()
+	{
+		Animator animator = GetComponent<Animator>();
+		if (animator.triggers.Remove(openTrigger))
+			transform.localScale = Vector3.one;
+		if (animator.triggers.Remove(closeTrigger))
+			transform.localScale = Vector3.zero;
 	}
 }

@@ -1,13 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// The MainMenu scene: the persistent LevelLoader, MainMenuGUI with its wired buttons and panels
+/// The MainMenu scene: the persistent Sounds and LevelLoader, MainMenuGUI with its wired buttons and panels
 /// (new game prompt, languages, credits, achievements) and the legacy menu buttons.
 /// </summary>
 public static class MainMenuScene
 {
 	public static void Build()
 	{
+		// The sound player the scene holds: the first one wakes before anything plays and persists.
+		Object.Instantiate(Resources.Load("Stimulate/Instantiated/Sounds", typeof(Sounds)));
 		Kit.Obj<LevelLoader>("LevelLoader");
 
 		GameObject uiRoot = Kit.UIRoot();

@@ -14,6 +14,13 @@ public static class RecipeSelectionScene
 		RecipeSelectionGUI gui = guiObject.AddComponent<RecipeSelectionGUI>();
 
 		gui.recipeButtonPrefab = Kit.Prefab<RecipeButton>("RecipeButton").gameObject;
+		// What a button shows by icons, as text: the lock, "New" and the stars.
+		Kit.PrefabChild("LockedSprite", gui.recipeButtonPrefab).AddComponent<UILabel>().text = "Locked";
+		Kit.PrefabChild("NewLabel", gui.recipeButtonPrefab).AddComponent<UILabel>().text = "New";
+		gui.starPrefab = Kit.Prefab<UILabel>("Star").gameObject;
+		gui.starPrefab.GetComponent<UILabel>().text = "★";
+		gui.emptyStarPrefab = Kit.Prefab<UILabel>("EmptyStar").gameObject;
+		gui.emptyStarPrefab.GetComponent<UILabel>().text = "☆";
 		gui.leftButton = Kit.Button("ShiftLeftButton", guiObject, gui.ShiftLeft);
 		gui.rightButton = Kit.Button("ShiftRightButton", guiObject, gui.ShiftRight);
 
@@ -51,7 +58,7 @@ public static class RecipeSelectionScene
 		Tutorials.Next(tutorials, 5);
 		// Step 6: its continue button shows after the clay brick is chosen, with the next page.
 		TutorialNextButtonSimple six = Tutorials.Next(tutorials, 6);
-		six.additionalPagesLookups = new string[] { Tutorials.Key("Tutorial_6_Construct", "GUI_RecipePopup_ConstructButton") };
+		six.additionalPagesLookups = new string[] { "Tutorial_6_Construct" };
 		six.dontAutoContinueTutorialStep = true;
 	}
 }

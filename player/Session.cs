@@ -34,6 +34,8 @@ public class Session
 		EngineHost.RegisterScene("RecipeSelection", RecipeSelectionScene.Build);
 		EngineHost.RegisterScene("Crafting", CraftingScene.Build);
 		EngineHost.Boot("MainMenu");
+		// The first frame, as the player shows it at once: Start runs and the menu is up.
+		EngineHost.Step();
 	}
 
 	/// <summary>
@@ -165,12 +167,19 @@ public class Session
 		// A drop on a world object (a resident) happens where the pointer is: the game reads the
 		// drop point from InputController, so the pointer goes down there first and up after.
 		bool world = Camera.main != null && surface.transform.root.gameObject.name != "UI Root";
+		if (world && item.transform.root.gameObject.name != "UI Root" && SceneQuery.ComponentOn<UIDragDropItem>(item) == null)
+		{
+			PointerDrag(item, surface);
+			return;
+		}
 		Vector2 position = Vector2.zero;
 		if (world)
 		{
 			Vector3 screen = Camera.main.WorldToScreenPoint(surface.transform.position);
 			position = new Vector2(screen.x, screen.y);
 			EngineHost.SetPointer(position, true);
+			// Held two frames: in the first, a pointer released just before leaves InputController.
+			EngineHost.Step();
 			EngineHost.Step();
 		}
 		UICamera.DragAndDrop(item, surface);
@@ -180,6 +189,29 @@ public class Session
 			EngineHost.SetPointer(position, false);
 			EngineHost.Step();
 		}
+	}
+
+	/// <summary>
+	/// A drag with no NGUI drag item, from one world object (or empty spot) to another, e.g. to pan
+	/// the city: the pointer goes down on the first, moves over a few frames to where the second
+	/// was on the screen, and goes up there.
+	/// </summary>
+	void PointerDrag(GameObject from, GameObject to)
+	{
+		Vector3 a = Camera.main.WorldToScreenPoint(from.transform.position);
+		Vector3 b = Camera.main.WorldToScreenPoint(to.transform.position);
+		EngineHost.SetPointer(new Vector2(a.x, a.y), true);
+		EngineHost.Step();
+		EngineHost.Step();
+		const int moves = 5;
+		for (int i = 1; i <= moves; i++)
+		{
+			Vector3 p = Vector3.Lerp(a, b, (float)i / moves);
+			EngineHost.SetPointer(new Vector2(p.x, p.y), true);
+			EngineHost.Step();
+		}
+		EngineHost.SetPointer(new Vector2(b.x, b.y), false);
+		EngineHost.Step();
 	}
 
 	void Type(string rest, TextWriter output)

@@ -51,12 +51,4 @@ public static class Tutorials
 		next.textLabel = step.transform.FindChild("SpeechBubble/Text").GetComponent<UILabel>();
 		return next;
 	}
-
-	/// <summary>
-	/// A string table key: the preferred one when the table has it.
-	/// </summary>
-	public static string Key(string preferred, string fallback)
-	{
-		return Local.STR.ContainsKey(preferred) ? preferred : fallback;
-	}
 }

@@ -119,6 +119,7 @@ public class LevelLoader : MonoBehaviour
         // Touching the save controller first makes sure it exists before any scene setup reads
         // from it.
         SaveController.instance.Touch();
+        AchievementsController.instance.Touch();
 
         if (this != instance)
         {

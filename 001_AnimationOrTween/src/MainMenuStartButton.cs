@@ -6,6 +6,7 @@ public class MainMenuStartButton : MonoBehaviour {
 
 		// All stored preferences are erased before loading the city, so play starts fresh.
 		PlayerPrefs.DeleteAll();
+		SaveController.instance.Load ();
 		Sounds.get.PlayButtonClick();
 		LevelLoader.instance.LoadLevel(LevelLoader.LevelNames.City);
 	}

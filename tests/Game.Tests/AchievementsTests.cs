@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Play with the game's log at hand and a save made to order.
+/// </summary>
+public abstract class LoggedPlay : Play
+{
+
+	/// <summary>
+	/// Runs the commands with the log (standard error) captured; returns what they printed, then the log.
+	/// </summary>
+	protected string Logged(params string[] lines)
+	{
+		TextWriter err = Console.Error;
+		StringWriter log = new StringWriter();
+		Console.SetError(log);
+		try
+		{
+			return Do(lines) + log;
+		}
+		finally
+		{
+			Console.SetError(err);
+		}
+	}
+
+	/// <summary>
+	/// A save running in the era with these technologies crafted and not yet handed out.
+	/// </summary>
+	protected void Save(TechnologyEra era, params BaseMaterialType[] crafted)
+	{
+		SaveController.instance.SetupSaveForEra(era);
+		foreach (BaseMaterialType type in crafted)
+			SaveController.instance.AddBaseTechnology(new BaseTechnology { type = type });
+	}
+}
+
+public class AchievementsTests : LoggedPlay
+{
+	static readonly string NL = Environment.NewLine;
+
+	static int Shown(string name)
+	{
+		int n = 0;
+		foreach (GameObject go in EngineHost.SceneObjects())
+			if (go.name == name && SceneQuery.IsActive(go))
+				n++;
+		return n;
+	}
+
+	[Fact]
+	public void CityChecksAMomentAfterLoadingAndUnlocksEachOnce()
+	{
+		Save(TechnologyEra.Medieval, BaseMaterialType.Brick_2, BaseMaterialType.Brick_2, BaseMaterialType.Brick_2, BaseMaterialType.Brick_2, BaseMaterialType.Brick_2);
+		Restart();
+		string loaded = Do("click ContinueRollingSaveButton", "wait 1", "look");
+		Assert.DoesNotContain("The Order of the Masons", loaded);
+		string popup = Logged("wait 1", "look");
+		Assert.Contains("The Order of the Masons" + NL + "+100", popup);
+		Assert.Contains("Analytics: achievementUnlocked {achievement=The Order of the Masons}", popup);
+		Assert.Equal(1, PlayerPrefs.GetInt("Achievement_Masons"));
+		Assert.Equal(100, ProgressionController.get.totalScore);
+		Assert.DoesNotContain("Masons", Do("wait 3", "look"));
+
+		string again = Logged("click GoToMenuButton", "wait 1", "click ContinueRollingSaveButton", "wait 3", "look");
+		Assert.DoesNotContain("Masons", again);
+		Assert.Equal(100, ProgressionController.get.totalScore);
+		Assert.DoesNotContain("exception", loaded + popup + again);
+	}
+
+	[Fact]
+	public void ACraftingResultUnlocksItsAchievement()
+	{
+		Save(TechnologyEra.Rustic);
+		Restart();
+		string crafted = Do("click ContinueRollingSaveButton", "wait 1", "click CraftingButton", "wait 1",
+			"click MaterialSelectionColumnGrid4/RecipeButton(Clone)", "click ConstructButton", "wait 1",
+			"click z_MaterialsShopButton", "drag ShopMaterialPrefab(Clone)#2 InventoryContainer",
+			"click z_ToolsShopButton", "drag ShopToolPrefab(Clone)#2 ToolsContainer",
+			"drag InventoryMaterialPrefab(Clone) CraftingSlotBackgroundContainer", "click HideShopButton",
+			"click 1_InventoryToolPrefab(Clone)", "press AddButton", "release AddButton", "look");
+		Assert.Contains("Oil", crafted);
+		Assert.Contains("Black Gold" + NL + "+50", crafted);
+		Assert.Equal(50, ProgressionController.get.totalScore);
+		Assert.DoesNotContain("exception", crafted);
+	}
+
+	[Fact]
+	public void PanelInMenuCityAndCraftingListsEveryAchievementAndShowsOne()
+	{
+		Save(TechnologyEra.Primitive);
+		AchievementsController.instance.UnlockAchievement(AchievementsEditor.instance.GetAchievement("Black Gold"));
+		Restart();
+		string all = Panel() + Do("click ContinueRollingSaveButton", "wait 1") + Panel()
+			+ Do("click CraftingButton", "wait 1", "click RecipeButton(Clone)#3", "click ConstructButton", "wait 1") + Panel();
+		Assert.Contains("scene: Crafting", all);
+		Assert.DoesNotContain("exception", all);
+	}
+
+	string Panel()
+	{
+		string list = Do("click ShowAchievementsPanelButton", "look", "buttons");
+		Assert.Contains("AchievementButton(Clone)#12", list);
+		Assert.DoesNotContain("AchievementButton(Clone)#13", list);
+		Assert.Equal(11, Shown("LockedAchievementSprite"));
+
+		string detail = Do("click AchievementButton(Clone)#10", "look");
+		Assert.Contains("Black Gold" + NL + "Get oil out of coal." + NL + "+50", detail);
+		Assert.Equal(0, Shown("LockedAchievementSprite"));
+
+		string back = Do("click AchievementsReturnButton", "look", "buttons");
+		Assert.DoesNotContain("Get oil", back);
+		Assert.Contains("AchievementButton(Clone)#12", back);
+		return list + detail + back + Do("click HideAchievementsPanelButton");
+	}
+
+	/// <summary>
+	/// The music playing and heard: looping sources with some volume.
+	/// </summary>
+	static string Music()
+	{
+		List<string> clips = new List<string>();
+		foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType(typeof(AudioSource)))
+			if (source.loop && source.isPlaying && source.volume > 0f)
+				clips.Add(source.clip.name);
+		clips.Sort();
+		return string.Join(" ", clips);
+	}
+
+	[Fact]
+	public void MusicFollowsTheSceneAndEffectsPlayOnTheirActions()
+	{
+		Save(TechnologyEra.Primitive, BaseMaterialType.Brick_1);
+		Restart();
+		Assert.Equal("mainMenuAndEraSelectMusic", Music());
+		string city = Do("click ContinueRollingSaveButton", "wait 1");
+		Assert.Equal("materialArchiveAndCityMusic materialArchiveAndCityMusic2", Music());
+		Assert.Equal(new[] { "buttonClick" }, AudioSource.played);
+
+		city += Do("wait 14", "drag TechnologyButton House1/Habitant");
+		Assert.Equal(new[] { "buttonClick", "startDragging", "stopDragging", "newOrUpgradedBuildingSound", "grantedTechnologySound" }, AudioSource.played);
+
+		string crafting = Do("click CraftingButton", "wait 1", "click RecipeButton(Clone)#3", "click ConstructButton", "wait 1");
+		Assert.Equal("craftingMusic craftingMusic2", Music());
+		Assert.Contains("popupOpening", AudioSource.played);
+		Assert.Contains("constructButtonClick", AudioSource.played);
+
+		string menu = Do("click ShowLeaveSceneForWorldPopupButton", "click LeaveSceneButton", "wait 1", "click GoToMenuButton", "wait 1", "look");
+		Assert.Contains("scene: MainMenu", menu);
+		Assert.Equal("mainMenuAndEraSelectMusic", Music());
+		Assert.DoesNotContain("exception", city + crafting + menu);
+	}
+}
+
+public class AnalyticsTests : LoggedPlay, IClassFixture<CompetitionServerRun>
+{
+	public AnalyticsTests(CompetitionServerRun server) { }
+
+	[Fact]
+	public void NewGameCompletedEraAndGameAchievementAndSchoolScoreLogTheirEvents()
+	{
+		string log = Logged("click StartNewGameCheckButton", "wait 1");
+		Assert.Contains("Analytics: newGameStarted {}", log);
+
+		// The last era's city, one delivery from complete.
+		Save(TechnologyEra.FarFuture, BaseMaterialType.NanoRobots_1);
+		SaveController.instance.buildingHistory.Find(b => b.buildingType == BuildingType.PowerPlant).buildingRequirements[0].completedAmount = 1;
+		SaveController.instance.Save();
+		Restart();
+		log += Logged("click ContinueRollingSaveButton", "wait 14", "drag TechnologyButton Hospital/Habitant", "wait 8", "look");
+		int score = ProgressionController.get.totalScore;
+		Assert.Contains("Analytics: achievementUnlocked {achievement=Time Traveller}", log);
+		Assert.Contains("Analytics: eraCompleted {era=FarFuture, score=" + (score - 500) + "}", log);
+		Assert.Contains("Analytics: gameCompleted {numAchievementsUnlocked=1}", log);
+
+		Restart();
+		log += Logged("click GoToEraSelectionButton", "wait 1", "click ToggleSlidingButton", "wait 1", "click ShowScoreSubmissionPromptButton",
+			"type inputField HILL", "click ContinueButtonOnScoreSubmissionButton", "wait 1", "click ContinueButtonOnScoreSubmissionButton", "wait 1");
+		Assert.Contains("Analytics: submittedSchoolScore {school=Hillside School, score=" + score + "}", log);
+		Assert.DoesNotContain("exception", log);
+	}
+}
