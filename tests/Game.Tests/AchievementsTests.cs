@@ -9,7 +9,6 @@ using Xunit;
 /// </summary>
 public abstract class LoggedPlay : Play
 {
-
 	/// <summary>
 	/// Runs the commands with the log (standard error) captured; returns what they printed, then the log.
 	/// </summary>
@@ -18,14 +17,8 @@ public abstract class LoggedPlay : Play
 		TextWriter err = Console.Error;
 		StringWriter log = new StringWriter();
 		Console.SetError(log);
-		try
-		{
-			return Do(lines) + log;
-		}
-		finally
-		{
-			Console.SetError(err);
-		}
+		try { return Do(lines) + log; }
+		finally { Console.SetError(err); }
 	}
 
 	/// <summary>
@@ -55,7 +48,8 @@ public class AchievementsTests : LoggedPlay
 	[Fact]
 	public void CityChecksAMomentAfterLoadingAndUnlocksEachOnce()
 	{
-		Save(TechnologyEra.Medieval, BaseMaterialType.Brick_2, BaseMaterialType.Brick_2, BaseMaterialType.Brick_2, BaseMaterialType.Brick_2, BaseMaterialType.Brick_2);
+		BaseMaterialType brick = BaseMaterialType.Brick_2;
+		Save(TechnologyEra.Medieval, brick, brick, brick, brick, brick);
 		Restart();
 		string loaded = Do("click ContinueRollingSaveButton", "wait 1", "look");
 		Assert.DoesNotContain("The Order of the Masons", loaded);
@@ -171,7 +165,7 @@ public class AnalyticsTests : LoggedPlay, IClassFixture<CompetitionServerRun>
 		SaveController.instance.buildingHistory.Find(b => b.buildingType == BuildingType.PowerPlant).buildingRequirements[0].completedAmount = 1;
 		SaveController.instance.Save();
 		Restart();
-		log += Logged("click ContinueRollingSaveButton", "wait 14", "drag TechnologyButton Hospital/Habitant", "wait 8", "look");
+		log += Logged("click ContinueRollingSaveButton", "wait 15", "drag TechnologyButton Hospital/Habitant", "wait 8", "look");
 		int score = ProgressionController.get.totalScore;
 		Assert.Contains("Analytics: achievementUnlocked {achievement=Time Traveller}", log);
 		Assert.Contains("Analytics: eraCompleted {era=FarFuture, score=" + (score - 500) + "}", log);
