@@ -29,12 +29,7 @@ public static class CityScene
 		gui.technologyInfoPanel = Kit.Obj("technologyInfoPanel", guiObject, false);
 		Kit.Button("HideTechnologyInfoPopupButton", gui.technologyInfoPanel, gui.HideTechnologyInfoPopup);
 
-		AchievementsPanel achievements = new AchievementsPanel(guiObject, gui.ShowAchievementsPanel, gui.HideAchievementsPanel, gui.AchievementsReturnButton);
-		gui.achievementsPanelObject = achievements.panel;
-		gui.achievementsOverviewObject = achievements.overview;
-		gui.achievementOverviewObject = achievements.detail;
-		gui.achievementsOverviewGrid = achievements.grid;
-		gui.achievementButtonPrefab = achievements.buttonPrefab;
+		AchievementsPanel.Build(gui, guiObject, gui.ShowAchievementsPanel, gui.HideAchievementsPanel, gui.AchievementsReturnButton);
 
 		// The end-of-era popup: BuildingController fills and shows it, CityGUI closes it.
 		GameObject endEra = Kit.Obj("endEraPopupObject", guiObject, false);

@@ -34,7 +34,8 @@ public static class CraftingScene
 		inventoryGrid.AddComponent<UIGrid>();
 		controller.inventoryGridObject = inventoryGrid;
 		gui.materialInventoryAddButtonObject = Kit.Button("z_MaterialsShopButton", inventoryGrid, shop.ShowMaterialShop).gameObject;
-		controller.inventoryMaterialPrefab = InventoryMaterialPrefab();
+		// A bought material; dragged to the crafting chamber or the trash.
+		controller.inventoryMaterialPrefab = Item<InventoryMaterialObject>("InventoryMaterialPrefab", true);
 
 		// Tools: bought tools, with the button that opens the tool shop.
 		GameObject tools = Kit.Obj("ToolsContainer", uiRoot);
@@ -51,7 +52,8 @@ public static class CraftingScene
 		GameObject slotTable = Kit.Obj("CraftingSlotTable", slot);
 		slotTable.AddComponent<UIGrid>();
 		controller.craftingSlotTableObject = slotTable;
-		controller.craftingSlotItemPrefab = CraftingSlotItemPrefab();
+		// A material in the crafting chamber; dragged back to the inventory or to the trash.
+		controller.craftingSlotItemPrefab = Item<CraftingSlotItem>("CraftingSlotItem", true);
 
 		// The recipe tree; its lines are drawn two levels above the grid.
 		GameObject recipePanel = Kit.Obj("RecipePanel", uiRoot);
@@ -93,12 +95,7 @@ public static class CraftingScene
 		Kit.Button("LeaveSceneButton", gui.leaveScenePopupObject, gui.LeaveScene);
 		Kit.Button("HideLeaveScenePopupButton", gui.leaveScenePopupObject, gui.HideLeaveScenePopup);
 
-		AchievementsPanel achievements = new AchievementsPanel(guiObject, gui.ShowAchievementsPanel, gui.HideAchievementsPanel, gui.AchievementsReturnButton);
-		gui.achievementsPanelObject = achievements.panel;
-		gui.achievementsOverviewObject = achievements.overview;
-		gui.achievementOverviewObject = achievements.detail;
-		gui.achievementsOverviewGrid = achievements.grid;
-		gui.achievementButtonPrefab = achievements.buttonPrefab;
+		AchievementsPanel.Build(gui, guiObject, gui.ShowAchievementsPanel, gui.HideAchievementsPanel, gui.AchievementsReturnButton);
 
 		// Shown by AchievementsController for 3 seconds; a click opens the achievement.
 		GameObject craftingPanel = Kit.Obj("CraftingPanel", uiRoot);
@@ -114,8 +111,9 @@ public static class CraftingScene
 		Kit.Obj<ShopCloseButton>("ShopCloseButton", shop.shopPanel).gui = shop;
 		Kit.Button("HideShopButton", shop.shopPanel, shop.HideShop);
 		Kit.Button("ToggleShopButton", shopObject, shop.ToggleShop);
-		shop.shopMaterialPrefab = ShopMaterialPrefab();
-		shop.shopToolPrefab = ShopToolPrefab();
+		// Shop items: a clone is dragged to the inventory or the tools to buy it.
+		shop.shopMaterialPrefab = Item<CraftingMaterialObject>("ShopMaterialPrefab", false);
+		shop.shopToolPrefab = Item<CraftingToolObject>("ShopToolPrefab", false);
 
 		shop.shopItemInfoPanel = Kit.Obj("ShopItemPurchasePopupPanel", shopObject, false);
 		GameObject buyBackground = Kit.Obj("PopupBackground", shop.shopItemInfoPanel);
@@ -148,15 +146,16 @@ public static class CraftingScene
 	}
 
 	/// <summary>
-	/// A bought material; dragged to the crafting chamber or the trash.
+	/// A dragged item: its sprite and button, and its label where it shows one.
 	/// </summary>
-	static GameObject InventoryMaterialPrefab()
+	static GameObject Item<T>(string name, bool label) where T : Component
 	{
-		InventoryMaterialObject item = Kit.Prefab<InventoryMaterialObject>("InventoryMaterialPrefab");
-		item.gameObject.AddComponent<UISprite>();
-		item.gameObject.AddComponent<UIButton>();
-		Kit.PrefabChild("Label", item.gameObject).AddComponent<UILabel>();
-		return item.gameObject;
+		GameObject item = Kit.Prefab<T>(name).gameObject;
+		item.AddComponent<UISprite>();
+		item.AddComponent<UIButton>();
+		if (label)
+			Kit.PrefabChild("Label", item).AddComponent<UILabel>();
+		return item;
 	}
 
 	/// <summary>
@@ -177,18 +176,6 @@ public static class CraftingScene
 	}
 
 	/// <summary>
-	/// A material in the crafting chamber; dragged back to the inventory or to the trash.
-	/// </summary>
-	static GameObject CraftingSlotItemPrefab()
-	{
-		CraftingSlotItem item = Kit.Prefab<CraftingSlotItem>("CraftingSlotItem");
-		item.gameObject.AddComponent<UISprite>();
-		item.gameObject.AddComponent<UIButton>();
-		Kit.PrefabChild("Label", item.gameObject).AddComponent<UILabel>();
-		return item.gameObject;
-	}
-
-	/// <summary>
 	/// A cell of the recipe tree: its full or empty image is the button that shows the step.
 	/// </summary>
 	static GameObject RecipeGridObjectPrefab()
@@ -205,27 +192,5 @@ public static class CraftingScene
 		indicator.gameObject.AddComponent<UISprite>();
 		Kit.PrefabChild("Label", indicator.gameObject).AddComponent<UILabel>();
 		return indicator.gameObject;
-	}
-
-	/// <summary>
-	/// A material in the shop: a clone of it is dragged to the inventory to buy it.
-	/// </summary>
-	static GameObject ShopMaterialPrefab()
-	{
-		CraftingMaterialObject item = Kit.Prefab<CraftingMaterialObject>("ShopMaterialPrefab");
-		item.gameObject.AddComponent<UISprite>();
-		item.gameObject.AddComponent<UIButton>();
-		return item.gameObject;
-	}
-
-	/// <summary>
-	/// A tool in the shop: a clone of it is dragged to the tools to buy it.
-	/// </summary>
-	static GameObject ShopToolPrefab()
-	{
-		CraftingToolObject item = Kit.Prefab<CraftingToolObject>("ShopToolPrefab");
-		item.gameObject.AddComponent<UISprite>();
-		item.gameObject.AddComponent<UIButton>();
-		return item.gameObject;
 	}
 }

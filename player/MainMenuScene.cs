@@ -51,12 +51,7 @@ public static class MainMenuScene
 		gui.rightButton = Kit.Button("ShiftCreditsRightButton", gui.creditsPanelObject, gui.ShiftCreditsRight).gameObject;
 		Kit.Button("HideCreditsPanelButton", gui.creditsPanelObject, gui.HideCreditsPanel);
 
-		AchievementsPanel achievements = new AchievementsPanel(guiObject, gui.ShowAchievementsPanel, gui.HideAchievementsPanel, gui.AchievementsReturnButton);
-		gui.achievementsPanelObject = achievements.panel;
-		gui.achievementsOverviewObject = achievements.overview;
-		gui.achievementOverviewObject = achievements.detail;
-		gui.achievementsOverviewGrid = achievements.grid;
-		gui.achievementButtonPrefab = achievements.buttonPrefab;
+		AchievementsPanel.Build(gui, guiObject, gui.ShowAchievementsPanel, gui.HideAchievementsPanel, gui.AchievementsReturnButton);
 
 		Kit.Obj<FullscreenButton>("FullscreenButton", guiObject);
 

@@ -48,7 +48,7 @@ public class Session
 		Console.SetOut(output);
 		try
 		{
-			Run(line == null ? string.Empty : line.Trim(), output);
+			Run(line.Trim(), output);
 		}
 		catch (Exception e)
 		{
@@ -70,7 +70,7 @@ public class Session
 
 	void Run(string line, TextWriter output)
 	{
-		if (line.Length == 0 || line.StartsWith("#"))
+		if (line.Length == 0)
 			return;
 
 		string command = line;

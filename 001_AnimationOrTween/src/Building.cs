@@ -18,74 +18,41 @@ public class Building : MonoBehaviour
 	public float citizenParticlesOffset = 1f;
 
 	[SerializeField] protected Habitant _habitant;
-	public Habitant habitant
-	{
-		get
-		{
-			if(_habitant == null)
-			{
-				_habitant = GetComponentInChildren<Habitant>();
-			}
-			return _habitant;
-		}
-	}
+	public Habitant habitant { get { return InChildren(ref _habitant); } }
 
 	/// <summary>
 	/// Optional; shows the low, medium and high sustainability looks of the building.
 	/// </summary>
 	[SerializeField] protected SustainabilityAdjuster _sustainabilityAdjuster;
-	protected SustainabilityAdjuster sustainabilityAdjuster
-	{
-		get
-		{
-			if(_sustainabilityAdjuster == null)
-			{
-				_sustainabilityAdjuster = GetComponentInChildren<SustainabilityAdjuster>();
-			}
-			return _sustainabilityAdjuster;
-		}
-	}
+	protected SustainabilityAdjuster sustainabilityAdjuster { get { return InChildren(ref _sustainabilityAdjuster); } }
 
 	/// <summary>
 	/// Optional; shows delivered against required technologies.
 	/// </summary>
 	[SerializeField] protected ProgressBarWidget _progressBar;
-	protected ProgressBarWidget progressBar
+	protected ProgressBarWidget progressBar { get { return InChildren(ref _progressBar); } }
+
+	/// <summary>
+	/// The field, looked up among the building's children on first use.
+	/// </summary>
+	private T InChildren<T>(ref T field) where T : Component
 	{
-		get
+		if(field == null)
 		{
-			if(_progressBar == null)
-			{
-				_progressBar = GetComponentInChildren<ProgressBarWidget>();
-			}
-			return _progressBar;
+			field = GetComponentInChildren<T>();
 		}
+		return field;
 	}
 
-	protected Building_Data _buildingData;
-	public Building_Data buildingData
-	{
-		get { return _buildingData; }
-		set { _buildingData = value; }
-	}
+	public Building_Data buildingData { get; set; }
 
-	protected Building_Backend _buildingHistory;
-	public Building_Backend buildingHistory
-	{
-		get { return _buildingHistory; }
-		set { _buildingHistory = value; }
-	}
+	public Building_Backend buildingHistory { get; set; }
 
-	protected bool _sustainabilityChanged;
 	/// <summary>
 	/// Set whenever the building's sustainability may have moved; BuildingController clears it when
 	/// it recomputes the city's average.
 	/// </summary>
-	public bool sustainabilityChanged
-	{
-		get { return _sustainabilityChanged; }
-		set { _sustainabilityChanged = value; }
-	}
+	public bool sustainabilityChanged { get; set; }
 
 	/// <summary>
 	/// The bar is drawn on the first frame, after SetupBuildingFromSaveState may have replaced the

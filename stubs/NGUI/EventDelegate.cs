@@ -14,37 +14,21 @@ public class EventDelegate
 
 	[NonSerialized] Callback mCachedCallback;
 
-	public EventDelegate()
-	{
-	}
-
 	public EventDelegate(Callback call)
 	{
 		mCachedCallback = call;
-		if (call != null)
-		{
-			mTarget = call.Target as MonoBehaviour;
-			mMethodName = call.Method.Name;
-		}
-	}
-
-	public bool Execute()
-	{
-		if (mCachedCallback == null || (mTarget != null && !ReferenceEquals(mCachedCallback.Target, mTarget)))
-		{
-			if (mTarget == null || string.IsNullOrEmpty(mMethodName)) return false;
-			mCachedCallback = (Callback)Delegate.CreateDelegate(typeof(Callback), mTarget, mMethodName);
-		}
-		mCachedCallback();
-		return true;
+		mTarget = call.Target as MonoBehaviour;
+		mMethodName = call.Method.Name;
 	}
 
 	public static void Execute(List<EventDelegate> list)
 	{
-		if (list == null) return;
 		for (int i = 0; i < list.Count; ++i)
 		{
-			if (list[i] != null) list[i].Execute();
+			EventDelegate del = list[i];
+			// A clone's copy has no cached callback: it is made for the clone's component.
+			if (del.mCachedCallback == null) del.mCachedCallback = (Callback)Delegate.CreateDelegate(typeof(Callback), del.mTarget, del.mMethodName);
+			del.mCachedCallback();
 		}
 	}
 }

@@ -3,24 +3,12 @@ using UnityEngine;
 
 public static class NGUITools
 {
-	public static GameObject AddChild(GameObject parent)
-	{
-		GameObject go = new GameObject();
-		if (parent != null)
-		{
-			Transform t = go.transform;
-			t.parent = parent.transform;
-			t.localPosition = Vector3.zero;
-			t.localRotation = Quaternion.identity;
-			t.localScale = Vector3.one;
-			go.layer = parent.layer;
-		}
-		return go;
-	}
+	public static GameObject AddChild(GameObject parent) { return Attach(parent, new GameObject()); }
 
-	public static GameObject AddChild(GameObject parent, GameObject prefab)
+	public static GameObject AddChild(GameObject parent, GameObject prefab) { return Attach(parent, Object.Instantiate(prefab) as GameObject); }
+
+	static GameObject Attach(GameObject parent, GameObject go)
 	{
-		GameObject go = Object.Instantiate(prefab) as GameObject;
 		if (go != null && parent != null)
 		{
 			Transform t = go.transform;

@@ -1,6 +1,2 @@
 // Stands in for NGUI's TweenAlpha.
-public class TweenAlpha : UITweener
-{
-	public float from = 1f;
-	public float to = 1f;
-}
+public class TweenAlpha : UITweener { }

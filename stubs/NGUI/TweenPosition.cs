@@ -1,8 +1,2 @@
 // Stands in for NGUI's TweenPosition.
-using UnityEngine;
-
-public class TweenPosition : UITweener
-{
-	public Vector3 from;
-	public Vector3 to;
-}
+public class TweenPosition : UITweener { }

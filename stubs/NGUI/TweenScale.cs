@@ -1,8 +1,2 @@
 // Stands in for NGUI's TweenScale.
-using UnityEngine;
-
-public class TweenScale : UITweener
-{
-	public Vector3 from = Vector3.one;
-	public Vector3 to = Vector3.one;
-}
+public class TweenScale : UITweener { }

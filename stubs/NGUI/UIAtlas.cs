@@ -10,11 +10,6 @@ public class UIAtlas : MonoBehaviour
 	public UISpriteData GetSprite(string name)
 	{
 		if (replacement != null) return replacement.GetSprite(name);
-		if (string.IsNullOrEmpty(name) || spriteList == null) return null;
-		for (int i = 0; i < spriteList.Count; ++i)
-		{
-			if (spriteList[i] != null && spriteList[i].name == name) return spriteList[i];
-		}
-		return null;
+		return spriteList.Find(sprite => sprite.name == name);
 	}
 }

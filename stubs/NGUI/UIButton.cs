@@ -52,7 +52,6 @@ public class UIButton : UIButtonColor
 		switch (state)
 		{
 			case State.Normal: SetSprite(mNormalSprite); break;
-			case State.Hover: SetSprite(hoverSprite); break;
 			case State.Pressed: SetSprite(pressedSprite); break;
 			case State.Disabled: SetSprite(disabledSprite); break;
 		}

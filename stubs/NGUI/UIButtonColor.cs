@@ -4,18 +4,11 @@ public class UIButtonColor : UIWidgetContainer
 	public enum State
 	{
 		Normal,
-		Hover,
 		Pressed,
 		Disabled,
 	}
 
 	protected State mState = State.Normal;
-
-	public State state
-	{
-		get { return mState; }
-		set { SetState(value, false); }
-	}
 
 	public virtual bool isEnabled
 	{

@@ -18,8 +18,6 @@ public class UICamera : MonoBehaviour
 
 	public static int currentTouchID = -1;
 
-	static Camera mCurrentCamera;
-
 	// The layer NGUI's widgets are on in this game, used when no UICamera is in the scene.
 	const int uiLayer = 9;
 
@@ -39,8 +37,7 @@ public class UICamera : MonoBehaviour
 
 	public static Camera currentCamera
 	{
-		get { return (mCurrentCamera != null) ? mCurrentCamera : mainCamera; }
-		set { mCurrentCamera = value; }
+		get { return mainCamera; }
 	}
 
 	void Awake()
@@ -71,7 +68,6 @@ public class UICamera : MonoBehaviour
 
 	static void Begin(GameObject go)
 	{
-		currentCamera = mainCamera;
 		currentTouch = new MouseOrTouch();
 		currentTouch.pressed = go;
 		hoveredObject = go;

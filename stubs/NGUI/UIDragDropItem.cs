@@ -7,8 +7,6 @@ public class UIDragDropItem : MonoBehaviour
 	public enum Restriction
 	{
 		None,
-		Horizontal,
-		Vertical,
 		PressAndHold,
 	}
 
@@ -100,25 +98,18 @@ public class UIDragDropItem : MonoBehaviour
 		}
 	}
 
+	// The stand-in's drag moves by a world-space delta (to the drop surface).
 	protected virtual void OnDrag(Vector2 delta)
 	{
 		if (!mDragging || !enabled || mTouchID != UICamera.currentTouchID) return;
-		OnDragDropMove(new Vector3(delta.x, delta.y, 0f));
+		mTrans.position += new Vector3(delta.x, delta.y, 0f);
 	}
 
 	protected virtual void OnDragEnd()
 	{
-		if (!enabled || mTouchID != UICamera.currentTouchID) return;
-		StopDragging(UICamera.hoveredObject);
-	}
-
-	public void StopDragging(GameObject go)
-	{
-		if (mDragging)
-		{
-			mDragging = false;
-			OnDragDropRelease(go);
-		}
+		if (!enabled || mTouchID != UICamera.currentTouchID || !mDragging) return;
+		mDragging = false;
+		OnDragDropRelease(UICamera.hoveredObject);
 	}
 
 	protected virtual void OnDragDropStart()
@@ -131,7 +122,6 @@ public class UIDragDropItem : MonoBehaviour
 		mTouchID = UICamera.currentTouchID;
 		mParent = mTrans.parent;
 		mGrid = NGUITools.FindInParents<UIGrid>(mParent);
-		mTable = NGUITools.FindInParents<UITable>(mParent);
 
 		if (UIDragDropRoot.root != null) mTrans.parent = UIDragDropRoot.root;
 
@@ -140,14 +130,7 @@ public class UIDragDropItem : MonoBehaviour
 		mTrans.localPosition = pos;
 
 		NGUITools.MarkParentAsChanged(gameObject);
-		if (mTable != null) mTable.repositionNow = true;
 		if (mGrid != null) mGrid.repositionNow = true;
-	}
-
-	// The stand-in's drag moves by a world-space delta (to the drop surface).
-	protected virtual void OnDragDropMove(Vector3 delta)
-	{
-		mTrans.position += delta;
 	}
 
 	protected virtual void OnDragDropRelease(GameObject surface)
@@ -174,10 +157,8 @@ public class UIDragDropItem : MonoBehaviour
 
 			mParent = mTrans.parent;
 			mGrid = NGUITools.FindInParents<UIGrid>(mParent);
-			mTable = NGUITools.FindInParents<UITable>(mParent);
 			if (mDragScrollView != null) StartCoroutine(EnableDragScrollView());
 			NGUITools.MarkParentAsChanged(gameObject);
-			if (mTable != null) mTable.repositionNow = true;
 			if (mGrid != null) mGrid.repositionNow = true;
 			OnDragDropEnd();
 		}

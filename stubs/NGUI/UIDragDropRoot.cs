@@ -5,11 +5,6 @@ public class UIDragDropRoot : MonoBehaviour
 {
 	public static Transform root;
 
-	void Awake()
-	{
-		root = transform;
-	}
-
 	void OnEnable()
 	{
 		root = transform;

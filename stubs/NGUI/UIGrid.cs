@@ -5,17 +5,7 @@ using UnityEngine;
 
 public class UIGrid : UIWidgetContainer
 {
-	public enum Arrangement
-	{
-		Horizontal,
-		Vertical,
-	}
-
-	public Arrangement arrangement = Arrangement.Horizontal;
-	public int maxPerLine = 0;
 	public float cellWidth = 200f;
-	public float cellHeight = 200f;
-	public bool hideInactive = true;
 
 	public bool repositionNow = false;
 
@@ -33,35 +23,19 @@ public class UIGrid : UIWidgetContainer
 		}
 	}
 
-	public List<Transform> GetChildList()
+	public void Reposition()
 	{
+		repositionNow = false;
 		List<Transform> list = new List<Transform>();
 		for (int i = 0; i < transform.childCount; ++i)
 		{
 			Transform t = transform.GetChild(i);
-			if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
+			if (t.gameObject.activeSelf) list.Add(t);
 		}
-		return list.OrderBy(t => t.name, System.StringComparer.CurrentCulture).ToList();
-	}
-
-	public void Reposition()
-	{
-		repositionNow = false;
-		List<Transform> list = GetChildList();
-		int x = 0;
-		int y = 0;
-		for (int i = 0; i < list.Count; ++i)
+		list = list.OrderBy(t => t.name, System.StringComparer.CurrentCulture).ToList();
+		for (int x = 0; x < list.Count; ++x)
 		{
-			Transform t = list[i];
-			float z = t.localPosition.z;
-			t.localPosition = (arrangement == Arrangement.Horizontal) ?
-				new Vector3(cellWidth * x, -cellHeight * y, z) :
-				new Vector3(cellWidth * y, -cellHeight * x, z);
-			if (++x >= maxPerLine && maxPerLine > 0)
-			{
-				x = 0;
-				++y;
-			}
+			list[x].localPosition = new Vector3(cellWidth * x, 0f, list[x].localPosition.z);
 		}
 	}
 }

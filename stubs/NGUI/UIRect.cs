@@ -14,6 +14,4 @@ public abstract class UIRect : MonoBehaviour
 	public AnchorPoint rightAnchor = new AnchorPoint();
 	public AnchorPoint bottomAnchor = new AnchorPoint();
 	public AnchorPoint topAnchor = new AnchorPoint();
-
-	public abstract float alpha { get; set; }
 }

@@ -1,10 +1,8 @@
-// Stands in for NGUI's UITweener: play state and timing of a tween; tweened values are kept, not applied.
+// Stands in for NGUI's UITweener: play state and timing of a tween; nothing is tweened.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public float duration = 1f;
-
 	bool mStarted = false;
 	float mFactor = 0f;
 
@@ -28,7 +26,7 @@ public abstract class UITweener : MonoBehaviour
 	void Update()
 	{
 		if (!mStarted) return;
-		mFactor = Mathf.Min(1f, mFactor + ((duration > 0f) ? Time.deltaTime / duration : 1f));
+		mFactor += Time.deltaTime;
 		if (mFactor >= 1f) enabled = false;
 	}
 }

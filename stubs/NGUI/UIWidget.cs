@@ -8,7 +8,7 @@ public class UIWidget : UIRect
 	public int width = 100;
 	public int height = 100;
 
-	public override float alpha
+	public float alpha
 	{
 		get { return color.a; }
 		set { color.a = value; }

@@ -15,10 +15,8 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static string loadedLevelName { get; internal set; } = "";
-		public static int loadedLevel { get; internal set; }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static string absoluteURL { get { return ""; } }
 
@@ -34,7 +32,6 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
 		public static int frameCount { get; internal set; }
-		public static float realtimeSinceStartup { get { return time; } }
 	}
 
 	public struct Resolution
@@ -83,11 +80,7 @@ namespace UnityEngine
 		public TouchPhase phase;
 	}
 
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
-	}
+	public enum KeyCode { F = 102 }
 
 	public static class Input
 	{
@@ -119,11 +112,8 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 	}
 
 	public static class PlayerPrefs
@@ -155,7 +145,7 @@ namespace UnityEngine
 			store = File.Exists(file) ? JsonConvert.DeserializeObject<Store>(File.ReadAllText(file)) ?? new Store() : new Store();
 		}
 
-		public static void Save()
+		static void Save()
 		{
 			string file = FilePath;
 			Directory.CreateDirectory(Path.GetDirectoryName(file));
@@ -171,48 +161,28 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) { return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key); }
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
+		public static int GetInt(string key) { return Get(Data.ints, key, 0); }
 
-		public static int GetInt(string key, int defaultValue)
+		public static void SetInt(string key, int value) { Set(Data.ints, key, value); }
+
+		public static float GetFloat(string key) { return Get(Data.floats, key, 0f); }
+
+		public static void SetFloat(string key, float value) { Set(Data.floats, key, value); }
+
+		public static string GetString(string key) { return Get(Data.strings, key, ""); }
+
+		public static void SetString(string key, string value) { Set(Data.strings, key, value); }
+
+		static T Get<T>(Dictionary<string, T> table, string key, T fallback)
 		{
-			int value;
-			return Data.ints.TryGetValue(key, out value) ? value : defaultValue;
+			T value;
+			return table.TryGetValue(key, out value) ? value : fallback;
 		}
 
-		public static void SetInt(string key, int value)
+		static void Set<T>(Dictionary<string, T> table, string key, T value)
 		{
 			Remove(key);
-			Data.ints[key] = value;
-			Save();
-		}
-
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			float value;
-			return Data.floats.TryGetValue(key, out value) ? value : defaultValue;
-		}
-
-		public static void SetFloat(string key, float value)
-		{
-			Remove(key);
-			Data.floats[key] = value;
-			Save();
-		}
-
-		public static string GetString(string key) { return GetString(key, ""); }
-
-		public static string GetString(string key, string defaultValue)
-		{
-			string value;
-			return Data.strings.TryGetValue(key, out value) ? value : defaultValue;
-		}
-
-		public static void SetString(string key, string value)
-		{
-			Remove(key);
-			Data.strings[key] = value;
+			table[key] = value;
 			Save();
 		}
 
@@ -231,9 +201,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random generator = new System.Random();
-
-		public static int seed { set { generator = new System.Random(value); } }
+		static readonly System.Random generator = new System.Random();
 
 		public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
 

@@ -1,5 +1,4 @@
 // Stands in for the Unity engine: Component, Behaviour, MonoBehaviour (coroutines, Invoke) and Transform.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -18,34 +17,17 @@ namespace UnityEngine
 
 		public override string name { get { return go.name; } set { go.name = value; } }
 
-		public string tag { get { return go.tag; } set { go.tag = value; } }
-
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-
 		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
-
-		public T[] GetComponents<T>() where T : Component { return go.GetComponents<T>(); }
 
 		public T GetComponentInChildren<T>() where T : Component { return go.GetComponentInChildren<T>(); }
 
 		public T[] GetComponentsInChildren<T>() where T : Component { return go.GetComponentsInChildren<T>(); }
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return go.GetComponentsInChildren<T>(includeInactive); }
 
 		public Camera camera { get { return go.GetComponent<Camera>(); } }
 
 		public Renderer renderer { get { return go.GetComponent<Renderer>(); } }
 
 		public ParticleSystem particleSystem { get { return go.GetComponent<ParticleSystem>(); } }
-
-		public Collider collider { get { return go.GetComponent<Collider>(); } }
-
-		public Collider2D collider2D { get { return go.GetComponent<Collider2D>(); } }
-
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			go.SendMessage(methodName, value, options);
-		}
 	}
 
 	public class Behaviour : Component
@@ -72,13 +54,13 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
-			var method = value == null ? EngineHost.FindMethod(GetType(), methodName, 0) : EngineHost.FindMethod(GetType(), methodName, 1) ?? EngineHost.FindMethod(GetType(), methodName, 0);
+			var method = EngineHost.FindMethod(GetType(), methodName, value == null ? 0 : 1);
 			if (method == null)
 			{
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
-			var routine = (IEnumerator)method.Invoke(this, method.GetParameters().Length == 1 ? new[] { value } : null);
+			var routine = (IEnumerator)method.Invoke(this, value == null ? null : new[] { value });
 			return EngineHost.StartCoroutine(this, routine, methodName);
 		}
 
@@ -116,8 +98,6 @@ namespace UnityEngine
 
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 
-		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
-
 		public Vector3 lossyScale
 		{
 			get { return (object)parentField == null ? m_LocalScale : Vector3.Scale(parentField.lossyScale, m_LocalScale); }
@@ -143,29 +123,27 @@ namespace UnityEngine
 
 		public Vector3 InverseTransformPoint(Vector3 point) { return Vector3.Divide(point - position, lossyScale); }
 
-		public Transform parent { get { return parentField; } set { SetParent(value, true); } }
-
-		public Transform root { get { return (object)parentField == null ? this : parentField.root; } }
-
-		public void SetParent(Transform newParent) { SetParent(newParent, true); }
-
-		public void SetParent(Transform newParent, bool worldPositionStays)
+		// Reparenting keeps the world position, rotation and scale.
+		public Transform parent
 		{
-			Vector3 worldPosition = position;
-			Quaternion worldRotation = rotation;
-			Vector3 worldScale = lossyScale;
-			var before = EngineHost.ActiveStates(go);
-			if ((object)parentField != null) parentField.children.Remove(this);
-			parentField = newParent;
-			if ((object)newParent != null) newParent.children.Add(this);
-			if (worldPositionStays)
+			get { return parentField; }
+			set
 			{
+				Vector3 worldPosition = position;
+				Quaternion worldRotation = rotation;
+				Vector3 worldScale = lossyScale;
+				var before = EngineHost.ActiveStates(go);
+				if ((object)parentField != null) parentField.children.Remove(this);
+				parentField = value;
+				if ((object)value != null) value.children.Add(this);
 				position = worldPosition;
 				rotation = worldRotation;
-				m_LocalScale = (object)newParent == null ? worldScale : Vector3.Divide(worldScale, newParent.lossyScale);
+				m_LocalScale = (object)value == null ? worldScale : Vector3.Divide(worldScale, value.lossyScale);
+				EngineHost.ActiveChanged(before);
 			}
-			EngineHost.ActiveChanged(before);
 		}
+
+		public Transform root { get { return (object)parentField == null ? this : parentField.root; } }
 
 		public int childCount { get { return children.Count; } }
 
@@ -173,30 +151,13 @@ namespace UnityEngine
 
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
-		internal Transform FindDirect(string childName)
-		{
-			foreach (Transform child in children)
-				if (child.go.name == childName) return child;
-			return null;
-		}
-
-		internal Transform FindPath(string path, bool create)
+		// Placeholder rule (2): missing parts of the path are made as placeholders.
+		public Transform FindChild(string name)
 		{
 			Transform t = this;
-			if (path == "") return t;
-			foreach (string part in path.Split('/'))
-			{
-				Transform next = t.FindDirect(part);
-				if ((object)next == null)
-				{
-					if (!create) return null;
-					next = EngineHost.MakePlaceholder(t.go, part).transform;
-				}
-				t = next;
-			}
+			foreach (string part in name.Split('/'))
+				t = t.children.Find(child => child.go.name == part) ?? EngineHost.MakePlaceholder(t.go, part).transform;
 			return t;
 		}
-
-		public Transform FindChild(string name) { return FindPath(name, true); }
 	}
 }

@@ -23,8 +23,5 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get { return true; } }
-	}
+	public class AsyncOperation : YieldInstruction { }
 }

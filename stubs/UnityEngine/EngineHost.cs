@@ -21,10 +21,9 @@ namespace UnityEngine
 
 		static readonly List<Object> destroyQueue = new List<Object>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-		static readonly List<string> sceneOrder = new List<string>();
 		static readonly Stack<List<Component>> deferred = new Stack<List<Component>>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
-		static readonly Assembly stubs = typeof(EngineHost).Assembly;
+		internal static readonly Assembly stubs = typeof(EngineHost).Assembly;
 
 		internal class Invocation
 		{
@@ -33,16 +32,11 @@ namespace UnityEngine
 			public double due;
 		}
 
-		public static void RegisterScene(string name, Action build)
-		{
-			if (!scenes.ContainsKey(name)) sceneOrder.Add(name);
-			scenes[name] = build;
-		}
+		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
 		public static void Boot(string firstScene)
 		{
 			Application.loadedLevelName = firstScene;
-			Application.loadedLevel = sceneOrder.IndexOf(firstScene);
 			BuildScene(scenes[firstScene]);
 		}
 
@@ -351,11 +345,7 @@ namespace UnityEngine
 		static void DestroyComponent(Component c)
 		{
 			var b = c as MonoBehaviour;
-			if (b != null && b.awoken && !b.go.isAsset)
-			{
-				if (b.enabled && b.go.activeInHierarchy) Call(b, "OnDisable");
-				Call(b, "OnDestroy");
-			}
+			if (b != null && b.awoken && !b.go.isAsset && b.enabled && b.go.activeInHierarchy) Call(b, "OnDisable");
 			c.destroyed = true;
 		}
 
@@ -380,18 +370,9 @@ namespace UnityEngine
 				if (!go.destroyed && !go.isAsset && (object)go.transformField.parentField == null && !go.persistent) DestroyTree(go);
 			Purge();
 			Application.loadedLevelName = level;
-			Application.loadedLevel = sceneOrder.IndexOf(level);
 			BuildScene(build);
 			foreach (MonoBehaviour b in behaviours.ToArray())
-			{
-				if (b.destroyed || b.go.isAsset || !b.go.activeInHierarchy) continue;
-				if (FindMethod(b.GetType(), "OnLevelWasLoaded", 0) != null) Call(b, "OnLevelWasLoaded");
-				else
-				{
-					MethodInfo m = FindMethod(b.GetType(), "OnLevelWasLoaded", 1);
-					if (m != null) Invoke(m, b, new object[] { Application.loadedLevel });
-				}
-			}
+				if (!b.destroyed && !b.go.isAsset && b.go.activeInHierarchy) Call(b, "OnLevelWasLoaded");
 		}
 
 		// ---- finding
@@ -435,14 +416,7 @@ namespace UnityEngine
 		internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject source = original as GameObject;
-			if ((object)source == null && original is Component) source = ((Component)original).go;
-			if ((object)source == null)
-			{
-				Object copy = original.ShallowCopy();
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
+			GameObject source = original as GameObject ?? ((Component)original).go;
 			var map = new Dictionary<Object, Object>();
 			var pairs = new List<KeyValuePair<Component, Component>>();
 			GameObject clone = CloneTree(source, map, pairs);

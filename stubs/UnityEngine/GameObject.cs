@@ -54,14 +54,14 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(Type type)
+		// Placeholder rule (3): a placeholder gets the engine or NGUI component asked of it.
+		T FoundOrAdded<T>(Component found) where T : Component
 		{
-			Component c = FindComponent(type);
-			if ((object)c == null && isPlaceholder && EngineHost.IsStubComponent(type)) c = AddComponent(type);
-			return c;
+			if ((object)found == null && isPlaceholder && EngineHost.IsStubComponent(typeof(T))) found = AddComponent(typeof(T));
+			return found as T;
 		}
 
-		public T GetComponent<T>() where T : Component { return GetComponent(typeof(T)) as T; }
+		public T GetComponent<T>() where T : Component { return FoundOrAdded<T>(FindComponent(typeof(T))); }
 
 		public T[] GetComponents<T>() where T : Component
 		{
@@ -69,13 +69,6 @@ namespace UnityEngine
 			foreach (Component c in components)
 				if (!c.destroyed && c is T) list.Add((T)c);
 			return list.ToArray();
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			Component c = FindInChildren(type);
-			if ((object)c == null && isPlaceholder && EngineHost.IsStubComponent(type)) c = AddComponent(type);
-			return c;
 		}
 
 		Component FindInChildren(Type type)
@@ -93,7 +86,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T GetComponentInChildren<T>() where T : Component { return GetComponentInChildren(typeof(T)) as T; }
+		public T GetComponentInChildren<T>() where T : Component { return FoundOrAdded<T>(FindInChildren(typeof(T))); }
 
 		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
 
@@ -104,14 +97,7 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
-		{
-			var list = new List<Component>();
-			CollectInChildren(typeof(T), includeInactive, list);
-			return list.ConvertAll(c => (T)c).ToArray();
-		}
+		public T[] GetComponentsInChildren<T>() where T : Component { return Array.ConvertAll(GetComponentsInChildren(typeof(T)), c => (T)c); }
 
 		void CollectInChildren(Type type, bool includeInactive, List<Component> list)
 		{
@@ -132,7 +118,7 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!activeInHierarchy) return;
 			foreach (Component c in components.ToArray())
@@ -155,5 +141,5 @@ namespace UnityEngine
 		}
 	}
 
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+	public enum PrimitiveType { Sphere }
 }

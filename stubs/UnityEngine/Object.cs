@@ -1,20 +1,15 @@
 // Stands in for the Unity engine: the root of engine objects, with Unity's "fake null" for destroyed objects.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
 #pragma warning disable CS0660, CS0661
 	public class Object
 	{
-		static int nextId;
 		internal bool destroyed;
-		internal readonly int instanceId = ++nextId;
 		string objectName = "";
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
-
-		public int GetInstanceID() { return instanceId; }
 
 		public static bool operator ==(Object a, Object b)
 		{
@@ -30,8 +25,6 @@ namespace UnityEngine
 
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-		internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
-
 		public static void Destroy(Object obj) { EngineHost.DestroyLater(obj); }
 
 		public static Object Instantiate(Object original) { return EngineHost.Instantiate(original, null, null); }
@@ -40,10 +33,8 @@ namespace UnityEngine
 
 		public static void DontDestroyOnLoad(Object target)
 		{
-			GameObject go = target as GameObject;
-			if ((object)go == null && target is Component) go = ((Component)target).gameObject;
-			if ((object)go == null || go.isAsset) return;
-			go.transform.root.gameObject.persistent = true;
+			GameObject go = target as GameObject ?? ((Component)target).gameObject;
+			if (!go.isAsset) go.transform.root.gameObject.persistent = true;
 		}
 
 		public static Object FindObjectOfType(Type type)
@@ -57,7 +48,7 @@ namespace UnityEngine
 		public static T[] FindObjectsOfType<T>() where T : Object { return (T[])EngineHost.FindAll(typeof(T), false); }
 	}
 
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum SendMessageOptions { DontRequireReceiver = 1 }
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }

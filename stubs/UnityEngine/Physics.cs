@@ -1,54 +1,35 @@
 // Stands in for the Unity engine: colliders and ray casts (2D point queries on box colliders; 3D casts hit nothing).
 namespace UnityEngine
 {
-	public class Collider : Behaviour
-	{
-		public bool isTrigger;
-	}
+	public class Collider : Behaviour { }
 
-	public sealed class BoxCollider : Collider
-	{
-		public Vector3 center;
-		public Vector3 size = Vector3.one;
-	}
-
-	public class Collider2D : Behaviour
-	{
-		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-	}
+	public class Collider2D : Behaviour { }
 
 	public sealed class BoxCollider2D : Collider2D
 	{
-		public Vector2 size = Vector2.one;
-		public Vector2 offset;
-
-		public override Bounds bounds
+		// A unit box around the object, scaled with it.
+		public Bounds bounds
 		{
 			get
 			{
-				Vector3 scale = transform.lossyScale, p = transform.position;
-				return new Bounds(new Vector3(p.x + offset.x * scale.x, p.y + offset.y * scale.y, p.z), new Vector3(size.x * Mathf.Abs(scale.x), size.y * Mathf.Abs(scale.y), 0f));
+				Vector3 scale = transform.lossyScale;
+				return new Bounds(transform.position, new Vector3(Mathf.Abs(scale.x), Mathf.Abs(scale.y), 0f));
 			}
 		}
 	}
 
 	public struct Ray
 	{
-		public Vector3 origin;
-		public Vector3 direction;
-
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+		public Ray(Vector3 origin, Vector3 direction) { }
 	}
 
 	public struct RaycastHit
 	{
 		public Vector3 point;
-		public Collider collider;
 	}
 
 	public struct RaycastHit2D
 	{
-		public Vector2 point;
 		public Collider2D collider;
 
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
@@ -85,7 +66,7 @@ namespace UnityEngine
 					Bounds b = box.bounds;
 					Vector3 lo = b.min, hi = b.max;
 					if (origin.x >= lo.x && origin.x <= hi.x && origin.y >= lo.y && origin.y <= hi.y)
-						return new RaycastHit2D { point = origin, collider = box };
+						return new RaycastHit2D { collider = box };
 				}
 			}
 			return new RaycastHit2D();

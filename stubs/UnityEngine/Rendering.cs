@@ -8,10 +8,8 @@ namespace UnityEngine
 		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		public int cullingMask = -1;
-		public float depth;
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 
 		public int pixelWidth { get { return Screen.width; } }
 		public int pixelHeight { get { return Screen.height; } }
@@ -21,24 +19,9 @@ namespace UnityEngine
 		{
 			get
 			{
-				foreach (Camera c in allCameras)
-					if (c.gameObject.tag == "MainCamera") return c;
+				foreach (Camera c in FindObjectsOfType<Camera>())
+					if (c.enabled && c.gameObject.tag == "MainCamera") return c;
 				return null;
-			}
-		}
-
-		public static Camera[] allCameras
-		{
-			get
-			{
-				var list = new List<Camera>();
-				foreach (GameObject go in EngineHost.objects)
-				{
-					if (go.destroyed || go.isAsset || !go.activeInHierarchy) continue;
-					foreach (Component c in go.components)
-						if (c is Camera && !c.destroyed && ((Camera)c).enabled) list.Add((Camera)c);
-				}
-				return list.ToArray();
 			}
 		}
 
@@ -56,11 +39,7 @@ namespace UnityEngine
 			return new Vector3(((position.x - p.x) / halfWidth + 1f) * 0.5f * pixelWidth, ((position.y - p.y) / halfHeight + 1f) * 0.5f * pixelHeight, position.z - p.z);
 		}
 
-		public Ray ScreenPointToRay(Vector3 position)
-		{
-			position.z = nearClipPlane;
-			return new Ray(ScreenToWorldPoint(position), transform.forward);
-		}
+		public Ray ScreenPointToRay(Vector3 position) { return new Ray(); }
 	}
 
 	public class Renderer : Behaviour
@@ -124,10 +103,9 @@ namespace UnityEngine
 	public sealed class ParticleSystem : Component
 	{
 		public bool enableEmission = true;
-		public bool isPlaying;
 
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 		public void Clear() { }
 	}
 
@@ -140,9 +118,7 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		public readonly Dictionary<int, int> integers = new Dictionary<int, int>();
 		public readonly HashSet<string> triggers = new HashSet<string>();
-		public int playedState;
 
 		public static int StringToHash(string name)
 		{
@@ -156,8 +132,8 @@ namespace UnityEngine
 
 		public void SetTrigger(string name) { triggers.Add(name); }
 		public void ResetTrigger(string name) { triggers.Remove(name); }
-		public void SetInteger(int id, int value) { integers[id] = value; }
-		public void Play(int stateNameHash) { playedState = stateNameHash; }
+		public void SetInteger(int id, int value) { }
+		public void Play(int stateNameHash) { }
 	}
 
 	public sealed class AudioClip : Object
@@ -189,17 +165,13 @@ namespace UnityEngine
 		public void Stop() { playing = false; }
 
 		public void PlayOneShot(AudioClip clip) { played.Add(clip == null ? null : clip.name); }
-
-		public void PlayOneShot(AudioClip clip, float volumeScale) { PlayOneShot(clip); }
 	}
 
 	public class GUIStyle { }
 
 	public class GUIContent
 	{
-		public string text;
-
-		public GUIContent(string text) { this.text = text; }
+		public GUIContent(string text) { }
 	}
 
 	public static class GUI

@@ -78,7 +78,7 @@ namespace UnityEngine
 				var asset = (Object)Activator.CreateInstance(type, true);
 				asset.name = fileName;
 				cache[path] = asset;
-				Serialization.Populate(data, asset, null);
+				Serialization.Populate(data, asset);
 				return asset;
 			}
 			var fills = new List<KeyValuePair<Object, JObject>>();
@@ -86,15 +86,10 @@ namespace UnityEngine
 			EngineHost.BeginDeferred();
 			try
 			{
-				GameObject root;
-				if (prefab) root = BuildNode(data, null, fileName, fills);
-				else
-				{
-					root = new GameObject(fileName);
-					if (typeof(Component).IsAssignableFrom(type)) fills.Add(new KeyValuePair<Object, JObject>(root.AddComponent(type), data));
-				}
+				GameObject root = prefab ? BuildPrefab(data, fileName, fills) : new GameObject(fileName);
+				if (!prefab && typeof(Component).IsAssignableFrom(type)) fills.Add(new KeyValuePair<Object, JObject>(root.AddComponent(type), data));
 				cache[path] = root;
-				foreach (var fill in fills) Serialization.Populate(fill.Value, fill.Key, root);
+				foreach (var fill in fills) Serialization.Populate(fill.Value, fill.Key);
 				return root;
 			}
 			finally
@@ -104,33 +99,21 @@ namespace UnityEngine
 			}
 		}
 
-		static GameObject BuildNode(JObject node, Transform parent, string defaultName, List<KeyValuePair<Object, JObject>> fills)
+		static GameObject BuildPrefab(JObject node, string defaultName, List<KeyValuePair<Object, JObject>> fills)
 		{
 			var go = new GameObject((string)node["name"] ?? defaultName);
 			if (node["active"] != null) go.activeField = (bool)node["active"];
-			if (node["tag"] != null) go.tag = (string)node["tag"];
-			if (node["layer"] != null) go.layer = (int)node["layer"];
-			if ((object)parent != null)
+			foreach (JProperty property in ((JObject)node["components"]).Properties())
 			{
-				go.transformField.parentField = parent;
-				parent.children.Add(go.transformField);
-			}
-			var components = node["components"] as JObject;
-			if (components != null)
-				foreach (JProperty property in components.Properties())
+				Type type = ComponentType(property.Name);
+				if (type == null)
 				{
-					Type type = ComponentType(property.Name);
-					if (type == null)
-					{
-						Debug.LogError("Resources: unknown component type " + property.Name);
-						continue;
-					}
-					Component c = type == typeof(Transform) ? go.transformField : go.AddComponent(type);
-					fills.Add(new KeyValuePair<Object, JObject>(c, property.Value as JObject ?? new JObject()));
+					Debug.LogError("Resources: unknown component type " + property.Name);
+					continue;
 				}
-			var children = node["children"] as JArray;
-			if (children != null)
-				foreach (JToken child in children) BuildNode((JObject)child, go.transformField, "GameObject", fills);
+				Component c = type == typeof(Transform) ? go.transformField : go.AddComponent(type);
+				fills.Add(new KeyValuePair<Object, JObject>(c, property.Value as JObject ?? new JObject()));
+			}
 			return go;
 		}
 

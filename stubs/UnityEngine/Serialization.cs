@@ -13,7 +13,6 @@ namespace UnityEngine
 	internal static class Serialization
 	{
 		const BindingFlags Declared = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-		static readonly Assembly stubs = typeof(Serialization).Assembly;
 
 		internal static bool IsSerialized(FieldInfo f)
 		{
@@ -77,7 +76,6 @@ namespace UnityEngine
 
 		// ---- Resources JSON
 
-		[ThreadStatic] static GameObject currentRoot;
 		static JsonSerializer serializer;
 
 		static JsonSerializer Serializer
@@ -102,13 +100,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Populate(JObject data, object target, GameObject root)
-		{
-			GameObject previous = currentRoot;
-			currentRoot = root;
-			try { Serializer.Populate(data.CreateReader(), target); }
-			finally { currentRoot = previous; }
-		}
+		internal static void Populate(JObject data, object target) { Serializer.Populate(data.CreateReader(), target); }
 
 		class FieldResolver : DefaultContractResolver
 		{
@@ -151,19 +143,6 @@ namespace UnityEngine
 				}
 				var text = (string)reader.Value;
 				if (text.StartsWith("res:")) return Resources.Load(text.Substring(4), objectType);
-				if (objectType == typeof(GameObject) || (typeof(Component).IsAssignableFrom(objectType) && !Resources.IsBlankAssetType(objectType)))
-				{
-					Transform found = currentRoot == null ? null : currentRoot.transformField.FindPath(text, false);
-					if (found == null)
-					{
-						Debug.LogError("Resources: no object at path '" + text + "' (" + reader.Path + ")");
-						return null;
-					}
-					if (objectType == typeof(GameObject)) return found.go;
-					Component c = found.go.FindComponent(objectType);
-					if ((object)c == null) Debug.LogError("Resources: no " + objectType.Name + " at path '" + text + "' (" + reader.Path + ")");
-					return c;
-				}
 				return Resources.BlankAsset(objectType, text);
 			}
 		}
@@ -172,14 +151,12 @@ namespace UnityEngine
 	// Placeholder rule (1): unassigned serialized engine/NGUI fields of game components get blank stand-ins.
 	internal static class Placeholders
 	{
-		static readonly Assembly stubs = typeof(Placeholders).Assembly;
-
 		internal static void Fill(Component c)
 		{
-			if (c.GetType().Assembly == stubs) return;
+			if (c.GetType().Assembly == EngineHost.stubs) return;
 			foreach (FieldInfo f in Serialization.SerializedFields(c.GetType()))
 			{
-				if (f.DeclaringType.Assembly == stubs || f.GetValue(c) != null) continue;
+				if (f.DeclaringType.Assembly == EngineHost.stubs || f.GetValue(c) != null) continue;
 				Type type = f.FieldType;
 				if (Resources.IsBlankAssetType(type)) f.SetValue(c, Resources.BlankAsset(type, f.Name));
 				else if (type == typeof(GameObject)) f.SetValue(c, EngineHost.MakePlaceholder(c.go, f.Name));

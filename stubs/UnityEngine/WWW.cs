@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
@@ -15,18 +15,15 @@ namespace UnityEngine
 		string body = "";
 		string failure;
 
-		public readonly string url;
-
 		public WWW(string url) : this(url, null, null) { }
 
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
-			this.url = url;
 			startFrame = Time.frameCount;
-			request = Send(postData, headers);
+			request = Send(url, postData, headers);
 		}
 
-		async Task Send(byte[] postData, Dictionary<string, string> headers)
+		async Task Send(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			try
 			{
@@ -60,7 +57,5 @@ namespace UnityEngine
 		public string text { get { return isDone ? body : ""; } }
 
 		public string error { get { return isDone ? failure : null; } }
-
-		public void Dispose() { }
 	}
 }
