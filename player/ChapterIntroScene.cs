@@ -1,14 +1,19 @@
 using UnityEngine;
 
 /// <summary>
-/// The ChapterIntro scene: no controller exists for it, only the button that goes on to City.
+/// The ChapterIntro scene: ChapterIntroGUI with the ending text it shows after the last era, and
+/// the button that goes on.
 /// </summary>
 public static class ChapterIntroScene
 {
 	public static void Build()
 	{
 		GameObject uiRoot = Kit.UIRoot();
-		SceneChangeButton toCity = Kit.Obj<SceneChangeButton>("ContinueButton", uiRoot);
-		toCity.levelToLoad = LevelLoader.LevelNames.City;
+		GameObject guiObject = Kit.Obj("ChapterIntroGUI", uiRoot);
+		ChapterIntroGUI gui = guiObject.AddComponent<ChapterIntroGUI>();
+		gui.endingObject = Kit.Obj("endingObject", guiObject, false);
+		gui.endingObject.AddComponent<UILabel>();
+		gui.endingObject.AddComponent<LocalizeLabel>().lookup = "GUI_Ending_Text";
+		Kit.Button("ContinueButton", guiObject, gui.Continue);
 	}
 }

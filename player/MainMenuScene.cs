@@ -54,6 +54,7 @@ public static class MainMenuScene
 		AchievementsPanel.Build(gui, guiObject, gui.ShowAchievementsPanel, gui.HideAchievementsPanel, gui.AchievementsReturnButton);
 
 		Kit.Obj<FullscreenButton>("FullscreenButton", guiObject);
+		gui.quitButton = Kit.Obj<QuitButton>("QuitButton", guiObject).gameObject.AddComponent<UIButton>();
 
 		// The older menu buttons with their own click handlers.
 		Kit.Obj<MainMenuStartButton>("MainMenuStartButton", guiObject);

@@ -11,7 +11,7 @@ using UnityEngine;
 public class Session
 {
 	/// <summary>
-	/// Set by the quit command; Program stops reading input.
+	/// Set by the quit command or the game quitting; Program stops reading input.
 	/// </summary>
 	public bool quit { get; private set; }
 
@@ -49,6 +49,8 @@ public class Session
 		try
 		{
 			Run(line.Trim(), output);
+			if (EngineHost.quit)
+				quit = true;
 		}
 		catch (Exception e)
 		{

@@ -22,6 +22,8 @@ namespace UnityEngine
 
 		public static void LoadLevel(string name) { EngineHost.pendingLevel = name; }
 
+		public static void Quit() { EngineHost.quit = true; }
+
 		public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
 
 		public static void ExternalEval(string script) { Debug.Log("ExternalEval: " + script); }

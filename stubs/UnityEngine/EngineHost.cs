@@ -10,6 +10,7 @@ namespace UnityEngine
 	{
 		public static float frameTime = 0.05f;
 		public static readonly List<Exception> exceptions = new List<Exception>();
+		public static bool quit;
 
 		internal static double timeD;
 		internal static int creatingAssets;
@@ -111,6 +112,7 @@ namespace UnityEngine
 			deferred.Clear();
 			exceptions.Clear();
 			pendingLevel = null;
+			quit = false;
 			creatingAssets = 0;
 			Resources.Clear();
 			timeD = 0;

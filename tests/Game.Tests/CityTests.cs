@@ -148,9 +148,14 @@ public class CityTests : Play
 
 		string intro = Do("click ContinueFromEndEraPopupButton", "wait 1", "look");
 		Assert.Contains("scene: ChapterIntro", intro);
-		Assert.Equal(1, PlayerPrefs.GetInt("ShowEnding"));
+		Assert.Contains("Thank you for playing!", intro);
 		Assert.Equal(6, PlayerPrefs.GetInt("UnlockedEraIdx"));
-		Assert.DoesNotContain("exception", end + page + intro);
+		string menu = Do("click ContinueButton", "wait 1", "look", "buttons");
+		Assert.Contains("scene: MainMenu", menu);
+		Assert.DoesNotContain("ContinueRollingSaveButton", menu);
+		Restart();
+		Assert.False(PlayerPrefs.HasKey("ShowEnding"));
+		Assert.DoesNotContain("exception", end + page + intro + menu);
 	}
 
 	[Fact]

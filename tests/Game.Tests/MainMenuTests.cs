@@ -142,9 +142,10 @@ public class MainMenuTests : Play
 	}
 
 	[Fact]
-	public void QuitButtonShowsAndFullscreenButtonHidesOnThisPlatform()
+	public void QuitButtonShowsAndQuitsAndFullscreenButtonHidesOnThisPlatform()
 	{
-		Assert.True(Shown("quitButton"));
 		Assert.False(Shown("FullscreenButton"));
+		Do("click HideLocalizationPanelButton", "click QuitButton");
+		Assert.True(session.quit);
 	}
 }
