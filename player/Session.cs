@@ -276,7 +276,7 @@ public class Session
 	}
 
 	/// <summary>
-	/// The scene's name, then the text of every active, enabled label that shows any.
+	/// The scene's name, the text of every active, enabled label that shows any, then the music playing and heard.
 	/// </summary>
 	void Look(TextWriter output)
 	{
@@ -284,6 +284,11 @@ public class Session
 		foreach (UILabel label in SceneQuery.VisibleLabels())
 		{
 			output.WriteLine(Flatten(label.text));
+		}
+		foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+		{
+			if (source.isPlaying && source.volume > 0f)
+				output.WriteLine("music: " + source.clip.name);
 		}
 	}
 

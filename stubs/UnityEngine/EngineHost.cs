@@ -125,7 +125,6 @@ namespace UnityEngine
 			Input.Set(Vector2.zero, false);
 			Input.NewFrame();
 			Input.NewFrame();
-			AudioSource.played.Clear();
 		}
 
 		// ---- lifecycle

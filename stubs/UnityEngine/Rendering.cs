@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: cameras, renderers, assets, particles, animators, audio and the immediate GUI; values are kept, nothing is drawn or played.
+// Stands in for the Unity engine: cameras, renderers, assets, particles, animators, audio and the immediate GUI; values are kept, nothing is drawn or played; one-shot sounds go to the log.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -143,8 +143,6 @@ namespace UnityEngine
 
 	public sealed class AudioSource : Behaviour
 	{
-		public static readonly List<string> played = new List<string>();
-
 		public float volume = 1f;
 		public AudioClip clip;
 		public bool loop;
@@ -164,7 +162,7 @@ namespace UnityEngine
 
 		public void Stop() { playing = false; }
 
-		public void PlayOneShot(AudioClip clip) { played.Add(clip == null ? null : clip.name); }
+		public void PlayOneShot(AudioClip clip) { Debug.Log("Sound: " + clip.name); }
 	}
 
 	public class GUIStyle { }

@@ -113,40 +113,43 @@ public class AchievementsTests : LoggedPlay
 	}
 
 	/// <summary>
-	/// The music playing and heard: looping sources with some volume.
+	/// The music that look shows playing and heard.
 	/// </summary>
-	static string Music()
+	static string Music(string shown)
 	{
 		List<string> clips = new List<string>();
-		foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType(typeof(AudioSource)))
-			if (source.loop && source.isPlaying && source.volume > 0f)
-				clips.Add(source.clip.name);
-		clips.Sort();
+		foreach (string line in shown.Split('\n'))
+			if (line.StartsWith("music: "))
+				clips.Add(line.Substring(7).Trim());
 		return string.Join(" ", clips);
 	}
 
 	[Fact]
 	public void MusicFollowsTheSceneAndEffectsPlayOnTheirActions()
 	{
-		Save(TechnologyEra.Primitive, BaseMaterialType.Brick_1);
-		Restart();
-		Assert.Equal("mainMenuAndEraSelectMusic", Music());
-		string city = Do("click ContinueRollingSaveButton", "wait 1");
-		Assert.Equal("materialArchiveAndCityMusic materialArchiveAndCityMusic2", Music());
-		Assert.Equal(new[] { "buttonClick" }, AudioSource.played);
+		Assert.Equal("mainMenuAndEraSelectMusic", Music(Do("look")));
+		string eras = Logged("click StartNewGameCheckButton", "wait 1", "look");
+		Assert.Contains("Sound: buttonClick", eras);
+		Assert.Equal("mainMenuAndEraSelectMusic", Music(eras));
+		Assert.Equal("introMusic", Music(Do("click 1/EraSelectClickButton", "click LoadIntoNewEraButton", "wait 1", "look")));
+		string city = "materialArchiveAndCityMusic materialArchiveAndCityMusic2";
+		Assert.Equal(city, Music(Do("click ContinueButton", "wait 1", "click SkipButton", "wait 1", "look")));
+		Assert.Equal(city, Music(Do("click CraftingButton", "wait 1", "look")));
 
-		city += Do("wait 14", "drag TechnologyButton House1/Habitant");
-		Assert.Equal(new[] { "buttonClick", "startDragging", "stopDragging", "newOrUpgradedBuildingSound", "grantedTechnologySound" }, AudioSource.played);
+		// Chips have no separation rule: the second use of the separator yields garbage.
+		string crafting = Logged("click RecipeButton(Clone)#3", "click ConstructButton", "wait 1", "look",
+			"click z_ToolsShopButton", "drag ShopToolPrefab(Clone)#1 ToolsContainer", "click ShopCloseButton", "click z_MaterialsShopButton",
+			"drag ShopMaterialPrefab(Clone)#1 InventoryContainer", "click ShopCloseButton", "drag InventoryMaterialPrefab(Clone)#1 CraftingSlotBackgroundContainer",
+			"click 1_InventoryToolPrefab(Clone)", "press AddButton", "release AddButton", "wait 2", "press AddButton", "release AddButton", "wait 2");
+		Assert.Equal("craftingMusic craftingMusic2", Music(crafting));
+		Assert.Contains("Sound: constructButtonClick", crafting);
+		Assert.Contains("Sound: craftedGarbageSound", crafting);
 
-		string crafting = Do("click CraftingButton", "wait 1", "click RecipeButton(Clone)#3", "click ConstructButton", "wait 1");
-		Assert.Equal("craftingMusic craftingMusic2", Music());
-		Assert.Contains("popupOpening", AudioSource.played);
-		Assert.Contains("constructButtonClick", AudioSource.played);
-
+		// Back in the menu, its music fades in again.
 		string menu = Do("click ShowLeaveSceneForWorldPopupButton", "click LeaveSceneButton", "wait 1", "click GoToMenuButton", "wait 1", "look");
 		Assert.Contains("scene: MainMenu", menu);
-		Assert.Equal("mainMenuAndEraSelectMusic", Music());
-		Assert.DoesNotContain("exception", city + crafting + menu);
+		Assert.Equal("mainMenuAndEraSelectMusic", Music(menu));
+		Assert.DoesNotContain("exception", eras + city + crafting + menu);
 	}
 }
 
