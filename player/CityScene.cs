@@ -180,6 +180,11 @@ public static class CityScene
 		widget.smallSpeechBubble = Kit.PrefabChild("SmallSpeechBubble", widget.gameObject);
 		widget.smallSpeechBubble.AddComponent<Animator>();
 		widget.smallSpeechBubble.AddComponent<BubbleAnimation>().Set("OpenSmall", "CloseSmall");
+		// The reward a dragged technology would bring, on either bubble.
+		widget.largeRewardObject = Kit.PrefabChild("LargeReward", widget.largeSpeechBubble);
+		widget.smallRewardObject = Kit.PrefabChild("SmallReward", widget.smallSpeechBubble);
+		widget.rewardLabels = new UILabel[] { Kit.PrefabChild("Reward", widget.largeRewardObject).AddComponent<UILabel>(),
+			Kit.PrefabChild("Reward", widget.smallRewardObject).AddComponent<UILabel>() };
 		widget.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(widget.PressedSpeechBubble));
 		return widget.gameObject;
 	}

@@ -217,6 +217,7 @@ public class CraftingController : MonoBehaviour
             {
                 RemoveMaterialFromSlot(materialType);
             }
+            UpdateRecipeGridObjects();
         }
     }
 
@@ -1794,6 +1795,7 @@ public class CraftingController : MonoBehaviour
                 {
                     Debug.Log("hacking temperature value");
                     temperature = toolRule.conditionalValue;
+                    gui.SetTemperatureLabel(temperature);
                 }
             }
         }

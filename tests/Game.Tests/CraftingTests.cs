@@ -70,19 +70,21 @@ public class CraftingTests : Play
 		Assert.DoesNotContain("ShopToolPrefab(Clone)#2", tool);
 
 		const string buyWood = "drag ShopMaterialPrefab(Clone)#1 InventoryContainer";
-		Run("click z_MaterialsShopButton");
+		Run("click z_MaterialsShopButton", "drag ShopMaterialPrefab(Clone)#2 InventoryContainer", "click ShopCloseButton", ToChamber, "click z_MaterialsShopButton");
 		for (int i = 0; i < 11; i++)
 			Run(buyWood);
 		string ten = Run("click ShopCloseButton", "look", "buttons");
-		Assert.Contains(Lines("Expenses", "140"), ten);
+		Assert.Contains(Lines("Expenses", "145"), ten);
 		Assert.Contains("InventoryMaterialPrefab(Clone)#10  (Wood)", ten);
+		Assert.Contains("Image_Full#2", ten);
 		Assert.DoesNotContain("z_MaterialsShopButton", ten);
 
-		// A full inventory takes one more back from the chamber by selling it at half its price.
-		string eleventh = Run(ToChamber, "click z_MaterialsShopButton", buyWood, "click ShopCloseButton", "drag 1 InventoryContainer", "look", "buttons");
-		Assert.Contains(Lines("Expenses", "145"), eleventh);
+		// A full inventory takes the water back from the chamber by selling it at half its price; its recipe step goes dark.
+		string eleventh = Run("drag 1 InventoryContainer", "look", "buttons");
+		Assert.Contains(Lines("Expenses", "143"), eleventh);
 		Assert.Contains("InventoryMaterialPrefab(Clone)#10  (Wood)", eleventh);
-		Assert.DoesNotContain("InventoryMaterialPrefab(Clone)#11", eleventh);
+		Assert.DoesNotContain("(Water)", eleventh);
+		Assert.DoesNotContain("Image_Full#2", eleventh);
 	}
 
 	[Fact]
@@ -111,6 +113,11 @@ public class CraftingTests : Play
 		string full = Run("drag InventoryMaterialPrefab(Clone)#3 CraftingSlotBackgroundContainer", ToChamber, "buttons");
 		Assert.Contains("1  (Glass Batch)", full);
 		Assert.Contains("InventoryMaterialPrefab(Clone)  (Coal)", full);
+		// Heat melts the batch; the chamber is set to the step's temperature.
+		string molten = Run("click z_ToolsShopButton", "drag ShopToolPrefab(Clone) ToolsContainer", "click ShopCloseButton",
+			"click 1_InventoryToolPrefab(Clone)", "press AddButton", "wait 12", "release AddButton", "look", "buttons");
+		Assert.Contains("1  (Molten Glass)", molten);
+		Assert.Contains("1500.0 °C", molten);
 		Assert.Contains("1  (Garbage)", Run("drag InventoryMaterialPrefab(Clone) CraftingSlotBackgroundContainer", "buttons"));
 	}
 

@@ -14,7 +14,7 @@ public class TutorialTests : Play
 		"click ShopCloseButton; drag ShopMaterialPrefab(Clone)#1 InventoryContainer; wait 1 => Bought something",
 		"drag ShopMaterialPrefab(Clone)#2 InventoryContainer; drag ShopMaterialPrefab(Clone)#3 InventoryContainer; drag InventoryMaterialPrefab(Clone)#3 TrashButton; wait 1 => Close the shop",
 		"click ShopCloseButton; wait 1 => Look at the dry clay step",
-		"click ContinueButton; click CloseButton; wait 1 => Drag the dry clay and then the water",
+		"click ContinueButton; click CloseButton; wait 1 => Press continue, then drag the dry clay",
 		"click ContinueButton; drag InventoryMaterialPrefab(Clone)#1 CraftingSlotBackgroundContainer; drag InventoryMaterialPrefab(Clone)#1 CraftingSlotBackgroundContainer; wait 2 => You made a wet clay brick",
 		"click ContinueButton; wait 1 => The brick has to dry",
 		"click ContinueButton; wait 1 => Open the tool shop",
@@ -22,7 +22,7 @@ public class TutorialTests : Play
 		"click ShopCloseButton; drag ShopToolPrefab(Clone)#1 ToolsContainer; wait 1 => Close the shop",
 		"click ShopCloseButton; wait 1 => Click the Time tool",
 		"click 1_InventoryToolPrefab(Clone); wait 1 => Hold the plus button",
-		"press AddButton; wait 3; release AddButton; wait 2 => The clay has hardened",
+		"press AddButton; wait 3; release AddButton; wait 2 => The clay has hardened! Press continue, then buy",
 		"click ContinueButton; click z_ToolsShopButton; drag ShopToolPrefab(Clone) ToolsContainer; click ShopCloseButton; click 2_InventoryToolPrefab(Clone); press AddButton; wait 7; release AddButton; wait 2 => You made a clay brick",
 	};
 
