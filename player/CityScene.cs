@@ -32,7 +32,7 @@ public static class CityScene
 		AchievementsPanel.Build(gui, guiObject, gui.ShowAchievementsPanel, gui.HideAchievementsPanel, gui.AchievementsReturnButton);
 
 		// The end-of-era popup: BuildingController fills and shows it, CityGUI closes it.
-		GameObject endEra = Kit.Obj("endEraPopupObject", guiObject, false);
+		GameObject endEra = Kit.Panel(Kit.Obj("endEraPopupObject", guiObject, false), 20);
 		gui.endEraPanel = endEra;
 		Kit.Button("ContinueFromEndEraPopupButton", endEra, gui.ContinueFromEndEraPopup);
 
@@ -40,6 +40,8 @@ public static class CityScene
 		controllerObject.AddComponent<City_GameController>();
 		BuildingController buildings = controllerObject.AddComponent<BuildingController>();
 		buildings.endEraPopupObject = endEra;
+		// Raised until the end-era popup shows; the popups above it still take clicks.
+		buildings.blockPanel = Kit.Blocker(Kit.Obj("blockPanel", uiRoot, false), 10);
 		buildings.endEraCraftingTechsGrid = Kit.Obj<UIGrid>("endEraCraftingTechsGrid", endEra);
 		buildings.endEraCraftedTechPrefab = Kit.Prefab<CraftedTechnologyWidget>("CraftedTechnologyWidget").gameObject;
 		buildings.craftedTechArrowLeft = Kit.Button("ShiftCraftedTechsLeftButton", endEra, buildings.ShiftCraftedTechsLeft).gameObject;
@@ -59,7 +61,7 @@ public static class CityScene
 		Kit.Obj<StarsWidget>("StarsWidget", uiRoot);
 
 		// Shown by AchievementsController for 3 seconds; a click opens the achievement.
-		GameObject unlocked = Kit.Obj("AchievementUnlocked", uiRoot, false);
+		GameObject unlocked = Kit.Panel(Kit.Obj("AchievementUnlocked", uiRoot, false), 20);
 		Kit.Obj<AchievementPopupButton>("AchievementPopupButton", unlocked);
 
 		Kit.Obj<SceneChangeButton>("CraftingButton", uiRoot).levelToLoad = LevelLoader.LevelNames.RecipeSelection;

@@ -35,11 +35,11 @@ public static class EraSelectScene
 		Kit.Button("HideNewGameCheckPopupButton", gui.newGameCheckPopupPanel, gui.HideNewGameCheckPopup);
 
 		// School competition: shown once the competition check is done; its tab slides it up.
-		gui.schoolCompetitionPanel = Kit.Obj("schoolCompetitionPanel", guiObject, false);
-		gui.schoolCompetitionPanel.AddComponent<UIPanel>();
+		// While it is open, the block collider under it covers the rest and closes it when clicked.
+		gui.schoolCompetitionPanel = Kit.Panel(Kit.Obj("schoolCompetitionPanel", guiObject, false), 20);
+		gui.blockCollider = Kit.Blocker(Kit.Button("blockCollider", guiObject, gui.SecondaryCloseSchoolPanel, false).gameObject, 10);
 		gui.competitionParentObject = Kit.Obj("competitionParentObject", gui.schoolCompetitionPanel);
 		Kit.Button("ToggleSlidingButton", gui.competitionParentObject, gui.ToggleSliding);
-		Kit.Button("SecondaryCloseSchoolPanelButton", gui.competitionParentObject, gui.SecondaryCloseSchoolPanel);
 		gui.accumulatedScoreLabel = Kit.Obj<UILabel>("accumulatedScoreLabel", gui.competitionParentObject);
 		gui.competitionTimeObject = Kit.Obj("competitionTimeObject", gui.competitionParentObject, false);
 		gui.competitionTimeObject.AddComponent<TweenAlpha>();
@@ -48,7 +48,7 @@ public static class EraSelectScene
 		gui.highscoreButton = Kit.Button("ShowHighscoreButton", gui.competitionTimeObject, gui.ShowHighscore).gameObject;
 
 		// Score submission prompt: school id input, then confirm and submit.
-		gui.schoolCompetitionWarningPanel = Kit.Obj("schoolCompetitionWarningPanel", guiObject, false);
+		gui.schoolCompetitionWarningPanel = Kit.Panel(Kit.Obj("schoolCompetitionWarningPanel", guiObject, false), 20);
 		gui.schoolTextLabel = Kit.Obj<UILabel>("schoolTextLabel", gui.schoolCompetitionWarningPanel);
 		gui.errorLabel = Kit.Obj<UILabel>("errorLabel", gui.schoolCompetitionWarningPanel);
 		gui.inputField = Kit.Obj<UIInput>("inputField", gui.schoolCompetitionWarningPanel);

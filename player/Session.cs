@@ -85,13 +85,12 @@ public class Session
 		switch (command)
 		{
 		case "click":
-			WithObject(rest, output, go => UICamera.Click(go));
+			// The mouse button is up after a click, a press held before let go.
+			WithObject(rest, output, go => { UICamera.Click(go); EngineHost.SetPointer(ScreenPoint(go), false); });
 			break;
 		case "press":
-			WithObject(rest, output, go => UICamera.Press(go, true));
-			break;
 		case "release":
-			WithObject(rest, output, go => UICamera.Press(go, false));
+			WithObject(rest, output, go => Press(go, command == "press"));
 			break;
 		case "drag":
 			Drag(rest, output);
@@ -131,8 +130,49 @@ public class Session
 			output.WriteLine("error: " + error);
 			return;
 		}
+		Covering(go, output);
 		action(go);
 		EngineHost.Step();
+	}
+
+	/// <summary>
+	/// The active full-screen blocker that lies over the object and takes its input, said when there is one.
+	/// </summary>
+	static GameObject Covering(GameObject go, TextWriter output)
+	{
+		GameObject blocker = UICamera.Blocker(go);
+		if (blocker != null)
+			output.WriteLine("covered: " + go.name + " lies under " + blocker.name);
+		return blocker;
+	}
+
+	/// <summary>
+	/// Where the object is on the screen, through the camera that shows it.
+	/// </summary>
+	static Vector2 ScreenPoint(GameObject go)
+	{
+		Camera camera = go.transform.root.gameObject.name == "UI Root" ? UICamera.mainCamera : Camera.main;
+		if (camera == null)
+			return Vector2.zero;
+		Vector3 screen = camera.WorldToScreenPoint(go.transform.position);
+		return new Vector2(screen.x, screen.y);
+	}
+
+	/// <summary>
+	/// The mouse button goes down over the object and stays down until the release, as the game's
+	/// InputController sees it (held a frame first: a pointer released just before leaves it then).
+	/// </summary>
+	void Press(GameObject go, bool down)
+	{
+		Vector2 position = ScreenPoint(go);
+		if (down)
+		{
+			EngineHost.SetPointer(position, true);
+			EngineHost.Step();
+		}
+		UICamera.Press(go, down);
+		if (!down)
+			EngineHost.SetPointer(position, false);
 	}
 
 	void Drag(string rest, TextWriter output)
@@ -164,31 +204,28 @@ public class Session
 			output.WriteLine("error: " + error);
 			return;
 		}
-		// A drop on a world object (a resident) happens where the pointer is: the game reads the
-		// drop point from InputController, so the pointer goes down there first and up after.
-		bool world = Camera.main != null && surface.transform.root.gameObject.name != "UI Root";
-		if (world && item.transform.root.gameObject.name != "UI Root" && SceneQuery.ComponentOn<UIDragDropItem>(item) == null)
+		if (Covering(item, output) != null)
+		{
+			UICamera.DragAndDrop(item, surface);
+			EngineHost.Step();
+			return;
+		}
+		if (Camera.main != null && item.transform.root.gameObject.name != "UI Root" && surface.transform.root.gameObject.name != "UI Root" && SceneQuery.ComponentOn<UIDragDropItem>(item) == null)
 		{
 			PointerDrag(item, surface);
 			return;
 		}
-		Vector2 position = Vector2.zero;
-		if (world)
-		{
-			Vector3 screen = Camera.main.WorldToScreenPoint(surface.transform.position);
-			position = new Vector2(screen.x, screen.y);
-			EngineHost.SetPointer(position, true);
-			// Held two frames: in the first, a pointer released just before leaves InputController.
-			EngineHost.Step();
-			EngineHost.Step();
-		}
+		// The drop happens where the pointer is (the game reads the drop point from InputController),
+		// so the mouse button is held there through the drag, and goes up after.
+		Vector2 position = ScreenPoint(surface);
+		EngineHost.SetPointer(position, true);
+		// Held two frames: in the first, a pointer released just before leaves InputController.
+		EngineHost.Step();
+		EngineHost.Step();
 		UICamera.DragAndDrop(item, surface);
 		EngineHost.Step();
-		if (world)
-		{
-			EngineHost.SetPointer(position, false);
-			EngineHost.Step();
-		}
+		EngineHost.SetPointer(position, false);
+		EngineHost.Step();
 	}
 
 	/// <summary>
@@ -253,8 +290,13 @@ public class Session
 			output.WriteLine("error: this scene has no main camera");
 			return;
 		}
-		Vector3 screen = Camera.main.WorldToScreenPoint(go.transform.position);
-		Vector2 position = new Vector2(screen.x, screen.y);
+		if (Covering(go, output) != null)
+		{
+			UICamera.Click(go);
+			EngineHost.Step();
+			return;
+		}
+		Vector2 position = ScreenPoint(go);
 		EngineHost.SetPointer(position, true);
 		EngineHost.Step();
 		EngineHost.SetPointer(position, false);

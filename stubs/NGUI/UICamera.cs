@@ -66,6 +66,42 @@ public class UICamera : MonoBehaviour
 		return true;
 	}
 
+	// NGUI's raycast depth: the panel's depth first, then the widget's.
+	static int RaycastDepth(GameObject go)
+	{
+		UIPanel panel = NGUITools.FindInParents<UIPanel>(go);
+		UIWidget widget = NGUITools.GetComp<UIWidget>(go);
+		return (panel != null ? panel.depth * 1000 : 0) + (widget != null ? widget.depth : 0);
+	}
+
+	// The active full-screen collider (a widget anchored to its UI root on every side) that NGUI's raycast
+	// hits before go, and that takes go's input; objects outside that UI lie under it.
+	public static GameObject Blocker(GameObject go)
+	{
+		GameObject top = null;
+		int topDepth = 0;
+		foreach (UIWidget w in Object.FindObjectsOfType<UIWidget>())
+		{
+			Transform root = w.transform.root;
+			if (w.leftAnchor.target != root || w.rightAnchor.target != root || w.bottomAnchor.target != root || w.topAnchor.target != root) continue;
+			if (NGUITools.GetComp<Collider>(w.gameObject) == null || !IsHittable(w.gameObject)) continue;
+			int depth = RaycastDepth(w.gameObject);
+			if (go.transform.root == root && depth <= RaycastDepth(go)) continue;
+			if (top == null || depth > topDepth)
+			{
+				top = w.gameObject;
+				topDepth = depth;
+			}
+		}
+		return top;
+	}
+
+	static GameObject Hit(GameObject go)
+	{
+		GameObject blocker = (go != null) ? Blocker(go) : null;
+		return (blocker != null) ? blocker : go;
+	}
+
 	static void Begin(GameObject go)
 	{
 		currentTouch = new MouseOrTouch();
@@ -75,6 +111,7 @@ public class UICamera : MonoBehaviour
 
 	public static void Click(GameObject go)
 	{
+		go = Hit(go);
 		if (!IsHittable(go)) return;
 		Begin(go);
 		Notify(go, "OnPress", true);
@@ -85,6 +122,7 @@ public class UICamera : MonoBehaviour
 
 	public static void Press(GameObject go, bool pressed)
 	{
+		go = Hit(go);
 		if (pressed)
 		{
 			if (!IsHittable(go)) return;
@@ -108,6 +146,7 @@ public class UICamera : MonoBehaviour
 
 	public static void DragAndDrop(GameObject item, GameObject surface)
 	{
+		item = Hit(item);
 		if (!IsHittable(item)) return;
 		Begin(item);
 		Notify(item, "OnPress", true);
@@ -124,7 +163,7 @@ public class UICamera : MonoBehaviour
 			Vector3 delta = surface.transform.position - dragged.transform.position;
 			Notify(dragged, "OnDrag", new Vector2(delta.x, delta.y));
 		}
-		hoveredObject = surface;
+		hoveredObject = Hit(surface);
 		Notify(dragged, "OnDragEnd", null);
 		Notify(item, "OnPress", false);
 		currentTouch = null;

@@ -1,8 +1,10 @@
-// Stands in for NGUI's UIPanel: its alpha, kept as a value.
+// Stands in for NGUI's UIPanel: its alpha and depth, kept as values.
 using UnityEngine;
 
 public class UIPanel : UIRect
 {
+	public int depth;
+
 	[SerializeField]
 	float mAlpha = 1f;
 

@@ -14,4 +14,9 @@ public abstract class UIRect : MonoBehaviour
 	public AnchorPoint rightAnchor = new AnchorPoint();
 	public AnchorPoint bottomAnchor = new AnchorPoint();
 	public AnchorPoint topAnchor = new AnchorPoint();
+
+	public void SetAnchor(Transform t)
+	{
+		leftAnchor.target = rightAnchor.target = bottomAnchor.target = topAnchor.target = t;
+	}
 }

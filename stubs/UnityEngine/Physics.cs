@@ -3,6 +3,8 @@ namespace UnityEngine
 {
 	public class Collider : Behaviour { }
 
+	public sealed class BoxCollider : Collider { }
+
 	public class Collider2D : Behaviour { }
 
 	public sealed class BoxCollider2D : Collider2D

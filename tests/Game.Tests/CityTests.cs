@@ -92,8 +92,13 @@ public class CityTests : Play
 	[Fact]
 	public void DeliveringATechnologyFulfilsTheNeed()
 	{
-		string wrong = Run(start, brick, new[] { "wait 14", "drag TechnologyButton Habitant#2", "wait 3", "look" });
+		// Held and let go over the list, or dropped on it, it goes back there, and the city pans again.
+		string wrong = Run(start, brick, new[] { "wait 14", "press TechnologyButton", "wait 2", "release TechnologyButton",
+			"drag TechnologyButton TechnologyGrid", "drag TechnologyButton Habitant#2", "wait 3", "look" });
 		Assert.Contains("Clay Brick", wrong);
+		float x = CameraX;
+		Do("drag Slot_Industry_2 Slot_PowerPlant_3");
+		Assert.NotEqual(x, CameraX);
 		Assert.Equal(1000, PlayerPrefs.GetInt("Funds"));
 		Assert.Contains("\"completedAmount\":0}],\"era\":1", PlayerPrefs.GetString("BuildingHistory"));
 
@@ -114,7 +119,8 @@ public class CityTests : Play
 	public void CompletingTheCityEndsTheEra()
 	{
 		string end = Run(start, brick, paper, new[] { "wait 14", "drag TechnologyButton#1 Habitant#1",
-			"drag TechnologyButton#1 Habitant#2", "wait 6", "look" });
+			"drag TechnologyButton#1 Habitant#2", "click CraftingButton", "wait 3", "look" });
+		Assert.Contains("covered: CraftingButton lies under blockPanel", end);
 		int score = PlayerPrefs.GetInt("TotalScore");
 		Assert.Equal(1, PlayerPrefs.GetInt("UnlockedEraIdx"));
 		Assert.Equal("[" + score + "]", PlayerPrefs.GetString("EraScores_Primitive"));

@@ -90,7 +90,13 @@ public class CompetitionTests : Play, IClassFixture<CompetitionServerRun>
 		Assert.Contains(Local.STR["GUI_TimeLeft"] + Environment.NewLine + "13 days 23 hours", open);
 		Assert.Contains("250", open);
 		Assert.Contains("ShowScoreSubmissionPromptButton", open);
-		Assert.DoesNotContain("exception", closed + open);
+
+		// The block collider under the open panel takes the click, and closes the panel.
+		string covered = Do("click 1/EraSelectClickButton", "wait 1", "look");
+		Assert.Contains("covered: EraSelectClickButton lies under blockCollider", covered);
+		Assert.DoesNotContain(Local.STR["Era_Primitive_Description"], covered);
+		Assert.DoesNotContain(Local.STR["GUI_TimeLeft"], covered);
+		Assert.DoesNotContain("exception", closed + open + covered);
 	}
 
 	[Fact]
@@ -141,7 +147,7 @@ public class CompetitionTests : Play, IClassFixture<CompetitionServerRun>
 		Assert.DoesNotContain(Local.STR["GUI_TimeLeft"], panel);
 		Assert.DoesNotContain(Local.STR["GUI_DaysLeft"], panel);
 		Assert.DoesNotContain("ShowScoreSubmissionPromptButton", panel);
-		string era = Do("click 1/EraSelectClickButton", "look");
+		string era = Do("click blockCollider", "wait 1", "click 1/EraSelectClickButton", "look");
 		Assert.Contains(Local.STR["Era_Primitive_Description"], era);
 		Assert.DoesNotContain("exception", panel + era);
 	}
