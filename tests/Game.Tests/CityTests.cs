@@ -92,19 +92,23 @@ public class CityTests : Play
 	[Fact]
 	public void DeliveringATechnologyFulfilsTheNeed()
 	{
-		// Held and let go over the list, or dropped on it, it goes back there, and the city pans again.
-		string wrong = Run(start, brick, new[] { "wait 14", "press TechnologyButton", "wait 2", "release TechnologyButton",
-			"drag TechnologyButton TechnologyGrid", "drag TechnologyButton Habitant#2", "wait 3", "look" });
+		// Held, the needing citizen's bubble previews the reward: the catalog price of bricks less the brick's crafting cost.
+		string held = Run(start, brick, new[] { "wait 14", "press TechnologyButton", "wait 2", "look" });
+		int refund = 250 - PlayerPrefs.GetInt("TechScore_Brick_1");
+		Assert.Contains("\n+" + refund + "\n", held);
+
+		// Let go over the list, or dropped on it, it goes back there, and the city pans again.
+		string wrong = Do("release TechnologyButton", "drag TechnologyButton TechnologyGrid", "drag TechnologyButton Habitant#2", "wait 3", "look");
 		Assert.Contains("Clay Brick", wrong);
+		Assert.DoesNotContain("+" + refund, wrong);
 		float x = CameraX;
 		Do("drag Slot_Industry_2 Slot_PowerPlant_3");
 		Assert.NotEqual(x, CameraX);
 		Assert.Equal(1000, PlayerPrefs.GetInt("Funds"));
 		Assert.Contains("\"completedAmount\":0}],\"era\":1", PlayerPrefs.GetString("BuildingHistory"));
 
-		// Funds rise by the catalog price of bricks less the brick's crafting cost.
+		// Funds rise by that reward.
 		string given = Do("drag TechnologyButton Habitant", "wait 1", "look");
-		int refund = 250 - PlayerPrefs.GetInt("TechScore_Brick_1");
 		Assert.Contains("+ " + refund + "\n", given);
 		Assert.Contains("\n" + (1000 + refund) + "\n", given);
 		Assert.DoesNotContain("Clay Brick", given);
@@ -112,7 +116,7 @@ public class CityTests : Play
 		Assert.StartsWith("[{\"buildingType\":0,\"happiness\":55,\"sustainability\":90,\"showParticles\":false,\"buildingRequirements\":[{\"requiredTechnology\":53,\"requiredAmount\":1,\"completedAmount\":1}]",
 			PlayerPrefs.GetString("BuildingHistory"));
 		Assert.Equal(85, City_GameController.instance.buildingController.averageSustainability);
-		Assert.DoesNotContain("exception", wrong + given);
+		Assert.DoesNotContain("exception", held + wrong + given);
 	}
 
 	[Fact]
