@@ -522,7 +522,7 @@ public class AchievementsController : MonoBehaviour
 		}
 		
 		// the trash achievement
-		if(material == BaseMaterialType.Undefined) // trash man
+		if(material == BaseMaterialType.Garbage) // trash man
 		{
 			string key = "Undefined_Crafted";
 			// The first trash craft only creates the key at 1, so the unlock check runs from the

@@ -49,7 +49,7 @@ public class AchievementsTests : LoggedPlay
 	public void CityChecksAMomentAfterLoadingAndUnlocksEachOnce()
 	{
 		BaseMaterialType brick = BaseMaterialType.Brick_2;
-		Save(TechnologyEra.Medieval, brick, brick, brick, brick, brick);
+		Save(TechnologyEra.Modern, brick, brick, brick, brick, brick, BaseMaterialType.Paper_1, BaseMaterialType.Paper_2);
 		Restart();
 		string loaded = Do("click ContinueRollingSaveButton", "wait 1", "look");
 		Assert.DoesNotContain("The Order of the Masons", loaded);
@@ -63,7 +63,15 @@ public class AchievementsTests : LoggedPlay
 		string again = Logged("click GoToMenuButton", "wait 1", "click ContinueRollingSaveButton", "wait 3", "look");
 		Assert.DoesNotContain("Masons", again);
 		Assert.Equal(100, ProgressionController.get.totalScore);
-		Assert.DoesNotContain("exception", loaded + popup + again);
+
+		// Stone paper, the third kind, crafted by play: back in the city the writer's achievement unlocks.
+		string writer = Do("click CraftingButton", "wait 1", "click RecipeButton(Clone)#5", "click ConstructButton", "wait 1",
+			"click z_MaterialsShopButton", "drag ShopMaterialPrefab(Clone)#1 InventoryContainer", "click z_ToolsShopButton",
+			"drag ShopToolPrefab(Clone) ToolsContainer", "click HideShopButton", "drag InventoryMaterialPrefab(Clone) CraftingSlotBackgroundContainer",
+			"click 1_InventoryToolPrefab(Clone)", "press AddButton", "wait 7", "click TechnologyCompleteButton", "wait 2", "look");
+		Assert.Contains("Paperback Writer" + NL + "+150", writer);
+		Assert.Equal(1, PlayerPrefs.GetInt("Achievement_PaperbackWriter"));
+		Assert.DoesNotContain("exception", loaded + popup + again + writer);
 	}
 
 	[Fact]
@@ -80,7 +88,16 @@ public class AchievementsTests : LoggedPlay
 		Assert.Contains("Oil", crafted);
 		Assert.Contains("Black Gold" + NL + "+50", crafted);
 		Assert.Equal(50, ProgressionController.get.totalScore);
-		Assert.DoesNotContain("exception", crafted);
+
+		// The separator spoils the oil, then the garbage each time again: the 30th garbage unlocks the trash achievement.
+		for (int i = 1; i < 30; i++)
+			crafted += Do("press AddButton", "release AddButton");
+		Assert.DoesNotContain("Number 1", Do("look"));
+		string trash = Do("press AddButton", "release AddButton", "look");
+		Assert.Contains("You're Number 1!" + NL + "+50", trash);
+		Assert.Equal(30, PlayerPrefs.GetInt("Undefined_Crafted"));
+		Assert.Equal(100, ProgressionController.get.totalScore);
+		Assert.DoesNotContain("exception", crafted + trash);
 	}
 
 	[Fact]

@@ -22,10 +22,10 @@ public class RecipeSelectionTests : Play
 		string second = Do("click ShiftRightButton", "look", "buttons");
 		Assert.Contains(string.Join(Environment.NewLine, "Semiconductors", "Batteries", "Solar Panels", "Water", "Locked", "Silicon Semiconductor"), second);
 		Assert.Contains("ShiftLeftButton", second);
-		string last = Do("click ShiftRightButton", "buttons");
-		Assert.Contains("(Locked, Hydrogen Fuel Cell)", last);
+		string last = Do("click ShiftRightButton", "click ShiftRightButton", "buttons");
+		Assert.Contains("(Locked, Neural Implant)", last);
 		Assert.DoesNotContain("ShiftRightButton", last);
-		string back = Do("click ShiftLeftButton", "click ShiftLeftButton", "buttons");
+		string back = Do("click ShiftLeftButton", "click ShiftLeftButton", "click ShiftLeftButton", "buttons");
 		Assert.Contains("(Locked, Red Clay Brick)", back);
 	}
 
