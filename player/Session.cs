@@ -182,7 +182,7 @@ public class Session
 		List<string> tokens = Tokenize(rest);
 		GameObject item = null;
 		GameObject surface = null;
-		string error = "drag needs an object and a surface";
+		string error = "drag needs an object";
 		// Names may hold spaces ("UI Root/..."): without quotes, every split point is tried.
 		for (int split = 1; split < tokens.Count && item == null; split++)
 		{
@@ -201,6 +201,9 @@ public class Session
 				error = i == null ? itemError : surfaceError;
 			}
 		}
+		// With no surface named, the item is dropped over empty space.
+		if (tokens.Count == 1)
+			item = SceneQuery.Find(tokens[0], out error);
 		if (item == null)
 		{
 			output.WriteLine("error: " + error);
@@ -212,14 +215,14 @@ public class Session
 			EngineHost.Step();
 			return;
 		}
-		if (Camera.main != null && item.transform.root.gameObject.name != "UI Root" && surface.transform.root.gameObject.name != "UI Root" && SceneQuery.ComponentOn<UIDragDropItem>(item) == null)
+		if (Camera.main != null && surface != null && item.transform.root.gameObject.name != "UI Root" && surface.transform.root.gameObject.name != "UI Root" && SceneQuery.ComponentOn<UIDragDropItem>(item) == null)
 		{
 			PointerDrag(item, surface);
 			return;
 		}
 		// The drop happens where the pointer is (the game reads the drop point from InputController),
 		// so the mouse button is held there through the drag, and goes up after.
-		Vector2 position = ScreenPoint(surface);
+		Vector2 position = surface != null ? ScreenPoint(surface) : Vector2.zero;
 		EngineHost.SetPointer(position, true);
 		// Held two frames: in the first, a pointer released just before leaves InputController.
 		EngineHost.Step();

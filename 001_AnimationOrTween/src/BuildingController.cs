@@ -222,12 +222,12 @@ public class BuildingController : ObjectController {
 		endEraPopupObject.transform.FindChild("Background_Main/FundsValue").gameObject.GetComponent<UILabel>().text = ProgressionController.get.funds.ToString();
 		endEraPopupObject.transform.FindChild("Background_Main/SustainabilityValue").gameObject.GetComponent<UILabel>().text = averageSustainability.ToString() + "%";
 		TechRecord[] records = ScoreController.get.GetTechRecords();
-		// Widgets from an earlier popup are destroyed. allCraftedTechWidgets is never cleared, so
-		// it still holds those destroyed objects.
+		// Widgets from an earlier popup are destroyed.
 		for(int i = craftedTechWidgets.Count-1; i >= 0; i--) {
 			NGUITools.Destroy(craftedTechWidgets[i]);
 		}
 		craftedTechWidgets = new List<GameObject>();
+		allCraftedTechWidgets = new List<GameObject>();
 		int count = 0;
 		numCraftedTechSets = 0;
 		foreach(TechRecord tech in records) {
@@ -241,11 +241,13 @@ public class BuildingController : ObjectController {
 			allCraftedTechWidgets.Add(go);
 			count++;
 			if (count == 6) {
-				// The set count is only raised after a full six. Example: 12 records give
-				// numCraftedTechSets 2, and the last page, index 2, is empty.
 				numCraftedTechSets++;
 				count = 0;
 			}
+		}
+		// numCraftedTechSets is the last set's index; a full last set raised it one past that.
+		if (count == 0 && numCraftedTechSets > 0) {
+			numCraftedTechSets--;
 		}
 		endEraCraftingTechsGrid.GetComponent<UIGrid>().Reposition();
 		SetupCraftedTechList();
@@ -266,9 +268,12 @@ public class BuildingController : ObjectController {
 		int[] scores = ScoreController.get.GetScoresForEra(City_GameController.instance.currentEra);
 		bool hasScores = (scores.Length > 0);
 		if (hasScores) {
+			endEraPopupObject.transform.FindChild("Background_Top3").gameObject.SetActive(true);
 			// Only three rows exist. A row with no score has its label and value hidden.
 			for(int i = 0; i < 3;i++) {
 				if (i < scores.Length) {
+					endEraPopupObject.transform.FindChild("Background_Top3/" + (i+1).ToString() + "Label").gameObject.SetActive(true);
+					endEraPopupObject.transform.FindChild("Background_Top3/" + (i+1).ToString() + "Value").gameObject.SetActive(true);
 					endEraPopupObject.transform.FindChild("Background_Top3/" + (i+1).ToString() + "Value").gameObject.GetComponent<UILabel>().text = scores[i].ToString();
 				} else {
 					endEraPopupObject.transform.FindChild("Background_Top3/" + (i+1).ToString() + "Label").gameObject.SetActive(false);
@@ -282,8 +287,7 @@ public class BuildingController : ObjectController {
 
 	private void SetupCraftedTechList() {
 		foreach(GameObject go in allCraftedTechWidgets) {
-			// Matching uses Contains, so set 1 also matches names such as "11_0".
-			if (go.name.Contains(currentCraftedTechSet.ToString() + "_")) {
+			if (go.name.StartsWith(currentCraftedTechSet.ToString() + "_")) {
 				go.SetActive(true);
 			} else {
 				go.SetActive(false);

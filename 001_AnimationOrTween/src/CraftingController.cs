@@ -886,9 +886,9 @@ public class CraftingController : MonoBehaviour
             if (materialList.Count <= ruleSetList.Count)
             {
                 bool outcome = false;
-                foreach (BaseMaterialType ruleMaterial in ruleSetList)
+                foreach (BaseMaterialType currentMaterial in materialList)
                 {
-                    if (!materialList.Contains(ruleMaterial))
+                    if (!ruleSetList.Contains(currentMaterial))
                     {
                         outcome = true; ;
                     }
@@ -1743,18 +1743,22 @@ public class CraftingController : MonoBehaviour
 
 
         List<ParticleSystem> allSystems = new List<ParticleSystem>();
+        if (lowTempSystems != null)
         foreach (ParticleSystem ps in lowTempSystems)
         {
             allSystems.Add(ps);
         }
+        if (lowPressureSystems != null)
         foreach (ParticleSystem ps in lowPressureSystems)
         {
             allSystems.Add(ps);
         }
+        if (highPressureSystems != null)
         foreach (ParticleSystem ps in highPressureSystems)
         {
             allSystems.Add(ps);
         }
+        if (timeSystems != null)
         foreach (ParticleSystem ps in timeSystems)
         {
             allSystems.Add(ps);
@@ -1763,6 +1767,7 @@ public class CraftingController : MonoBehaviour
         {
             ps.Clear();
         }
+        if (highTempSystems != null)
         foreach (ParticleEmitter emitter in highTempSystems)
         {
             emitter.ClearParticles();
@@ -1801,14 +1806,17 @@ public class CraftingController : MonoBehaviour
         }
 
         List<ParticleSystem> allSystems = new List<ParticleSystem>();
+        if (lowPressureSystems != null)
         foreach (ParticleSystem ps in lowPressureSystems)
         {
             allSystems.Add(ps);
         }
+        if (highPressureSystems != null)
         foreach (ParticleSystem ps in highPressureSystems)
         {
             allSystems.Add(ps);
         }
+        if (timeSystems != null)
         foreach (ParticleSystem ps in timeSystems)
         {
             allSystems.Add(ps);

@@ -230,11 +230,9 @@ public class CraftingGUI : MonoBehaviour
 	{
 		costLabel.text = value.ToString();
 
-		// StopCoroutine is handed a new enumerator rather than the one already running, so a flash
-		// in progress keeps going and can overlap the new one; both then write fontSize and color
-		// each frame until they finish.
-		StopCoroutine(FlashCostLabel(negative));
-		StartCoroutine(FlashCostLabel(negative));
+		// A flash in progress is stopped by name, so only the new one writes fontSize and color.
+		StopCoroutine("FlashCostLabel");
+		StartCoroutine("FlashCostLabel", negative);
 	}
 
 	private IEnumerator FlashCostLabel(bool negative)

@@ -71,7 +71,7 @@ public class CraftingMaterialObject : UIDragDropItem
 		Sounds.get.PlayStopDragging();
 		// A drop counts as a purchase when it lands on the inventory container itself or on an
 		// inventory item already inside it.
-		if (surface.gameObject.name == "InventoryContainer" || surface.gameObject.name == "InventoryMaterialPrefab(Clone)")
+		if (surface != null && (surface.gameObject.name == "InventoryContainer" || surface.gameObject.name == "InventoryMaterialPrefab(Clone)"))
 		{
 			// The material comes from the controller's dragMaterial, set in StartDragging, not
 			// from this object's own field.

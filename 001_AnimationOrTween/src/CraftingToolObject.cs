@@ -75,7 +75,7 @@ public class CraftingToolObject : UIDragDropItem
 		Sounds.get.PlayStopDragging();
 		this.craftingGUI.HideToolInteractions();
 		// The name check uses Contains, so any inventory tool prefab clone counts as a target.
-		if (surface.gameObject.name == "ToolsContainer" || surface.gameObject.name.Contains("InventoryToolPrefab(Clone)"))
+		if (surface != null && (surface.gameObject.name == "ToolsContainer" || surface.gameObject.name.Contains("InventoryToolPrefab(Clone)")))
 		{
 			// Tutorial step 19 advances only when the tool bought is Time.
 			if (TutorialController.instance.tutorialIsRunning && TutorialController.instance.tutorialIndex == 19 && this.craftingController.dragTool == InteractionToolType.Time)

@@ -17,6 +17,7 @@ public class FollowWorldTarget : MonoBehaviour
 
 		// Projects the target through the main camera to screen space, then back into the UI
 		// camera's world space, so the marker tracks the object on screen.
+		if (nguiCam != null)
 		transform.position = GetWorldPositionFromCameraToCamera(Camera.main, nguiCam, target.transform.position);
 	}
 	

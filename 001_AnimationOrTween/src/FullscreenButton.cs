@@ -21,9 +21,9 @@ public class FullscreenButton : MonoBehaviour {
 			bool use169on4 = false;
 			float ar43 = 4f/3f;
 			float ar169 = 16f/9f;
-			// Searches from the end for a 4:3 or 16:9 mode; index 0 is never checked, and if none
-			// matches, fullscreen is not entered.
-			for(int i = Screen.resolutions.Length-1;i>0;i--){
+			// Searches from the end for a 4:3 or 16:9 mode; if none matches, fullscreen is not
+			// entered.
+			for(int i = Screen.resolutions.Length-1;i>=0;i--){
 				if(Mathf.Approximately((float)Screen.resolutions[i].width/(float)Screen.resolutions[i].height,ar43) || Mathf.Approximately((float)Screen.resolutions[i].width/(float)Screen.resolutions[i].height,ar169)){
 					res = Screen.resolutions[i];
 					use169on4 = true;

@@ -101,6 +101,7 @@ public class LevelLoader : MonoBehaviour
         if (this != instance)
         {
             Destroy(gameObject);
+            return;
         }
 
         // The first setup loads the saved game and runs the scene setup once, since the initial

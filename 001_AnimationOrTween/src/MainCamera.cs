@@ -21,7 +21,7 @@ public class MainCamera : MonoBehaviour
 				_instance = FindObjectOfType(typeof(MainCamera)) as MainCamera;
 				if(_instance == null)
 				{
-					GameObject go = Instantiate(Resources.Load("Stimulate/Prefabs/MainCamera",typeof(MainCamera))) as GameObject;
+					GameObject go = Instantiate(Resources.Load("Stimulate/Prefabs/MainCamera",typeof(GameObject))) as GameObject;
 					_instance = go.GetComponent<MainCamera>();
 					_instance.Init();
 				}

@@ -108,7 +108,7 @@ public class MainMenuGUI : MonoBehaviour {
 		const float idealAspectRatio2 = 16.0f / 9.0f;
 		
 		// To find the *best* resolution for fullscreen, we're going to start at the highest and work our way down until we find one that matches an ideal aspect ratio.
-		for(int i = Screen.resolutions.Length - 1; i > 0; i --)
+		for(int i = Screen.resolutions.Length - 1; i >= 0; i --)
 		{
 			// Width is cast to float first; integer division would give 1 for 1920/1080 instead of
 			// 1.777.

@@ -61,9 +61,7 @@ public class MoneyFeedbackFx : MonoBehaviour
 		{
 			elapsed = Time.time - start;
 			gameObject.transform.position = Vector3.Lerp(intermediatePos, endPos, elapsed/moveTime);
-			// Alpha is divided by effectTime, not moveTime, so it only reaches 0.5 by the end (0.4
-			// / 0.8) before the object is destroyed.
-			myLabel.alpha = Mathf.Lerp(1.0f, 0.0f, elapsed/effectTime);
+			myLabel.alpha = Mathf.Lerp(1.0f, 0.0f, elapsed/moveTime);
 			yield return 0; 
 		} while(elapsed < moveTime );
 

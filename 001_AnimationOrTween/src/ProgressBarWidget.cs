@@ -61,6 +61,8 @@ public class ProgressBarWidget : MonoBehaviour {
 	
 	private List<GameObject> segments = new List<GameObject>();
 	private int lastAmount;
+	private int lastTotal;
+	private string lastHeader;
 	private bool initialSetup;
 
 	public int progressBarWidth = 210;
@@ -69,12 +71,13 @@ public class ProgressBarWidget : MonoBehaviour {
 	
 	public void SetProgress(string header, int amount, int total)
 	{
-		// Skips a rebuild only when amount is unchanged; a new header or total with the same
-		// amount is not applied.
-		if (lastAmount == amount && initialSetup) {
+		// Skips a rebuild only when header, amount and total are unchanged.
+		if (lastAmount == amount && lastTotal == total && lastHeader == header && initialSetup) {
 			return;
 		}
 		lastAmount = amount;
+		lastTotal = total;
+		lastHeader = header;
 		initialSetup = true;
 		
 		ClearSegments();

@@ -5,8 +5,7 @@ public class ProgressionController : MonoBehaviour
 	private static ProgressionController instance = null;
 	public static ProgressionController get { get {
 			if (instance == null) {
-				instance = Resources.Load ("Stimulate/Instantiated/ProgressionController", typeof(ProgressionController)) as ProgressionController;
-				// Init runs on the loaded prefab asset rather than a scene instance.
+				instance = Instantiate (Resources.Load ("Stimulate/Instantiated/ProgressionController", typeof(ProgressionController))) as ProgressionController;
 				instance.Init ();
 			}
 

@@ -65,8 +65,7 @@ public class Sounds : MonoBehaviour
 	// static singleton property
 	private static Sounds instance = null;
 	/// <summary>
-	/// Lazy accessor: if no instance has woken yet, it uses the prefab asset from Resources and
-	/// runs Init on it directly, without instantiating it.
+	/// Lazy accessor: if no instance has woken yet, it instantiates the prefab from Resources.
 	/// </summary>
 	public static Sounds get
 	{
@@ -74,7 +73,7 @@ public class Sounds : MonoBehaviour
 		{
 			if(instance == null)
 			{
-				instance = Resources.Load("Stimulate/Instantiated/Sounds", typeof(Sounds)) as Sounds;
+				instance = Instantiate(Resources.Load("Stimulate/Instantiated/Sounds", typeof(Sounds))) as Sounds;
 				instance.Init();
 			}
 			return instance;
@@ -595,6 +594,10 @@ public class Sounds : MonoBehaviour
 		}
 		
 		// stop playing the tool source
+		if(fxSource.loop)
+		{
+			fxSource.Stop();
+		}
 		fxSource.loop = false;
 		
 		yield return 0;

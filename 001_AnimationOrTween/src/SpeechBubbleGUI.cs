@@ -23,9 +23,7 @@ public class SpeechBubbleGUI : MonoBehaviour
 	public GameObject speechBubbleWidgetPrefab;
 
 	/// <summary>
-	/// Places the new bubble at the UI point over the given world position. It is moved, not
-	/// positioned through SetPosition, so the habitant's first SetPosition sets its depth from
-	/// there.
+	/// Places the new bubble at the UI point over the given world position.
 	/// </summary>
 	public SpeechBubbleWidget AddSpeechBubbleWidgetWorld(Vector2 worldPosition)
 	{

@@ -62,6 +62,10 @@ public class SpeechBubbleWidget : MonoBehaviour
 	
 	public void SetPosition(Vector2 position)
 	{
+		const float SpeechBubbleUpPositionFix = 0.1f;
+		const float SpeechBubbleRightPositionFix = 0.31f;
+		this.gameObject.transform.position = position + new Vector2 (SpeechBubbleRightPositionFix, SpeechBubbleUpPositionFix);
+		
 		// Depth is applied once, on the first placement, so later moves keep the first depth.
 		if (!setDepth)
 		{
@@ -70,12 +74,6 @@ public class SpeechBubbleWidget : MonoBehaviour
 			
 			this.SetRewardLabels(string.Empty);
 		}
-		
-		
-		const float SpeechBubbleUpPositionFix = 0.1f;
-		const float SpeechBubbleRightPositionFix = 0.31f;
-		// The Up constant is added to x and the Right one to y.
-		this.gameObject.transform.position = position + new Vector2 (SpeechBubbleUpPositionFix, SpeechBubbleRightPositionFix);
 	}
 	
 	

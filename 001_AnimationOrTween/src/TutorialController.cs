@@ -398,6 +398,8 @@ public class TutorialController : MonoBehaviour
 			currentTutorialObject.SetActive(true);
 
 			ShowWithDelayAndFade(Globals.tutorialShowDelayTime, 0f);
+
+			SetupTutorialSeventeenSpecifics();
 		}
 
 		if (tutorialIndex == 18)

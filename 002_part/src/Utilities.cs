@@ -259,7 +259,11 @@ public static class Utilities {
                 var transformedBounds = mf.sharedMesh.bounds;
                 transformedBounds.center = mf.transform.TransformPoint(mf.sharedMesh.bounds.center);
 
-                bounds.Encapsulate(transformedBounds);
+                if (bounds.size == Vector3.zero) {
+                    bounds = transformedBounds;
+                } else {
+                    bounds.Encapsulate(transformedBounds);
+                }
             }
         }
 
@@ -268,7 +272,11 @@ public static class Utilities {
                 var transformedBounds = smr.sharedMesh.bounds;
                 transformedBounds.center = smr.transform.TransformPoint(smr.sharedMesh.bounds.center);
 
-                bounds.Encapsulate(transformedBounds);
+                if (bounds.size == Vector3.zero) {
+                    bounds = transformedBounds;
+                } else {
+                    bounds.Encapsulate(transformedBounds);
+                }
             }
         }
 
@@ -455,6 +463,8 @@ public static class Utilities {
 
             if (float.TryParse(numberSection, out number)) {
                 number += 1.0f;
+            } else {
+                return name + "_1";
             }
 
             return name.Substring(0, name.Length - numberSection.Length) + number;
@@ -965,7 +975,7 @@ public static class Utilities {
         }
 
         foreach (Transform child in transform) {
-            child.position = -averageCenter;
+            child.position -= averageCenter;
         }
 
         return averageCenter;
@@ -1002,7 +1012,7 @@ public static class Utilities {
 
         if (denumerator != 0) {
             distance = numerator / denumerator;
-            var dVec = lineVec.normalized * distance;
+            var dVec = lineVec * distance;
             intersectionPoint = linePoint + dVec;
 
             return true;
@@ -1029,7 +1039,7 @@ public static class Utilities {
         var sphereScale = sphere.transform.localScale.x;
 
         sphere.layer = 2;
-        var vertices = sphere.GetComponent<MeshFilter>().mesh.vertices;
+        var vertices = sphere.GetComponent<MeshFilter>().sharedMesh.vertices;
 
 
         for (var i = 0; i < vertices.Length; i++) {
@@ -1064,7 +1074,7 @@ public static class Utilities {
         var sphereScale = sphere.transform.localScale.x;
 
         sphere.layer = 2;
-        var vertices = sphere.GetComponent<MeshFilter>().mesh.vertices;
+        var vertices = sphere.GetComponent<MeshFilter>().sharedMesh.vertices;
 
         for (var i = 0; i < vertices.Length; i++) {
             //vertices of a sphere of scale 1 are equal to a vector with 1 length

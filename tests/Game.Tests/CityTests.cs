@@ -70,6 +70,16 @@ public class CityTests : Play
 		string waited = Run(start, new[] { "wait 14", "look" });
 		Assert.DoesNotContain("I need bricks", waited);
 
+		// The bubble sits right of and above the citizen's top corner, and lower bubbles draw over higher ones.
+		Habitant habitant = GameObject.Find("Habitant").GetComponent<Habitant>();
+		Bounds box = habitant.GetComponent<BoxCollider2D>().bounds;
+		Vector2 corner = MainCamera.instance.WorldPositionFromCameraToCamera(UICamera.mainCamera, new Vector2(box.max.x, box.max.y));
+		Transform bubble = habitant._speechBubbleWidget.transform;
+		Assert.Equal(corner.x + 0.31f, bubble.position.x, 4);
+		Assert.Equal(corner.y + 0.1f, bubble.position.y, 4);
+		UIWidget prefabWidget = SpeechBubbleGUI.instance.speechBubbleWidgetPrefab.GetComponentsInChildren<UIWidget>()[0];
+		Assert.Equal(prefabWidget.depth + Mathf.RoundToInt((13f - bubble.position.y) * 100), bubble.GetComponentsInChildren<UIWidget>()[0].depth);
+
 		Assert.Contains("I need bricks", Do("tap Habitant", "look"));
 		Assert.DoesNotContain("I need bricks", Do("tap Habitant", "look"));
 		string pressed = Do("click SpeechBubbleWidget(Clone)#1", "look");

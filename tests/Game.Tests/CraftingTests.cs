@@ -65,7 +65,13 @@ public class CraftingTests : Play
 	[Fact]
 	public void BuyingRaisesTheCostUpToTenMaterialsAndOneOfEachTool()
 	{
-		string tool = Paper("click z_ToolsShopButton", "drag ShopToolPrefab(Clone)#1 ToolsContainer", "look", "buttons", "click ShopCloseButton");
+		// Dropped over empty space, nothing is bought and the dragged copies go.
+		string dropped = Paper("click z_ToolsShopButton", "drag ShopToolPrefab(Clone)#1", "click ShopCloseButton",
+			"click z_MaterialsShopButton", "drag ShopMaterialPrefab(Clone)#1", "look", "buttons", "click ShopCloseButton");
+		Assert.Contains(Lines("Expenses", "0"), dropped);
+		Assert.DoesNotContain("(Clone)(Clone)", dropped);
+
+		string tool = Run("click z_ToolsShopButton", "drag ShopToolPrefab(Clone)#1 ToolsContainer", "look", "buttons", "click ShopCloseButton");
 		Assert.Contains(Lines("Expenses", "40"), tool);
 		Assert.DoesNotContain("ShopToolPrefab(Clone)#2", tool);
 
