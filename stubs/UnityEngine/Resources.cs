@@ -12,7 +12,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Object> blanks = new Dictionary<string, Object>();
 		static readonly Dictionary<string, Type> componentTypes = new Dictionary<string, Type>();
 
-		static string Folder { get { return Path.Combine(AppContext.BaseDirectory, "001_AnimationOrTween", "Resources"); } }
+		static string Folder { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
 		public static Object Load(string path, Type systemTypeInstance)
 		{
