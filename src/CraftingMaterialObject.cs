@@ -20,15 +20,15 @@ public class CraftingMaterialObject : UIDragDropItem
 	{
 		get
 		{
-			if (this._craftingController == null)
+			if (_craftingController == null)
 			{
-				this._craftingController = GameObject.Find("CraftingController").GetComponent<CraftingController>();
+				_craftingController = GameObject.Find("CraftingController").GetComponent<CraftingController>();
 			}
-			return this._craftingController;
+			return _craftingController;
 		}
 		set
 		{
-			this._craftingController = value;
+			_craftingController = value;
 		}
 	}
 
@@ -36,29 +36,25 @@ public class CraftingMaterialObject : UIDragDropItem
 	{
 		get
 		{
-			if (this._craftingGUI == null)
+			if (_craftingGUI == null)
 			{
-				this._craftingGUI = GameObject.Find("CraftingGUI").GetComponent<CraftingGUI>();
+				_craftingGUI = GameObject.Find("CraftingGUI").GetComponent<CraftingGUI>();
 			}
-			return this._craftingGUI;
+			return _craftingGUI;
 		}
 		set
 		{
-			this._craftingGUI = value;
+			_craftingGUI = value;
 		}
-	}
-
-	public CraftingMaterialObject()
-	{
 	}
 
 	private void OnClick()
 	{
-		if (this.shopGUI == null)
+		if (shopGUI == null)
 		{
-			this.shopGUI = GameObject.Find("ShopGUI").GetComponent<ShopGUI>();
+			shopGUI = GameObject.Find("ShopGUI").GetComponent<ShopGUI>();
 		}
-		this.shopGUI.ShowBuyPopup(this.materialType, false);
+		shopGUI.ShowBuyPopup(materialType, false);
 	}
 
 	/// <summary>
@@ -67,26 +63,26 @@ public class CraftingMaterialObject : UIDragDropItem
 	/// </summary>
 	protected override void OnDragDropRelease(GameObject surface)
 	{
-		this.ShowPriceLabel();
+		ShowPriceLabel();
 		Sounds.get.PlayStopDragging();
 		// A drop counts as a purchase when it lands on the inventory container itself or on an
 		// inventory item already inside it.
-		if (surface != null && (surface.gameObject.name == "InventoryContainer" || surface.gameObject.name == "InventoryMaterialPrefab(Clone)"))
+		if (surface != null && (surface.name == "InventoryContainer" || surface.name == "InventoryMaterialPrefab(Clone)"))
 		{
 			// The material comes from the controller's dragMaterial, set in StartDragging, not
 			// from this object's own field.
-			BaseMaterial material = MaterialsController.get.GetMaterial(this.craftingController.dragMaterial);
-			this.craftingController.IncreaseCost(material.cost);
+			BaseMaterial material = MaterialsController.get.GetMaterial(craftingController.dragMaterial);
+			craftingController.IncreaseCost(material.cost);
 			Sounds.get.PlayPurchaseSound();
-			this.craftingController.AddNewMaterial(this.craftingController.dragMaterial);
-			GfxFeedback.get.AddMoneyFeedback(-material.cost, base.transform.position);
+			craftingController.AddNewMaterial(craftingController.dragMaterial);
+			GfxFeedback.get.AddMoneyFeedback(-material.cost, transform.position);
 			// Tutorial step 11 advances only on a purchase made by dragging into the inventory.
 			if (TutorialController.instance.tutorialIsRunning && TutorialController.instance.tutorialIndex == 11)
 			{
 				TutorialController.instance.MoveToNextTutorialSimple();
 			}
 		}
-		this.craftingGUI.HideMaterialInteractions();
+		craftingGUI.HideMaterialInteractions();
 		// The base release runs last; with cloneOnDrag set, the dragged copy is the one released
 		// here.
 		base.OnDragDropRelease(surface);
@@ -95,39 +91,39 @@ public class CraftingMaterialObject : UIDragDropItem
 	protected override void OnDragDropStart()
 	{
 		Sounds.get.PlayStartDragging();
-		this.HidePricelabel();
-		this.craftingGUI.ShowEmptyMaterialSlot();
+		HidePricelabel();
+		craftingGUI.ShowEmptyMaterialSlot();
 		base.OnDragDropStart();
 	}
 
 	public void HidePricelabel()
 	{
-		this.priceObject.SetActive(false);
+		priceObject.SetActive(false);
 	}
 
 	public void SetupMaterial(BaseMaterialType materialType)
 	{
 		this.materialType = materialType;
 		BaseMaterial material = MaterialsController.get.GetMaterial(materialType);
-		base.gameObject.GetComponent<UISprite>().spriteName = material.iconName;
-		base.gameObject.transform.FindChild("Name").gameObject.GetComponent<UILabel>().text = material.localizedName;
-		base.gameObject.transform.FindChild("CostBackground/CostValue").gameObject.GetComponent<UILabel>().text = material.cost.ToString();
-		UIButton component = base.gameObject.GetComponent<UIButton>();
-		component.normalSprite = (component.hoverSprite = (component.pressedSprite = material.iconName));
+		GetComponent<UISprite>().spriteName = material.iconName;
+		transform.FindChild("Name").gameObject.GetComponent<UILabel>().text = material.localizedName;
+		transform.FindChild("CostBackground/CostValue").gameObject.GetComponent<UILabel>().text = material.cost.ToString();
+		UIButton button = GetComponent<UIButton>();
+		button.normalSprite = button.hoverSprite = button.pressedSprite = material.iconName;
 		// Dragging then moves a clone, so the shop entry stays in its grid.
-		this.cloneOnDrag = true;
+		cloneOnDrag = true;
 	}
 
 	public void ShowPriceLabel()
 	{
-		this.priceObject.SetActive(true);
+		priceObject.SetActive(true);
 	}
 
 	protected override void StartDragging()
 	{
 		// Recorded before the base drag starts, so the drop handler can read which material is in
 		// flight.
-		this.craftingController.dragMaterial = this.materialType;
+		craftingController.dragMaterial = materialType;
 		base.StartDragging();
 	}
 
@@ -137,15 +133,15 @@ public class CraftingMaterialObject : UIDragDropItem
 	/// </summary>
 	private void SetButtonState()
 	{
-		if (base.transform.parent != null && base.transform.parent.gameObject.name == "ShopItemsGrid")
+		if (transform.parent != null && transform.parent.gameObject.name == "ShopItemsGrid")
 		{
-			base.gameObject.GetComponent<UIButton>().isEnabled = !this.craftingController.MaterialsSlotsFull();
+			GetComponent<UIButton>().isEnabled = !craftingController.MaterialsSlotsFull();
 		}
 	}
 
 	protected override void Update()
 	{
-		this.SetButtonState();
+		SetButtonState();
 		base.Update();
 	}
 }

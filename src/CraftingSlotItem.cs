@@ -18,15 +18,15 @@ public class CraftingSlotItem : UIDragDropItem
 	{
 		get
 		{
-			if (this._controller == null)
+			if (_controller == null)
 			{
-				this._controller = GameObject.Find("CraftingController").GetComponent<CraftingController>();
+				_controller = GameObject.Find("CraftingController").GetComponent<CraftingController>();
 			}
-			return this._controller;
+			return _controller;
 		}
 		set
 		{
-			this._controller = value;
+			_controller = value;
 		}
 	}
 
@@ -34,15 +34,15 @@ public class CraftingSlotItem : UIDragDropItem
 	{
 		get
 		{
-			if (this._shopGUI == null)
+			if (_shopGUI == null)
 			{
-				this._shopGUI = GameObject.Find("ShopGUI").GetComponent<ShopGUI>();
+				_shopGUI = GameObject.Find("ShopGUI").GetComponent<ShopGUI>();
 			}
-			return this._shopGUI;
+			return _shopGUI;
 		}
 		set
 		{
-			this._shopGUI = value;
+			_shopGUI = value;
 		}
 	}
 
@@ -50,15 +50,15 @@ public class CraftingSlotItem : UIDragDropItem
 	{
 		get
 		{
-			if (this._craftingGUI == null)
+			if (_craftingGUI == null)
 			{
-				this._craftingGUI = GameObject.Find("CraftingGUI").GetComponent<CraftingGUI>();
+				_craftingGUI = GameObject.Find("CraftingGUI").GetComponent<CraftingGUI>();
 			}
-			return this._craftingGUI;
+			return _craftingGUI;
 		}
 		set
 		{
-			this._craftingGUI = value;
+			_craftingGUI = value;
 		}
 	}
 
@@ -69,7 +69,7 @@ public class CraftingSlotItem : UIDragDropItem
 
 	private void OnClick()
 	{
-		this.shopGUI.ShowInfoPopup(this.material);
+		shopGUI.ShowInfoPopup(material);
 	}
 
 	/// <summary>
@@ -78,119 +78,119 @@ public class CraftingSlotItem : UIDragDropItem
 	/// </summary>
 	protected override void OnDragDropRelease(GameObject surface)
 	{
-		this.shopGUI.HideSellLabelOnTrash();
+		shopGUI.HideSellLabelOnTrash();
 		Sounds.get.PlayStopDragging();
-		this.craftingGUI.HideCraftingSlotDropIndicator();
-		bool flag = false;
+		craftingGUI.HideCraftingSlotDropIndicator();
+		bool keepInSlot = false;
 		// While the tutorial runs, a wet clay brick may be neither sold nor returned, so it always
 		// goes back to its slot.
-		if (this.material == BaseMaterialType.Wet_ClayBrick && TutorialController.instance.tutorialIsRunning)
+		if (material == BaseMaterialType.Wet_ClayBrick && TutorialController.instance.tutorialIsRunning)
 		{
-			flag = true;
+			keepInSlot = true;
 		}
-		if (!this.cloneOnDrag)
+		if (!cloneOnDrag)
 		{
 			// Clears the touch id held during the drag, using int.MinValue.
-			this.mTouchID = -2147483648;
-			if (this.mButton != null)
+			mTouchID = int.MinValue;
+			if (mButton != null)
 			{
-				this.mButton.isEnabled = true;
+				mButton.isEnabled = true;
 			}
-			else if (this.mCollider != null)
+			else if (mCollider != null)
 			{
-				this.mCollider.enabled = true;
+				mCollider.enabled = true;
 			}
-			else if (this.mCollider2D != null)
+			else if (mCollider2D != null)
 			{
-				this.mCollider2D.enabled = true;
+				mCollider2D.enabled = true;
 			}
 			// Sold items are destroyed here, but the code below still runs on this object during
 			// the same call.
-			if (surface != null && surface.gameObject.name == "TrashButton" && !flag)
+			if (surface != null && surface.name == "TrashButton" && !keepInSlot)
 			{
-				this.controller.SellFromCrafting(this.material);
-				this.craftingGUI.ShowMaterialShopButton();
-				NGUITools.Destroy(base.gameObject);
+				controller.SellFromCrafting(material);
+				craftingGUI.ShowMaterialShopButton();
+				NGUITools.Destroy(gameObject);
 			}
 			// The container is found from the drop surface upward, so dropping onto a child of the
 			// inventory still counts.
-			UIDragDropContainer uIDragDropContainer = (!surface) ? null : NGUITools.FindInParents<UIDragDropContainer>(surface);
-			if (uIDragDropContainer != null && uIDragDropContainer.gameObject.name == "InventoryContainer" && !flag)
+			UIDragDropContainer container = surface != null ? NGUITools.FindInParents<UIDragDropContainer>(surface) : null;
+			if (container != null && container.gameObject.name == "InventoryContainer" && !keepInSlot)
 			{
 				// The second argument true is passed when an item goes back to the inventory from
 				// a slot.
-				this.controller.AddNewMaterial(this.material, true);
-				this.craftingGUI.ShowMaterialShopButton();
-				NGUITools.Destroy(base.gameObject);
+				controller.AddNewMaterial(material, true);
+				craftingGUI.ShowMaterialShopButton();
+				NGUITools.Destroy(gameObject);
 			}
 			else
 			{
-				this.craftingGUI.ShowMaterialShopButton();
-				this.mTrans.parent = this.mParent;
+				craftingGUI.ShowMaterialShopButton();
+				mTrans.parent = mParent;
 			}
 			// The parent is recorded again, so grid and table lookups use wherever the item ended
 			// up.
-			this.mParent = this.mTrans.parent;
-			this.mGrid = NGUITools.FindInParents<UIGrid>(this.mParent);
-			this.mTable = NGUITools.FindInParents<UITable>(this.mParent);
-			if (this.mDragScrollView != null)
+			mParent = mTrans.parent;
+			mGrid = NGUITools.FindInParents<UIGrid>(mParent);
+			mTable = NGUITools.FindInParents<UITable>(mParent);
+			if (mDragScrollView != null)
 			{
-				base.StartCoroutine(this.EnableDragScrollView());
+				StartCoroutine(EnableDragScrollView());
 			}
-			NGUITools.MarkParentAsChanged(base.gameObject);
-			if (this.mTable != null)
+			NGUITools.MarkParentAsChanged(gameObject);
+			if (mTable != null)
 			{
-				this.mTable.repositionNow = true;
+				mTable.repositionNow = true;
 			}
-			if (this.mGrid != null)
+			if (mGrid != null)
 			{
-				this.mGrid.repositionNow = true;
+				mGrid.repositionNow = true;
 			}
-			this.OnDragDropEnd();
+			OnDragDropEnd();
 		}
 		else
 		{
-			NGUITools.Destroy(base.gameObject);
+			NGUITools.Destroy(gameObject);
 		}
 	}
 
 	protected override void OnDragDropStart()
 	{
 		Sounds.get.PlayStartDragging();
-		this.craftingGUI.ShowEmptyMaterialSlot();
-		this.shopGUI.ShowSellLabelOnTrash();
-		this.craftingGUI.ShowCraftingSlotDropIndicator();
+		craftingGUI.ShowEmptyMaterialSlot();
+		shopGUI.ShowSellLabelOnTrash();
+		craftingGUI.ShowCraftingSlotDropIndicator();
 		base.OnDragDropStart();
 	}
 
 	public void Setup(BaseMaterialType materialType)
 	{
-		this.material = materialType;
-		BaseMaterial material = MaterialsController.get.GetMaterial(this.material);
-		if (material != null)
+		material = materialType;
+		BaseMaterial baseMaterial = MaterialsController.get.GetMaterial(material);
+		if (baseMaterial != null)
 		{
-			base.gameObject.GetComponentInChildren<UILabel>().text = material.localizedName;
-			base.gameObject.GetComponent<UISprite>().spriteName = material.iconName;
+			gameObject.GetComponentInChildren<UILabel>().text = baseMaterial.localizedName;
+			gameObject.GetComponent<UISprite>().spriteName = baseMaterial.iconName;
 		}
 	}
 
 	public void FullSize()
 	{
-		base.gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-		base.transform.FindChild("Label").localScale = new Vector3(1f, 1f, 1f);
+		transform.localScale = new Vector3(1f, 1f, 1f);
+		transform.FindChild("Label").localScale = new Vector3(1f, 1f, 1f);
 	}
 
 	public void ReduceSize()
 	{
 		// The label is scaled up to offset the half-size parent: 0.5 × 1.8 = 0.9 of its full size.
-		base.gameObject.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
-		base.transform.FindChild("Label").localScale = new Vector3(1.8f, 1.8f, 1.8f);
+		transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
+		transform.FindChild("Label").localScale = new Vector3(1.8f, 1.8f, 1.8f);
 	}
 
 	public void ThirdSize()
 	{
 		// 0.4 × 2.4 = 0.96, which keeps the label near full size at a third of the slot scale.
-		base.gameObject.transform.localScale = new Vector3(0.4f, 0.4f, 0.4f);
-		base.transform.FindChild("Label").localScale = new Vector3(2.4f, 2.4f, 2.4f);
+		transform.localScale = new Vector3(0.4f, 0.4f, 0.4f);
+		transform.FindChild("Label").localScale = new Vector3(2.4f, 2.4f, 2.4f);
 	}
 }

@@ -7,12 +7,12 @@ public class CraftingToolAddButton : CraftingToolButton {
 		// With only a one-shot sound it plays that; if a loop sound exists the one-shot is passed
 		// along with it.
 		if(isPressed){
-			if(t.oneShotSound != null && t.loopSound == null)
-				Sounds.get.PlayOneShotToolSound(t.oneShotSound);
-			else if(t.loopSound != null)
-				Sounds.get.PlayToolSound(t.oneShotSound,t.loopSound);
+			if(tool.oneShotSound != null && tool.loopSound == null)
+				Sounds.get.PlayOneShotToolSound(tool.oneShotSound);
+			else if(tool.loopSound != null)
+				Sounds.get.PlayToolSound(tool.oneShotSound,tool.loopSound);
 
-			controller.ToolAdd(tool);
+			controller.ToolAdd(toolType);
 		}else{
 			// Release is forwarded so the controller can stop what the press started.
 			controller.ToolButtonReleased();

@@ -1,12 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Base class for crafting tool buttons; Setup must be called before a press so tool and t are set.
+/// Base class for crafting tool buttons; Setup must be called before a press so toolType and tool are set.
 /// </summary>
 public class CraftingToolButton : UIButton {
 
-	protected InteractionToolType tool;
-	protected InteractionTool t;
+	protected InteractionToolType toolType;
+	protected InteractionTool tool;
 
 	protected CraftingController _controller;
 	protected CraftingController controller{
@@ -21,7 +21,7 @@ public class CraftingToolButton : UIButton {
 	}
 
 	public void Setup(InteractionToolType type){
-		tool = type;
-		t = InteractionToolsController.get.GetTool (type);
+		toolType = type;
+		tool = InteractionToolsController.get.GetTool (type);
 	}
 }

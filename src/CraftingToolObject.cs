@@ -20,15 +20,15 @@ public class CraftingToolObject : UIDragDropItem
 	{
 		get
 		{
-			if (this._shopGUI == null)
+			if (_shopGUI == null)
 			{
-				this._shopGUI = GameObject.Find("ShopGUI").GetComponent<ShopGUI>();
+				_shopGUI = GameObject.Find("ShopGUI").GetComponent<ShopGUI>();
 			}
-			return this._shopGUI;
+			return _shopGUI;
 		}
 		set
 		{
-			this._shopGUI = value;
+			_shopGUI = value;
 		}
 	}
 
@@ -36,15 +36,15 @@ public class CraftingToolObject : UIDragDropItem
 	{
 		get
 		{
-			if (this._craftingController == null)
+			if (_craftingController == null)
 			{
-				this._craftingController = GameObject.Find("CraftingController").GetComponent<CraftingController>();
+				_craftingController = GameObject.Find("CraftingController").GetComponent<CraftingController>();
 			}
-			return this._craftingController;
+			return _craftingController;
 		}
 		set
 		{
-			this._craftingController = value;
+			_craftingController = value;
 		}
 	}
 
@@ -52,42 +52,42 @@ public class CraftingToolObject : UIDragDropItem
 	{
 		get
 		{
-			if (this._craftingGUI == null)
+			if (_craftingGUI == null)
 			{
-				this._craftingGUI = GameObject.Find("CraftingGUI").GetComponent<CraftingGUI>();
+				_craftingGUI = GameObject.Find("CraftingGUI").GetComponent<CraftingGUI>();
 			}
-			return this._craftingGUI;
+			return _craftingGUI;
 		}
 		set
 		{
-			this._craftingGUI = value;
+			_craftingGUI = value;
 		}
 	}
 
 	private void OnClick()
 	{
-		this.shopGUI.ShowBuyPopup(this.toolType, false);
+		shopGUI.ShowBuyPopup(toolType, false);
 	}
 
 	protected override void OnDragDropRelease(GameObject surface)
 	{
-		this.ShowPriceLabel();
+		ShowPriceLabel();
 		Sounds.get.PlayStopDragging();
-		this.craftingGUI.HideToolInteractions();
+		craftingGUI.HideToolInteractions();
 		// The name check uses Contains, so any inventory tool prefab clone counts as a target.
-		if (surface != null && (surface.gameObject.name == "ToolsContainer" || surface.gameObject.name.Contains("InventoryToolPrefab(Clone)")))
+		if (surface != null && (surface.name == "ToolsContainer" || surface.name.Contains("InventoryToolPrefab(Clone)")))
 		{
 			// Tutorial step 19 advances only when the tool bought is Time.
-			if (TutorialController.instance.tutorialIsRunning && TutorialController.instance.tutorialIndex == 19 && this.craftingController.dragTool == InteractionToolType.Time)
+			if (TutorialController.instance.tutorialIsRunning && TutorialController.instance.tutorialIndex == 19 && craftingController.dragTool == InteractionToolType.Time)
 			{
 				TutorialController.instance.MoveToNextTutorialSimple();
 			}
-			this.craftingController.AddNewTool(this.craftingController.dragTool);
+			craftingController.AddNewTool(craftingController.dragTool);
 			// The controller receives the tool before the purchase is charged; the feedback shows
 			// the cost as a negative amount.
-			this.shopGUI.PurchaseTool(this.craftingController.dragTool);
-			InteractionTool tool = InteractionToolsController.get.GetTool(this.craftingController.dragTool);
-			GfxFeedback.get.AddMoneyFeedback(-tool.cost, base.transform.position);
+			shopGUI.PurchaseTool(craftingController.dragTool);
+			InteractionTool tool = InteractionToolsController.get.GetTool(craftingController.dragTool);
+			GfxFeedback.get.AddMoneyFeedback(-tool.cost, transform.position);
 		}
 		base.OnDragDropRelease(surface);
 	}
@@ -95,54 +95,54 @@ public class CraftingToolObject : UIDragDropItem
 	protected override void OnDragDropStart()
 	{
 		Sounds.get.PlayStartDragging();
-		this.HidePricelabel();
-		this.craftingGUI.ShowEmptyToolSlot();
+		HidePricelabel();
+		craftingGUI.ShowEmptyToolSlot();
 		base.OnDragDropStart();
 	}
 
 	public void HidePricelabel()
 	{
-		this.priceObject.SetActive(false);
+		priceObject.SetActive(false);
 	}
 
 	public void SetupTool(InteractionToolType toolType)
 	{
 		this.toolType = toolType;
 		InteractionTool tool = InteractionToolsController.get.GetTool(toolType);
-		base.gameObject.GetComponent<UISprite>().spriteName = tool.iconName;
-		base.gameObject.transform.FindChild("Name").gameObject.GetComponent<UILabel>().text = string.Empty;
-		base.gameObject.transform.FindChild("CostBackground/CostValue").gameObject.GetComponent<UILabel>().text = tool.cost.ToString();
-		UIButton component = base.gameObject.GetComponent<UIButton>();
-		component.normalSprite = (component.hoverSprite = (component.pressedSprite = tool.iconName));
-		this.cloneOnDrag = true;
+		GetComponent<UISprite>().spriteName = tool.iconName;
+		transform.FindChild("Name").gameObject.GetComponent<UILabel>().text = string.Empty;
+		transform.FindChild("CostBackground/CostValue").gameObject.GetComponent<UILabel>().text = tool.cost.ToString();
+		UIButton button = GetComponent<UIButton>();
+		button.normalSprite = button.hoverSprite = button.pressedSprite = tool.iconName;
+		cloneOnDrag = true;
 		// Sets the state at once, so the entry does not show as buyable for a frame before Update
 		// runs.
-		this.SetButtonState();
+		SetButtonState();
 	}
 
 	public void ShowPriceLabel()
 	{
-		this.priceObject.SetActive(true);
+		priceObject.SetActive(true);
 	}
 
 	protected override void StartDragging()
 	{
-		this.craftingController.dragTool = this.toolType;
+		craftingController.dragTool = toolType;
 		base.StartDragging();
 	}
 
 	private void SetButtonState()
 	{
-		if (base.transform.parent != null && base.transform.parent.gameObject.name == "ShopItemsGrid")
+		if (transform.parent != null && transform.parent.gameObject.name == "ShopItemsGrid")
 		{
 			// A tool can be bought only once, and only while a tool slot is free.
-			base.gameObject.GetComponent<UIButton>().isEnabled = (!this.craftingController.HasTool(this.toolType) && !this.craftingController.ToolSlotsFull());
+			GetComponent<UIButton>().isEnabled = (!craftingController.HasTool(toolType) && !craftingController.ToolSlotsFull());
 		}
 	}
 
 	protected override void Update()
 	{
-		this.SetButtonState();
+		SetButtonState();
 		base.Update();
 	}
 }

@@ -7,7 +7,7 @@ public class CraftingToolResetButton : CraftingToolButton {
 	/// </summary>
 	protected override void OnPress(bool isPressed){
 		if(isPressed){
-			controller.ToolReset(tool);
+			controller.ToolReset(toolType);
 		}
 		base.OnPress (isPressed);
 	}

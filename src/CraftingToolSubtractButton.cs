@@ -7,7 +7,7 @@ public class CraftingToolSubtractButton : CraftingToolButton {
 	/// </summary>
 	protected override void OnPress(bool isPressed){
 		if(isPressed){
-			controller.ToolSubtract(tool);
+			controller.ToolSubtract(toolType);
 		}else{
 			controller.ToolButtonReleased();
 		}

@@ -18,15 +18,15 @@ public class InventoryMaterialObject : UIDragDropItem
 	{
 		get
 		{
-			if (this._controller == null)
+			if (_controller == null)
 			{
-				this._controller = GameObject.Find("CraftingController").GetComponent<CraftingController>();
+				_controller = GameObject.Find("CraftingController").GetComponent<CraftingController>();
 			}
-			return this._controller;
+			return _controller;
 		}
 		set
 		{
-			this._controller = value;
+			_controller = value;
 		}
 	}
 
@@ -34,15 +34,15 @@ public class InventoryMaterialObject : UIDragDropItem
 	{
 		get
 		{
-			if (this._gui == null)
+			if (_gui == null)
 			{
-				this._gui = GameObject.Find("ShopGUI").GetComponent<ShopGUI>();
+				_gui = GameObject.Find("ShopGUI").GetComponent<ShopGUI>();
 			}
-			return this._gui;
+			return _gui;
 		}
 		set
 		{
-			this._gui = value;
+			_gui = value;
 		}
 	}
 
@@ -50,26 +50,26 @@ public class InventoryMaterialObject : UIDragDropItem
 	{
 		get
 		{
-			if (this._craftingGUI == null)
+			if (_craftingGUI == null)
 			{
-				this._craftingGUI = GameObject.Find("CraftingGUI").GetComponent<CraftingGUI>();
+				_craftingGUI = GameObject.Find("CraftingGUI").GetComponent<CraftingGUI>();
 			}
-			return this._craftingGUI;
+			return _craftingGUI;
 		}
 		set
 		{
-			this._craftingGUI = value;
+			_craftingGUI = value;
 		}
 	}
 
 	public void Setup(BaseMaterialType type)
 	{
-		this.materialType = type;
+		materialType = type;
 		BaseMaterial material = MaterialsController.get.GetMaterial(type);
-		base.gameObject.GetComponentInChildren<UILabel>().text = material.localizedName;
-		base.gameObject.GetComponent<UISprite>().spriteName = material.iconName;
-		UIButton component = base.gameObject.GetComponent<UIButton>();
-		component.normalSprite = (component.hoverSprite = (component.pressedSprite = material.iconName));
+		gameObject.GetComponentInChildren<UILabel>().text = material.localizedName;
+		gameObject.GetComponent<UISprite>().spriteName = material.iconName;
+		UIButton button = GetComponent<UIButton>();
+		button.normalSprite = button.hoverSprite = button.pressedSprite = material.iconName;
 	}
 
 	private void OnClick()
@@ -79,99 +79,99 @@ public class InventoryMaterialObject : UIDragDropItem
 		{
 			return;
 		}
-		this.gui.ShowInfoPopup(this.materialType);
+		gui.ShowInfoPopup(materialType);
 	}
 
 	protected override void OnDragDropRelease(GameObject surface)
 	{
-		this.gui.HideSellLabelOnTrash();
+		gui.HideSellLabelOnTrash();
 		Sounds.get.PlayStopDragging();
-		this.craftingGUI.HideCraftingSlotDropIndicator();
-		if (!this.cloneOnDrag)
+		craftingGUI.HideCraftingSlotDropIndicator();
+		if (!cloneOnDrag)
 		{
-			this.mTouchID = -2147483648;
-			if (this.mButton != null)
+			mTouchID = int.MinValue;
+			if (mButton != null)
 			{
-				this.mButton.isEnabled = true;
+				mButton.isEnabled = true;
 			}
-			else if (this.mCollider != null)
+			else if (mCollider != null)
 			{
-				this.mCollider.enabled = true;
+				mCollider.enabled = true;
 			}
-			else if (this.mCollider2D != null)
+			else if (mCollider2D != null)
 			{
-				this.mCollider2D.enabled = true;
+				mCollider2D.enabled = true;
 			}
-			if (surface != null && surface.gameObject.name == "TrashButton")
+			if (surface != null && surface.name == "TrashButton")
 			{
 				// Tutorial step 12 advances when a material is sold from the inventory.
 				if (TutorialController.instance.tutorialIsRunning && TutorialController.instance.tutorialIndex == 12)
 				{
 					TutorialController.instance.MoveToNextTutorialSimple();
 				}
-				this.controller.SellFromInventory(this.materialType);
-				NGUITools.Destroy(base.gameObject);
+				controller.SellFromInventory(materialType);
+				NGUITools.Destroy(gameObject);
 			}
-			UIDragDropContainer uIDragDropContainer = (!surface) ? null : NGUITools.FindInParents<UIDragDropContainer>(surface);
+			UIDragDropContainer container = surface != null ? NGUITools.FindInParents<UIDragDropContainer>(surface) : null;
 			// Tool and shop containers refuse materials; dropping on them sends the item back to
 			// its previous parent.
-			if (uIDragDropContainer != null && uIDragDropContainer.gameObject.name != "ToolsContainer" && uIDragDropContainer.gameObject.name != "ShopContainer")
+			if (container != null && container.gameObject.name != "ToolsContainer" && container.gameObject.name != "ShopContainer")
 			{
-				this.mTrans.parent = ((!(uIDragDropContainer.reparentTarget != null)) ? uIDragDropContainer.transform : uIDragDropContainer.reparentTarget);
-				Vector3 localPosition = this.mTrans.localPosition;
+				mTrans.parent = (container.reparentTarget != null) ? container.reparentTarget : container.transform;
+				Vector3 localPosition = mTrans.localPosition;
 				// z is reset to zero, so the reparented item stays on its panel's layer.
 				localPosition.z = 0f;
-				this.mTrans.localPosition = localPosition;
+				mTrans.localPosition = localPosition;
 			}
 			else
 			{
-				this.mTrans.parent = this.mParent;
+				mTrans.parent = mParent;
 			}
 			// A crafting slot is also a container, so the item is reparented first and moved back
 			// only if the slot rejects it.
-			if (uIDragDropContainer != null && uIDragDropContainer.gameObject.name == "CraftingSlotBackgroundContainer")
+			if (container != null && container.gameObject.name == "CraftingSlotBackgroundContainer")
 			{
 				// A successful slot placement destroys this item; the slot represents the material
 				// from then on.
-				if (this.controller.AddMaterialToSlot(this.materialType, true))
+				if (controller.AddMaterialToSlot(materialType, true))
 				{
-					NGUITools.Destroy(base.gameObject);
-					this.craftingGUI.ShowMaterialShopButton();
+					NGUITools.Destroy(gameObject);
+					craftingGUI.ShowMaterialShopButton();
 				}
 				else
 				{
-					this.mTrans.parent = this.mParent;
+					mTrans.parent = mParent;
 				}
 			}
-			this.mParent = this.mTrans.parent;
-			this.mGrid = NGUITools.FindInParents<UIGrid>(this.mParent);
-			this.mTable = NGUITools.FindInParents<UITable>(this.mParent);
-			if (this.mDragScrollView != null)
+			mParent = mTrans.parent;
+			mGrid = NGUITools.FindInParents<UIGrid>(mParent);
+			mTable = NGUITools.FindInParents<UITable>(mParent);
+			if (mDragScrollView != null)
 			{
-				base.StartCoroutine(this.EnableDragScrollView());
+				StartCoroutine(EnableDragScrollView());
 			}
-			NGUITools.MarkParentAsChanged(base.gameObject);
-			if (this.mTable != null)
+			NGUITools.MarkParentAsChanged(gameObject);
+			if (mTable != null)
 			{
-				this.mTable.repositionNow = true;
+				mTable.repositionNow = true;
 			}
-			if (this.mGrid != null)
+			if (mGrid != null)
 			{
-				this.mGrid.repositionNow = true;
+				mGrid.repositionNow = true;
 			}
-			this.OnDragDropEnd();
+			OnDragDropEnd();
 		}
 		else
 		{
-			NGUITools.Destroy(base.gameObject);
+			NGUITools.Destroy(gameObject);
 		}
 	}
 
 	protected override void OnDragDropStart()
 	{
 		Sounds.get.PlayStartDragging();
-		this.gui.ShowSellLabelOnTrash();
-		this.craftingGUI.ShowCraftingSlotDropIndicator();
+		gui.ShowSellLabelOnTrash();
+		craftingGUI.ShowCraftingSlotDropIndicator();
 		base.OnDragDropStart();
 	}
 }

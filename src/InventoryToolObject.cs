@@ -24,7 +24,7 @@ public class InventoryToolObject : MonoBehaviour
 
 	private UIButton resetButton;
 
-	private InteractionTool t;
+	private InteractionTool tool;
 
 	private bool usingSubtract;
 
@@ -34,15 +34,15 @@ public class InventoryToolObject : MonoBehaviour
 	{
 		get
 		{
-			if (this._gui == null)
+			if (_gui == null)
 			{
-				this._gui = GameObject.Find("ShopGUI").GetComponent<ShopGUI>();
+				_gui = GameObject.Find("ShopGUI").GetComponent<ShopGUI>();
 			}
-			return this._gui;
+			return _gui;
 		}
 		set
 		{
-			this._gui = value;
+			_gui = value;
 		}
 	}
 
@@ -50,15 +50,15 @@ public class InventoryToolObject : MonoBehaviour
 	{
 		get
 		{
-			if (this._craftingController == null)
+			if (_craftingController == null)
 			{
-				this._craftingController = GameObject.Find("CraftingController").GetComponent<CraftingController>();
+				_craftingController = GameObject.Find("CraftingController").GetComponent<CraftingController>();
 			}
-			return this._craftingController;
+			return _craftingController;
 		}
 		set
 		{
-			this._craftingController = value;
+			_craftingController = value;
 		}
 	}
 
@@ -66,31 +66,31 @@ public class InventoryToolObject : MonoBehaviour
 	{
 		get
 		{
-			if (this._scaling == null)
+			if (_scaling == null)
 			{
-				this._scaling = base.gameObject.GetComponent<UIButtonScale>();
+				_scaling = gameObject.GetComponent<UIButtonScale>();
 			}
-			return this._scaling;
+			return _scaling;
 		}
 		set
 		{
-			this._scaling = value;
+			_scaling = value;
 		}
 	}
 
 	public void Setup(InteractionToolType type)
 	{
-		this.toolType = type;
-		this.t = InteractionToolsController.get.GetTool(type);
-		base.transform.FindChild("Active/ToolImage").gameObject.GetComponent<UISprite>().spriteName = this.t.iconName;
-		base.transform.FindChild("Inactive/ToolImage").gameObject.GetComponent<UISprite>().spriteName = this.t.iconName;
+		toolType = type;
+		tool = InteractionToolsController.get.GetTool(type);
+		transform.FindChild("Active/ToolImage").gameObject.GetComponent<UISprite>().spriteName = tool.iconName;
+		transform.FindChild("Inactive/ToolImage").gameObject.GetComponent<UISprite>().spriteName = tool.iconName;
 		// ToolSpecificSetup runs before the active and inactive objects are cached and before they
 		// are first toggled.
-		this.ToolSpecificSetup();
-		this.activeObject = base.transform.FindChild("Active").gameObject;
-		this.inactiveObject = base.transform.FindChild("Inactive").gameObject;
-		this.ButtonActivation(false);
-		this.DisableTool();
+		ToolSpecificSetup();
+		activeObject = transform.FindChild("Active").gameObject;
+		inactiveObject = transform.FindChild("Inactive").gameObject;
+		ButtonActivation(false);
+		DisableTool();
 	}
 
 	private void OnClick()
@@ -102,51 +102,51 @@ public class InventoryToolObject : MonoBehaviour
 		}
 		// A click on an inactive tool switches it on, but not while the shop is open; otherwise it
 		// opens the buy popup, except during the tutorial.
-		if (!this.activeObject.activeSelf && !this.gui.showingShop)
+		if (!activeObject.activeSelf && !gui.showingShop)
 		{
-			this.EnableTool();
+			EnableTool();
 		}
 		else if (!TutorialController.instance.tutorialIsRunning)
 		{
-			this.gui.ShowBuyPopup(this.toolType, false);
+			gui.ShowBuyPopup(toolType, false);
 		}
 	}
 
 	private void ButtonActivation(bool activate)
 	{
 		// While the shop is shown the buttons stay hidden whatever activate says.
-		bool showingShop = this.gui.showingShop;
-		if (this.addButton != null)
+		bool showingShop = gui.showingShop;
+		if (addButton != null)
 		{
 			if (showingShop)
 			{
-				this.addButton.gameObject.SetActive(false);
+				addButton.gameObject.SetActive(false);
 			}
 			else
 			{
-				this.addButton.gameObject.SetActive(activate);
+				addButton.gameObject.SetActive(activate);
 			}
 		}
-		if (this.usingSubtract && this.minusButton != null)
+		if (usingSubtract && minusButton != null)
 		{
 			if (showingShop)
 			{
-				this.minusButton.gameObject.SetActive(false);
+				minusButton.gameObject.SetActive(false);
 			}
 			else
 			{
-				this.minusButton.gameObject.SetActive(activate);
+				minusButton.gameObject.SetActive(activate);
 			}
 		}
-		if (this.usingReset && this.resetButton != null)
+		if (usingReset && resetButton != null)
 		{
 			if (showingShop)
 			{
-				this.resetButton.gameObject.SetActive(false);
+				resetButton.gameObject.SetActive(false);
 			}
 			else
 			{
-				this.resetButton.gameObject.SetActive(activate);
+				resetButton.gameObject.SetActive(activate);
 			}
 		}
 	}
@@ -154,65 +154,65 @@ public class InventoryToolObject : MonoBehaviour
 	public void EnableTool()
 	{
 		// Step 21 advances only when Time is switched on while the wet clay brick is ready.
-		if (this.toolType == InteractionToolType.Time && this.craftingController.wetClayBrickReady && TutorialController.instance.tutorialIndex == 21)
+		if (toolType == InteractionToolType.Time && craftingController.wetClayBrickReady && TutorialController.instance.tutorialIndex == 21)
 		{
 			TutorialController.instance.MoveToNextTutorialSimple();
 		}
-		this.activeObject.SetActive(true);
-		this.inactiveObject.SetActive(false);
+		activeObject.SetActive(true);
+		inactiveObject.SetActive(false);
 		// Hover scaling is switched off while the tool is active and back on in DisableTool.
-		this.scaling.enabled = false;
-		this.craftingController.EnableTool(this);
-		this.ButtonActivation(true);
+		scaling.enabled = false;
+		craftingController.EnableTool(this);
+		ButtonActivation(true);
 	}
 
 	public void DisableTool()
 	{
-		this.activeObject.SetActive(false);
-		this.inactiveObject.SetActive(true);
-		this.scaling.enabled = true;
-		this.ButtonActivation(false);
+		activeObject.SetActive(false);
+		inactiveObject.SetActive(true);
+		scaling.enabled = true;
+		ButtonActivation(false);
 	}
 
 	private void ToolSpecificSetup()
 	{
-		GameObject gameObject = base.transform.FindChild("Active/ResetButton").gameObject;
-		UILabel componentInChildren = gameObject.GetComponentInChildren<UILabel>();
-		this.minusButton = base.transform.FindChild("Active/SubtractButton").gameObject.GetComponent<UIButton>();
-		this.resetButton = gameObject.GetComponent<UIButton>();
-		this.addButton = base.transform.FindChild("Active/AddButton").gameObject.GetComponent<UIButton>();
+		GameObject resetButtonObject = transform.FindChild("Active/ResetButton").gameObject;
+		UILabel resetLabel = resetButtonObject.GetComponentInChildren<UILabel>();
+		minusButton = transform.FindChild("Active/SubtractButton").gameObject.GetComponent<UIButton>();
+		resetButton = resetButtonObject.GetComponent<UIButton>();
+		addButton = transform.FindChild("Active/AddButton").gameObject.GetComponent<UIButton>();
 		// Pressure and Temperature use all three buttons; the reset label shows the value the tool
 		// returns to.
-		if (this.toolType == InteractionToolType.Pressure)
+		if (toolType == InteractionToolType.Pressure)
 		{
-			componentInChildren.text = Globals.pressureToolResetValue.ToString();
-			this.usingReset = (this.usingSubtract = true);
+			resetLabel.text = Globals.pressureToolResetValue.ToString();
+			usingReset = usingSubtract = true;
 			return;
 		}
-		if (this.toolType == InteractionToolType.Temperature)
+		if (toolType == InteractionToolType.Temperature)
 		{
-			componentInChildren.text = Globals.temperatureToolResetValue.ToString();
-			this.usingReset = (this.usingSubtract = true);
+			resetLabel.text = Globals.temperatureToolResetValue.ToString();
+			usingReset = usingSubtract = true;
 			return;
 		}
 		// Time keeps only the add button.
-		if (this.toolType == InteractionToolType.Time)
+		if (toolType == InteractionToolType.Time)
 		{
-			gameObject.SetActive(false);
-			this.minusButton.gameObject.SetActive(false);
+			resetButtonObject.SetActive(false);
+			minusButton.gameObject.SetActive(false);
 			return;
 		}
 		// One-shot tools turn the add button into an on switch with its own sprites.
-		if (this.t.category == InteractionToolCategory.OneShot)
+		if (tool.category == InteractionToolCategory.OneShot)
 		{
-			gameObject.SetActive(false);
-			this.minusButton.gameObject.SetActive(false);
-			this.addButton.normalSprite = (this.addButton.hoverSprite = "BUTTONS_tools_on_up");
-			this.addButton.pressedSprite = "BUTTONS_tools_on_down";
+			resetButtonObject.SetActive(false);
+			minusButton.gameObject.SetActive(false);
+			addButton.normalSprite = addButton.hoverSprite = "BUTTONS_tools_on_up";
+			addButton.pressedSprite = "BUTTONS_tools_on_down";
 			return;
 		}
 		// Types with no branch keep all buttons but leave subtract and reset unused, so
 		// ButtonActivation never shows them.
-		Debug.LogWarning("No specific button setup for tool type " + this.toolType);
+		Debug.LogWarning("No specific button setup for tool type " + toolType);
 	}
 }

@@ -31,15 +31,15 @@ public class RecipeGridObject : MonoBehaviour
 	{
 		get
 		{
-			if (this._controller == null)
+			if (_controller == null)
 			{
-				this._controller = GameObject.Find("CraftingController").GetComponent<CraftingController>();
+				_controller = GameObject.Find("CraftingController").GetComponent<CraftingController>();
 			}
-			return this._controller;
+			return _controller;
 		}
 		set
 		{
-			this._controller = value;
+			_controller = value;
 		}
 	}
 
@@ -49,7 +49,7 @@ public class RecipeGridObject : MonoBehaviour
 		{
 			// False before the first UpdateState call, since the buttons are looked up lazily
 			// there.
-			return this.shownButton != null && this.shownButton.gameObject.activeSelf;
+			return shownButton != null && shownButton.gameObject.activeSelf;
 		}
 	}
 
@@ -60,10 +60,10 @@ public class RecipeGridObject : MonoBehaviour
 		this.i = i;
 		this.j = j;
 		BaseMaterial material = MaterialsController.get.GetMaterial(materialType);
-		UIButton component = base.gameObject.transform.FindChild("Image_Full").gameObject.GetComponent<UIButton>();
-		component.normalSprite = (component.hoverSprite = (component.pressedSprite = material.iconName));
-		component = base.gameObject.transform.FindChild("Image_Empty").gameObject.GetComponent<UIButton>();
-		component.normalSprite = (component.hoverSprite = (component.pressedSprite = material.silhouetteIconName));
+		UIButton button = transform.FindChild("Image_Full").gameObject.GetComponent<UIButton>();
+		button.normalSprite = button.hoverSprite = button.pressedSprite = material.iconName;
+		button = transform.FindChild("Image_Empty").gameObject.GetComponent<UIButton>();
+		button.normalSprite = button.hoverSprite = button.pressedSprite = material.silhouetteIconName;
 	}
 
 	public void SetPreviousNodes(List<RecipeGridObject> previousNodes)
@@ -74,20 +74,20 @@ public class RecipeGridObject : MonoBehaviour
 	public void UpdateState(bool show)
 	{
 		// The buttons are looked up on first use, so UpdateState works even if Setup has not run.
-		if (this.shownButton == null || this.hiddenButton == null)
+		if (shownButton == null || hiddenButton == null)
 		{
-			this.shownButton = base.gameObject.transform.FindChild("Image_Full").gameObject.GetComponent<UIButton>();
-			this.hiddenButton = base.gameObject.transform.FindChild("Image_Empty").gameObject.GetComponent<UIButton>();
+			shownButton = transform.FindChild("Image_Full").gameObject.GetComponent<UIButton>();
+			hiddenButton = transform.FindChild("Image_Empty").gameObject.GetComponent<UIButton>();
 		}
 		if (show)
 		{
-			this.shownButton.gameObject.SetActive(true);
-			this.hiddenButton.gameObject.SetActive(false);
+			shownButton.gameObject.SetActive(true);
+			hiddenButton.gameObject.SetActive(false);
 		}
 		else
 		{
-			this.shownButton.gameObject.SetActive(false);
-			this.hiddenButton.gameObject.SetActive(true);
+			shownButton.gameObject.SetActive(false);
+			hiddenButton.gameObject.SetActive(true);
 		}
 	}
 
@@ -95,6 +95,6 @@ public class RecipeGridObject : MonoBehaviour
 	{
 		Sounds.get.PlayPopupOpening();
 		// The controller receives only the grid position, not the material.
-		this.controller.PressedRecipeButton(this.i, this.j);
+		controller.PressedRecipeButton(i, j);
 	}
 }

@@ -13,12 +13,12 @@ public class ToolIndicator : MonoBehaviour
 
 	public void Setup(InteractionToolType toolType, string sValue)
 	{
-		this.mySprite = base.gameObject.GetComponent<UISprite>();
-		this.myLabel = base.gameObject.GetComponentInChildren<UILabel>();
+		mySprite = GetComponent<UISprite>();
+		myLabel = GetComponentInChildren<UILabel>();
 		this.toolType = toolType;
 		InteractionTool tool = InteractionToolsController.get.GetTool(toolType);
-		this.mySprite.spriteName = tool.iconName;
-		this.myLabel.text = sValue;
+		mySprite.spriteName = tool.iconName;
+		myLabel.text = sValue;
 	}
 
 	/// <summary>
@@ -26,6 +26,6 @@ public class ToolIndicator : MonoBehaviour
 	/// </summary>
 	public void SetValue(string sValue)
 	{
-		this.myLabel.text = sValue;
+		myLabel.text = sValue;
 	}
 }
