@@ -156,9 +156,9 @@ public class BuildingController : ObjectController {
 	public Building AddBuildingToScene(BuildingType type, Vector2 position, bool showParticles = false, bool newBuilding = false) {
 		// The z position is copied from y, so buildings lower on screen get a different depth from
 		// those above them.
-		GameObject obj = (GameObject) GameObject.Instantiate(buildingPrefab, new Vector3(position.x, position.y, position.y), Quaternion.identity);
-		ManageInstantiatedObject(obj);
-		Building building = obj.GetComponent<Building>();
+		GameObject buildingObject = (GameObject) GameObject.Instantiate(buildingPrefab, new Vector3(position.x, position.y, position.y), Quaternion.identity);
+		ManageInstantiatedObject(buildingObject);
+		Building building = buildingObject.GetComponent<Building>();
 
 		Building_Data bd = GetBuildingDataFromTypeAndEra(type, City_GameController.instance.currentEra);
 		// This writes into the shared entry from buildingsData, not a copy, so the requirements
@@ -176,15 +176,15 @@ public class BuildingController : ObjectController {
 	}
 
 	public void CheckForEraChange() {
-		bool animate = true;
+		bool allFullyUpgraded = true;
 		foreach(Building b in buildingsInScene) {
-			// An empty scene leaves animate true, so the era unlocks with no buildings.
+			// An empty scene leaves allFullyUpgraded true, so the era unlocks with no buildings.
 			if (!b.buildingHistory.isFullUpgraded) {
-				animate = false;
+				allFullyUpgraded = false;
 				break;
 			}
 		}
-		if (animate == true) {
+		if (allFullyUpgraded == true) {
 			ProgressionController.get.UnlockEra(City_GameController.instance.currentEra); // stays the same field, cause we never moved forward...
 			if (City_GameController.instance.currentEra == TechnologyEra.FarFuture) {
 				AchievementsController.instance.UnlockedAllEras();
@@ -249,7 +249,7 @@ public class BuildingController : ObjectController {
 		if (count == 0 && numCraftedTechSets > 0) {
 			numCraftedTechSets--;
 		}
-		endEraCraftingTechsGrid.GetComponent<UIGrid>().Reposition();
+		endEraCraftingTechsGrid.Reposition();
 		SetupCraftedTechList();
 
 		endEraPopupObject.transform.FindChild("Background_Main/TechSoldValue").gameObject.GetComponent<UILabel>().text = ScoreController.get.GetTotalNumberOfCraftedTechs().ToString();
@@ -295,8 +295,8 @@ public class BuildingController : ObjectController {
 		}
 		SetupCraftedTechArrows();
 		eraGridObject.GetComponent<UIGrid>().Reposition();
-		endEraCraftingTechsGrid.GetComponent<UIGrid>().Reposition();
-		endEraCraftingTechsGrid.GetComponent<UIGrid>().repositionNow = true;
+		endEraCraftingTechsGrid.Reposition();
+		endEraCraftingTechsGrid.repositionNow = true;
 	}
 
 	public void ShiftCraftedTechsLeft() {

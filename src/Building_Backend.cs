@@ -25,12 +25,12 @@ public class Building_Backend
 	{
 		get
 		{
-			int num = 0;
-			for (int i = 0; i < this.buildingRequirements.Count; i++)
+			int totalRequired = 0;
+			for (int i = 0; i < buildingRequirements.Count; i++)
 			{
-				num += this.buildingRequirements[i].requiredAmount;
+				totalRequired += buildingRequirements[i].requiredAmount;
 			}
-			return num;
+			return totalRequired;
 		}
 	}
 
@@ -38,12 +38,12 @@ public class Building_Backend
 	{
 		get
 		{
-			int num = 0;
-			for (int i = 0; i < this.buildingRequirements.Count; i++)
+			int totalCompleted = 0;
+			for (int i = 0; i < buildingRequirements.Count; i++)
 			{
-				num += this.buildingRequirements[i].completedAmount;
+				totalCompleted += buildingRequirements[i].completedAmount;
 			}
-			return num;
+			return totalCompleted;
 		}
 	}
 
@@ -51,7 +51,7 @@ public class Building_Backend
 	{
 		get
 		{
-			return this.getTotalBuildCompleted >= this.getTotalBuildRequirements;
+			return getTotalBuildCompleted >= getTotalBuildRequirements;
 		}
 	}
 
@@ -61,16 +61,16 @@ public class Building_Backend
 
 	public Building_Backend(Building_Backend bb)
 	{
-		this.buildingType = bb.buildingType;
-		this.happiness = bb.happiness;
-		this.sustainability = bb.sustainability;
-		this.era = bb.era;
+		buildingType = bb.buildingType;
+		happiness = bb.happiness;
+		sustainability = bb.sustainability;
+		era = bb.era;
 		// The new list holds the same requirement objects, so progress changes show in both
 		// buildings.
-		this.buildingRequirements = new List<Building_Requirement>(bb.buildingRequirements);
-		this.habitantState = bb.habitantState;
-		this.habitantDesire = bb.habitantDesire;
-		this.showParticles = bb.showParticles;
+		buildingRequirements = new List<Building_Requirement>(bb.buildingRequirements);
+		habitantState = bb.habitantState;
+		habitantDesire = bb.habitantDesire;
+		showParticles = bb.showParticles;
 	}
 
 	public Building_Backend(BuildingType buildingType, TechnologyEra era)
@@ -81,9 +81,9 @@ public class Building_Backend
 
 	public void SetupBuildingDefaultStartingValues()
 	{
-		this.happiness = Globals.buildingStartingHappiness;
-		this.sustainability = Globals.buildingStartingSustainability;
-		this.era = TechnologyEra.Primitive;
+		happiness = Globals.buildingStartingHappiness;
+		sustainability = Globals.buildingStartingSustainability;
+		era = TechnologyEra.Primitive;
 	}
 
 	/// <summary>
@@ -91,19 +91,19 @@ public class Building_Backend
 	/// </summary>
 	public void UpdateBuildingData(Building_Data bd)
 	{
-		List<Building_Requirement> list = new List<Building_Requirement>();
-		foreach (Building_Requirement current in bd.buildingRequirements)
+		List<Building_Requirement> requirements = new List<Building_Requirement>();
+		foreach (Building_Requirement requirement in bd.buildingRequirements)
 		{
-			list.Add(new Building_Requirement(current.requiredTechnology, current.requiredAmount, current.completedAmount));
+			requirements.Add(new Building_Requirement(requirement.requiredTechnology, requirement.requiredAmount, requirement.completedAmount));
 		}
-		this.buildingRequirements = list;
-		this.buildingType = bd.buildingType;
-		this.era = bd.era;
+		buildingRequirements = requirements;
+		buildingType = bd.buildingType;
+		era = bd.era;
 	}
 
 	public void UpdateModifiers(BaseTechnology bt)
 	{
-		this.UpdateModifiers(bt.happinessModifier, bt.sustainabilityModifier);
+		UpdateModifiers(bt.happinessModifier, bt.sustainabilityModifier);
 	}
 
 	/// <summary>
@@ -111,8 +111,8 @@ public class Building_Backend
 	/// </summary>
 	public void UpdateModifiers(int happinessModifier, int sustainabilityModifier)
 	{
-		this.happiness = Mathf.Clamp(this.happiness + happinessModifier, 0, 100);
-		this.sustainability = Mathf.Clamp(this.sustainability + sustainabilityModifier, 0, 100);
+		happiness = Mathf.Clamp(happiness + happinessModifier, 0, 100);
+		sustainability = Mathf.Clamp(sustainability + sustainabilityModifier, 0, 100);
 	}
 
 	/// <summary>
@@ -120,7 +120,7 @@ public class Building_Backend
 	/// </summary>
 	public Building_Requirement GetBuildingRequirementFromTechnology(BaseTechnologyCategory btc)
 	{
-		return this.buildingRequirements.Find((Building_Requirement b) => b.requiredTechnology == btc);
+		return buildingRequirements.Find((Building_Requirement b) => b.requiredTechnology == btc);
 	}
 
 	/// <summary>
@@ -129,19 +129,19 @@ public class Building_Backend
 	public BaseTechnologyCategory GetRandomUnfinishedTechnology(BaseTechnologyCategory previous)
 	{
 		BaseTechnologyCategory baseTechnologyCategory = BaseTechnologyCategory.None;
-		List<Building_Requirement> list = new List<Building_Requirement>(this.buildingRequirements.FindAll((Building_Requirement b) => b.requiredAmount > b.completedAmount));
-		if (list.Count >= 1)
+		List<Building_Requirement> unfinished = buildingRequirements.FindAll((Building_Requirement b) => b.requiredAmount > b.completedAmount);
+		if (unfinished.Count >= 1)
 		{
-			baseTechnologyCategory = list[UnityEngine.Random.Range(0, list.Count)].requiredTechnology;
+			baseTechnologyCategory = unfinished[UnityEngine.Random.Range(0, unfinished.Count)].requiredTechnology;
 			// With two or more choices, it draws again until the pick differs from previous, so
 			// the same category never repeats twice in a row.
-			if (list.Count > 1 && previous != BaseTechnologyCategory.None)
+			if (unfinished.Count > 1 && previous != BaseTechnologyCategory.None)
 			{
-				Debug.Log("available count " + list.Count);
+				Debug.Log("available count " + unfinished.Count);
 				Debug.Log("previous " + previous);
 				do
 				{
-					baseTechnologyCategory = list[UnityEngine.Random.Range(0, list.Count)].requiredTechnology;
+					baseTechnologyCategory = unfinished[UnityEngine.Random.Range(0, unfinished.Count)].requiredTechnology;
 					Debug.Log("attempt -> " + baseTechnologyCategory);
 				}
 				while (baseTechnologyCategory == previous);

@@ -254,8 +254,8 @@ public class CityGUI : MonoBehaviour {
         foreach (AchievementData data in AchievementsEditor.instance.achievements)
         {
             GameObject go = NGUITools.AddChild(achievementsOverviewGrid.gameObject, achievementButtonPrefab);
-            AchievementButton goAchievementButton = go.GetComponent<AchievementButton>();
-            goAchievementButton.Setup(data, this);
+            AchievementButton achievementButton = go.GetComponent<AchievementButton>();
+            achievementButton.Setup(data, this);
         }
 
         // The grid is repositioned once after all children are added.

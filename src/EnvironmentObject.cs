@@ -35,11 +35,11 @@ public class EnvironmentObject : MonoBehaviour
 	/// <summary>
 	/// Shows or hides every sprite of the object and its children.
 	/// </summary>
-	public virtual void SetEnvironmentObjectState(bool b)
+	public virtual void SetEnvironmentObjectState(bool visible)
 	{
 		foreach(SpriteRenderer sr in GetComponentsInChildren<SpriteRenderer>())
 		{
-			sr.enabled = b;
+			sr.enabled = visible;
 		}
 	}
 

@@ -35,10 +35,10 @@ public class EnvironmentObject_clickable : EnvironmentObject
 	/// <summary>
 	/// A hidden object is not clickable.
 	/// </summary>
-	public override void SetEnvironmentObjectState(bool b)
+	public override void SetEnvironmentObjectState(bool visible)
 	{
-		base.SetEnvironmentObjectState(b);
-		clickable.isEnabled = b;
+		base.SetEnvironmentObjectState(visible);
+		clickable.isEnabled = visible;
 	}
 
 	protected virtual void ClickedObject(InputContainer ic)

@@ -419,8 +419,8 @@ public class Habitant : EnvironmentObject_clickable
     /// </summary>
     private void FadeAllIn(float time, Color color, GameObject go, Action callback)
     {
-        SpriteRenderer[] objects = go.GetComponentsInChildren<SpriteRenderer>();
-        foreach (SpriteRenderer sr in objects)
+        SpriteRenderer[] renderers = go.GetComponentsInChildren<SpriteRenderer>();
+        foreach (SpriteRenderer sr in renderers)
         {
             FadeSpriteIn(time, color, sr, callback);
         }
@@ -428,8 +428,8 @@ public class Habitant : EnvironmentObject_clickable
 
     private void FadeAllOut(float time, Color color, GameObject go, Action callback)
     {
-        SpriteRenderer[] objects = go.GetComponentsInChildren<SpriteRenderer>();
-        foreach (SpriteRenderer sr in objects)
+        SpriteRenderer[] renderers = go.GetComponentsInChildren<SpriteRenderer>();
+        foreach (SpriteRenderer sr in renderers)
         {
             FadeSpriteOut(time, color, sr, callback);
         }
@@ -452,9 +452,9 @@ public class Habitant : EnvironmentObject_clickable
 
         // The top-right corner of the collider in world space anchors the speech bubble, converted
         // into UI camera coordinates.
-        BoxCollider2D playAreaBounds = GetComponent<BoxCollider2D>();
-        Vector2 leftTop = new Vector2(playAreaBounds.bounds.max.x, playAreaBounds.bounds.max.y);
-        _speechBubbleWidget.SetPosition(MainCamera.instance.WorldPositionFromCameraToCamera(UICamera.mainCamera, leftTop));
+        BoxCollider2D habitantCollider = GetComponent<BoxCollider2D>();
+        Vector2 topRight = new Vector2(habitantCollider.bounds.max.x, habitantCollider.bounds.max.y);
+        _speechBubbleWidget.SetPosition(MainCamera.instance.WorldPositionFromCameraToCamera(UICamera.mainCamera, topRight));
     }
 
     /// <summary>
@@ -462,10 +462,10 @@ public class Habitant : EnvironmentObject_clickable
     /// </summary>
     public void UpdatePosition()
     {
-        BoxCollider2D playAreaBounds = GetComponent<BoxCollider2D>();
+        BoxCollider2D habitantCollider = GetComponent<BoxCollider2D>();
 
-        Vector2 leftTop = new Vector2(playAreaBounds.bounds.max.x, playAreaBounds.bounds.max.y);
-        _speechBubbleWidget.SetPosition(MainCamera.instance.WorldPositionFromCameraToCamera(UICamera.mainCamera, leftTop));
+        Vector2 topRight = new Vector2(habitantCollider.bounds.max.x, habitantCollider.bounds.max.y);
+        _speechBubbleWidget.SetPosition(MainCamera.instance.WorldPositionFromCameraToCamera(UICamera.mainCamera, topRight));
     }
 
     protected BaseTechnologyCategory GetBuildingNeed()
@@ -603,171 +603,171 @@ public class Habitant : EnvironmentObject_clickable
     {
         CitizenData data = CitizensController.@get.GetCitizenData(parentBuilding.buildingData.era, parentBuilding.buildingHistory.buildingType);
 
-        SpriteRenderer[] psArr = gameObject.GetComponentsInChildren<SpriteRenderer>();
+        SpriteRenderer[] renderers = gameObject.GetComponentsInChildren<SpriteRenderer>();
 
         if (data != null)
         {
             if (data.torso != null)
             {
-                foreach (SpriteRenderer ps in psArr)
+                foreach (SpriteRenderer sr in renderers)
                 {
-                    if (ps.gameObject.name.Contains("torso"))
+                    if (sr.gameObject.name.Contains("torso"))
                     {
-                        ps.sprite = data.torso;
+                        sr.sprite = data.torso;
                     }
                 }
             }
 
             if (data.head != null)
             {
-                foreach (SpriteRenderer ps in psArr)
+                foreach (SpriteRenderer sr in renderers)
                 {
-                    if (ps.gameObject.name.Contains("head"))
+                    if (sr.gameObject.name.Contains("head"))
                     {
-                        ps.sprite = data.head;
+                        sr.sprite = data.head;
                     }
                 }
             }
 
             if (data.frontUpperArm != null)
             {
-                foreach (SpriteRenderer ps in psArr)
+                foreach (SpriteRenderer sr in renderers)
                 {
-                    if (ps.gameObject.name.Contains("front_upper_arm"))
+                    if (sr.gameObject.name.Contains("front_upper_arm"))
                     {
-                        ps.sprite = data.frontUpperArm;
+                        sr.sprite = data.frontUpperArm;
                     }
                 }
             }
 
             if (data.frontLowerArm != null)
             {
-                foreach (SpriteRenderer ps in psArr)
+                foreach (SpriteRenderer sr in renderers)
                 {
-                    if (ps.gameObject.name.Contains("front_lower_arm"))
+                    if (sr.gameObject.name.Contains("front_lower_arm"))
                     {
-                        ps.sprite = data.frontLowerArm;
+                        sr.sprite = data.frontLowerArm;
                     }
                 }
             }
 
             if (data.frontHand != null)
             {
-                foreach (SpriteRenderer ps in psArr)
+                foreach (SpriteRenderer sr in renderers)
                 {
-                    if (ps.gameObject.name.Contains("front_hand"))
+                    if (sr.gameObject.name.Contains("front_hand"))
                     {
-                        ps.sprite = data.frontHand;
+                        sr.sprite = data.frontHand;
                     }
                 }
             }
 
             if (data.frontLowerLeg != null)
             {
-                foreach (SpriteRenderer ps in psArr)
+                foreach (SpriteRenderer sr in renderers)
                 {
-                    if (ps.gameObject.name.Contains("front_lower_leg"))
+                    if (sr.gameObject.name.Contains("front_lower_leg"))
                     {
-                        ps.sprite = data.frontLowerLeg;
+                        sr.sprite = data.frontLowerLeg;
                     }
                 }
             }
 
             if (data.frontUpperLeg != null)
             {
-                foreach (SpriteRenderer ps in psArr)
+                foreach (SpriteRenderer sr in renderers)
                 {
-                    if (ps.gameObject.name.Contains("front_upper_leg"))
+                    if (sr.gameObject.name.Contains("front_upper_leg"))
                     {
-                        ps.sprite = data.frontUpperLeg;
+                        sr.sprite = data.frontUpperLeg;
                     }
                 }
             }
 
             if (data.frontFoot != null)
             {
-                foreach (SpriteRenderer ps in psArr)
+                foreach (SpriteRenderer sr in renderers)
                 {
-                    if (ps.gameObject.name.Contains("front_foot"))
+                    if (sr.gameObject.name.Contains("front_foot"))
                     {
-                        ps.sprite = data.frontFoot;
+                        sr.sprite = data.frontFoot;
                     }
                 }
             }
 
             if (data.butt != null)
             {
-                foreach (SpriteRenderer ps in psArr)
+                foreach (SpriteRenderer sr in renderers)
                 {
-                    if (ps.gameObject.name.Contains("butt"))
+                    if (sr.gameObject.name.Contains("butt"))
                     {
-                        ps.sprite = data.butt;
+                        sr.sprite = data.butt;
                     }
                 }
             }
 
             if (data.backHand != null)
             {
-                foreach (SpriteRenderer ps in psArr)
+                foreach (SpriteRenderer sr in renderers)
                 {
-                    if (ps.gameObject.name.Contains("back_hand"))
+                    if (sr.gameObject.name.Contains("back_hand"))
                     {
-                        ps.sprite = data.backHand;
+                        sr.sprite = data.backHand;
                     }
                 }
             }
 
             if (data.backUpperArm != null)
             {
-                foreach (SpriteRenderer ps in psArr)
+                foreach (SpriteRenderer sr in renderers)
                 {
-                    if (ps.gameObject.name.Contains("back_upper_arm"))
+                    if (sr.gameObject.name.Contains("back_upper_arm"))
                     {
-                        ps.sprite = data.backUpperArm;
+                        sr.sprite = data.backUpperArm;
                     }
                 }
             }
 
             if (data.backLowerArm != null)
             {
-                foreach (SpriteRenderer ps in psArr)
+                foreach (SpriteRenderer sr in renderers)
                 {
-                    if (ps.gameObject.name.Contains("back_lower_arm"))
+                    if (sr.gameObject.name.Contains("back_lower_arm"))
                     {
-                        ps.sprite = data.backLowerArm;
+                        sr.sprite = data.backLowerArm;
                     }
                 }
             }
 
             if (data.backFoot != null)
             {
-                foreach (SpriteRenderer ps in psArr)
+                foreach (SpriteRenderer sr in renderers)
                 {
-                    if (ps.gameObject.name.Contains("back_foot"))
+                    if (sr.gameObject.name.Contains("back_foot"))
                     {
-                        ps.sprite = data.backFoot;
+                        sr.sprite = data.backFoot;
                     }
                 }
             }
 
             if (data.backLowerLeg != null)
             {
-                foreach (SpriteRenderer ps in psArr)
+                foreach (SpriteRenderer sr in renderers)
                 {
-                    if (ps.gameObject.name.Contains("back_lower_leg"))
+                    if (sr.gameObject.name.Contains("back_lower_leg"))
                     {
-                        ps.sprite = data.backLowerLeg;
+                        sr.sprite = data.backLowerLeg;
                     }
                 }
             }
 
             if (data.backUpperLeg != null)
             {
-                foreach (SpriteRenderer ps in psArr)
+                foreach (SpriteRenderer sr in renderers)
                 {
-                    if (ps.gameObject.name.Contains("back_upper_leg"))
+                    if (sr.gameObject.name.Contains("back_upper_leg"))
                     {
-                        ps.sprite = data.backUpperLeg;
+                        sr.sprite = data.backUpperLeg;
                     }
                 }
             }

@@ -54,11 +54,11 @@ public class Habitant_Speechbubble : EnvironmentObject
         }
     }
 
-    public void SetSpeechBubbleVisibility(bool b)
+    public void SetSpeechBubbleVisibility(bool visible)
     {
-        SetEnvironmentObjectState(b);
+        SetEnvironmentObjectState(visible);
         
-        objectSprite.enabled = b;
+        objectSprite.enabled = visible;
     }
 
     public void SetObjectSprite(Sprite sprite)
@@ -66,7 +66,7 @@ public class Habitant_Speechbubble : EnvironmentObject
         objectSprite.sprite = sprite;
     }
 
-    public void SetObjectLabel(string s)
+    public void SetObjectLabel(string label)
     {
     }
 }

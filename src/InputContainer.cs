@@ -8,12 +8,12 @@ public class InputContainer
 {
 	public enum InputState { NONE, DOWN, HOLD, RELEASE };
 	 
-	public InputContainer.InputState inputState;
+	public InputState inputState;
 	
 	public InputContainer(Vector2 position, Touch? touch)
 	{
 		// Every pointer starts as DOWN with no movement, since previous equals current.
-		inputState = InputContainer.InputState.DOWN;
+		inputState = InputState.DOWN;
 		
 		this.position = position;
 		previousPosition = position;
@@ -43,7 +43,7 @@ public class InputContainer
 
 	public void Update()
 	{		
-		if(inputState == InputContainer.InputState.RELEASE || inputState == InputContainer.InputState.NONE)
+		if(inputState == InputState.RELEASE || inputState == InputState.NONE)
 		{
 			// A released container removes itself from the controller list and becomes NONE.
 			if(inputs.Contains(this))
@@ -51,7 +51,7 @@ public class InputContainer
 				inputs.Remove(this);
 			}
 			
-			inputState = InputContainer.InputState.NONE;
+			inputState = InputState.NONE;
 		}
 		else
 		{
@@ -73,15 +73,15 @@ public class InputContainer
 		
 		if(Input.GetMouseButtonDown(0))
 		{
-			inputState = InputContainer.InputState.DOWN;
+			inputState = InputState.DOWN;
 		}
 		else if(Input.GetMouseButton(0))
 		{
-			inputState = InputContainer.InputState.HOLD;
+			inputState = InputState.HOLD;
 		}
 		else if(Input.GetMouseButtonUp(0))
 		{
-			inputState = InputContainer.InputState.RELEASE;
+			inputState = InputState.RELEASE;
 		}
 	}
 	
@@ -92,18 +92,18 @@ public class InputContainer
 		switch(touch.phase)
 		{
 		case TouchPhase.Began:
-			inputState = InputContainer.InputState.DOWN;
+			inputState = InputState.DOWN;
 			previousPosition = position;
 			break;
 			
 		case TouchPhase.Canceled:
 		case TouchPhase.Ended:
-			inputState = InputContainer.InputState.RELEASE;
+			inputState = InputState.RELEASE;
 			break;
 			
 		case TouchPhase.Moved:
 		case TouchPhase.Stationary:
-			inputState = InputContainer.InputState.HOLD;
+			inputState = InputState.HOLD;
 			break;
 		}
 	}

@@ -90,16 +90,16 @@ public class InputController : MonoBehaviour
 			{
 				// Touches are matched to containers by finger id so each finger keeps its own
 				// container.
-				var i = inputs.Find(delegate(InputContainer obj){return obj.touch.fingerId == t.fingerId;});
+				var existing = inputs.Find(delegate(InputContainer obj){return obj.touch.fingerId == t.fingerId;});
 				
-				if(i == null)
+				if(existing == null)
 				{
-					InputContainer g = new InputContainer(t);
-					inputs.Add(g);
+					InputContainer newContainer = new InputContainer(t);
+					inputs.Add(newContainer);
 				}
 				else
 				{
-					i.touch = t;
+					existing.touch = t;
 				}
 			}
 		}
@@ -112,8 +112,8 @@ public class InputController : MonoBehaviour
 			// Only one mouse container is kept; a new one is made only when none is active.
 			if(inputs.Count == 0)
 			{
-				InputContainer g = new InputContainer(Input.mousePosition);
-				inputs.Add(g);
+				InputContainer newContainer = new InputContainer(Input.mousePosition);
+				inputs.Add(newContainer);
 			}
 		}
 	}

@@ -37,25 +37,25 @@ public class SpeechBubbleWidget : MonoBehaviour
 	{
 		// Animators are assigned by child object name: names containing "Small" go first, the rest
 		// need "Large".
-		Animator[] animators = this.gameObject.GetComponentsInChildren<Animator> ();
+		Animator[] animators = GetComponentsInChildren<Animator> ();
 		foreach(Animator anim in animators)
 		{
 			if(anim.gameObject.name.Contains("Small"))
 			{
-				this.smallBubbleAnimator = anim;
+				smallBubbleAnimator = anim;
 			}
 			else if(anim.gameObject.name.Contains("Large"))
 			{
-				this.largeBubbleAnimator = anim;
+				largeBubbleAnimator = anim;
 			}
 		}
 	}
 	
 	
 	// hiding/showing gui related representation
-	protected void SetGameObjectState(GameObject go, bool b)
+	protected void SetGameObjectState(GameObject go, bool active)
 	{
-		go.SetActive(b);
+		go.SetActive(active);
 	}
 	
 	
@@ -64,15 +64,15 @@ public class SpeechBubbleWidget : MonoBehaviour
 	{
 		const float SpeechBubbleUpPositionFix = 0.1f;
 		const float SpeechBubbleRightPositionFix = 0.31f;
-		this.gameObject.transform.position = position + new Vector2 (SpeechBubbleRightPositionFix, SpeechBubbleUpPositionFix);
+		transform.position = position + new Vector2 (SpeechBubbleRightPositionFix, SpeechBubbleUpPositionFix);
 		
 		// Depth is applied once, on the first placement, so later moves keep the first depth.
 		if (!setDepth)
 		{
-			this.SetMyDepth();
-			this.setDepth = true;
+			SetMyDepth();
+			setDepth = true;
 			
-			this.SetRewardLabels(string.Empty);
+			SetRewardLabels(string.Empty);
 		}
 	}
 	
@@ -81,9 +81,9 @@ public class SpeechBubbleWidget : MonoBehaviour
 	{
 		// Lower bubbles get higher depth so they draw on top. Example: y = 10 adds 300 to every
 		// child widget.
-		int depthOffset = Mathf.RoundToInt( (13f - this.gameObject.transform.position.y) * 100);
+		int depthOffset = Mathf.RoundToInt( (13f - transform.position.y) * 100);
 		
-		var childWidgets = this.gameObject.GetComponentsInChildren<UIWidget>();
+		var childWidgets = GetComponentsInChildren<UIWidget>();
 		foreach(var childWidget in childWidgets)
 		{
 			childWidget.depth += depthOffset;
@@ -96,10 +96,10 @@ public class SpeechBubbleWidget : MonoBehaviour
 			return;
 		}
 		
-		this._baseType = baseCategory;
+		_baseType = baseCategory;
 		
 		// handle large widget - as it has static values, all else is handled as events based on TechnologyWidgetController of ShopGUI
-		this.SetupLargeTechnology( TechnologyController.instance.GetBaseTechnologyFromTechnologyCategory( baseCategory)[0]);
+		SetupLargeTechnology( TechnologyController.instance.GetBaseTechnologyFromTechnologyCategory( baseCategory)[0]);
 	}
 	
 	
@@ -107,13 +107,13 @@ public class SpeechBubbleWidget : MonoBehaviour
 	{
 		if(baseTechnology != null)
 		{
-			this.largeTechnologySprite.spriteName = baseTechnology.baseIconName;
-			this.largeTechnologyName.text = baseTechnology.baseLocalizedName;
-			this.largeTechnologyDescription.text = baseTechnology.baseDescription;
-			this.largeTechnologyPrice.text = baseTechnology.totalCost.ToString();
+			largeTechnologySprite.spriteName = baseTechnology.baseIconName;
+			largeTechnologyName.text = baseTechnology.baseLocalizedName;
+			largeTechnologyDescription.text = baseTechnology.baseDescription;
+			largeTechnologyPrice.text = baseTechnology.totalCost.ToString();
 			
 			// small
-			this.smallTechnologySprite.spriteName = baseTechnology.baseIconName;
+			smallTechnologySprite.spriteName = baseTechnology.baseIconName;
 		}
 	}
 	
@@ -122,25 +122,25 @@ public class SpeechBubbleWidget : MonoBehaviour
 	{
 		// Stale triggers are cleared so a queued open or close from an earlier state does not fire
 		// after the new one.
-		this.largeBubbleAnimator.ResetTrigger("CloseBig");
-		this.largeBubbleAnimator.ResetTrigger("OpenBig");
-		this.smallBubbleAnimator.ResetTrigger("CloseSmall");
-		this.smallBubbleAnimator.ResetTrigger("OpenSmall");
+		largeBubbleAnimator.ResetTrigger("CloseBig");
+		largeBubbleAnimator.ResetTrigger("OpenBig");
+		smallBubbleAnimator.ResetTrigger("CloseSmall");
+		smallBubbleAnimator.ResetTrigger("OpenSmall");
 		
 		switch (state)
 		{
 			
 		case HabitantState.NoDesire:
-			this.smallUnknownSprite.enabled = false;
-			this.smallTechnologySprite.enabled = true;
+			smallUnknownSprite.enabled = false;
+			smallTechnologySprite.enabled = true;
 			
 			// close large
-			if(this.showingBig)
-				this.largeBubbleAnimator.SetTrigger("CloseBig");
+			if(showingBig)
+				largeBubbleAnimator.SetTrigger("CloseBig");
 			
 			// close small
-			if(this.showingSmall)
-				this.smallBubbleAnimator.SetTrigger("CloseSmall");
+			if(showingSmall)
+				smallBubbleAnimator.SetTrigger("CloseSmall");
 			
 			// Both bubbles count as closed at once, though their close animations may still be
 			// running.
@@ -149,16 +149,16 @@ public class SpeechBubbleWidget : MonoBehaviour
 			break;
 			
 		case HabitantState.UnknownDesire: //small
-			this.smallUnknownSprite.enabled = true;
-			this.smallTechnologySprite.enabled = false;
+			smallUnknownSprite.enabled = true;
+			smallTechnologySprite.enabled = false;
 			
 			// close large
-			if(this.showingBig)
-				this.largeBubbleAnimator.SetTrigger("CloseBig");
+			if(showingBig)
+				largeBubbleAnimator.SetTrigger("CloseBig");
 			
 			// open small
 			if(!showingSmall)
-				this.smallBubbleAnimator.SetTrigger("OpenSmall");
+				smallBubbleAnimator.SetTrigger("OpenSmall");
 			
 			showingSmall = true;
 			showingBig = false;
@@ -172,18 +172,18 @@ public class SpeechBubbleWidget : MonoBehaviour
 			
 			if(!wasUnknown)
 			{
-				this.smallUnknownSprite.enabled = false;
-				this.smallTechnologySprite.enabled = true;
+				smallUnknownSprite.enabled = false;
+				smallTechnologySprite.enabled = true;
 			}
 			
 			
 			// open large
-			if(!this.showingBig)
-				this.largeBubbleAnimator.SetTrigger("OpenBig");
+			if(!showingBig)
+				largeBubbleAnimator.SetTrigger("OpenBig");
 			
 			// close small
-			if(this.showingSmall)
-				this.smallBubbleAnimator.SetTrigger("CloseSmall");
+			if(showingSmall)
+				smallBubbleAnimator.SetTrigger("CloseSmall");
 			
 			showingBig = true;
 			showingSmall = false;
@@ -192,16 +192,16 @@ public class SpeechBubbleWidget : MonoBehaviour
 			break;
 			
 		case HabitantState.KnownDesire_Small:
-			this.smallUnknownSprite.enabled = false;
-			this.smallTechnologySprite.enabled = true;
+			smallUnknownSprite.enabled = false;
+			smallTechnologySprite.enabled = true;
 			
 			// close large
-			if(this.showingBig)
-				this.largeBubbleAnimator.SetTrigger("CloseBig");
+			if(showingBig)
+				largeBubbleAnimator.SetTrigger("CloseBig");
 			
 			// open small
 			if(!showingSmall)
-				this.smallBubbleAnimator.SetTrigger("OpenSmall");
+				smallBubbleAnimator.SetTrigger("OpenSmall");
 			
 			showingSmall = true;
 			showingBig = false;
@@ -216,17 +216,17 @@ public class SpeechBubbleWidget : MonoBehaviour
 	
 	public void HideSpeechBubble()
 	{
-		this.smallUnknownSprite.enabled = false;
-		this.smallTechnologySprite.enabled = false;
+		smallUnknownSprite.enabled = false;
+		smallTechnologySprite.enabled = false;
 
-		this.SetGameObjectState(this.largeSpeechBubble, false);
-		this.SetGameObjectState(this.smallSpeechBubble, false);
+		SetGameObjectState(largeSpeechBubble, false);
+		SetGameObjectState(smallSpeechBubble, false);
 	}
 	
 	public void PressedSpeechBubble()
 	{
-		if(this.pressedSpeechBubble != null)
-			this.pressedSpeechBubble();
+		if(pressedSpeechBubble != null)
+			pressedSpeechBubble();
 	}
 	
 	
@@ -237,7 +237,7 @@ public class SpeechBubbleWidget : MonoBehaviour
 		bool hide = string.IsNullOrEmpty(text); 
 		
 		
-		foreach(UILabel label in this.rewardLabels)
+		foreach(UILabel label in rewardLabels)
 		{
 			label.transform.parent.gameObject.SetActive(!hide);
 			
@@ -265,7 +265,7 @@ public class SpeechBubbleWidget : MonoBehaviour
 		
 		// Every bubble gets this call; only the one whose category matches the dragged technology
 		// shows the difference.
-		if(toCategory == this._baseType) // we are dragging to this instance 
+		if(toCategory == _baseType) // we are dragging to this instance 
 		{
 			int toCost = tech.totalCost;
 			int fromCost = TechnologyController.instance.GetBaseTechnologyFromMaterialType(tech.type).totalCost;// old materialtype total cost;

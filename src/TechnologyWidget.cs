@@ -60,14 +60,14 @@ public class TechnologyWidget : MonoBehaviour
 	/// <summary>
 	/// Only the components are enabled or disabled; the GameObject stays active.
 	/// </summary>
-	public void SetWidgetState(bool b)
+	public void SetWidgetState(bool isEnabled)
 	{
-		this.technologyBackground.enabled = b;
-		this.technologyButton.enabled = b;
-		this.priceLabel.enabled = b;
-		this.priceBackground.enabled = b;
-		this.nameLabel.enabled = b;
-		this.technologyUISprite.enabled = b;
+		this.technologyBackground.enabled = isEnabled;
+		this.technologyButton.enabled = isEnabled;
+		this.priceLabel.enabled = isEnabled;
+		this.priceBackground.enabled = isEnabled;
+		this.nameLabel.enabled = isEnabled;
+		this.technologyUISprite.enabled = isEnabled;
 	}
 	
 	
