@@ -241,7 +241,7 @@ public class AchievementsController : MonoBehaviour
 		
 		// Spoon Bender BCI
 		bool spoonBender = false;
-		int numCrafted_CrimsonNonwovens = 0;
+		int numCrafted_Steel_3 = 0;
 		
 		// Writer
 		bool writer = false;
@@ -251,8 +251,8 @@ public class AchievementsController : MonoBehaviour
 		
 		// Power trippin'
 		bool powerTrippin = false;
-		int numCrafted_Solar_Basic = 0;
-		int numCrafted_Solar_Medium = 0;
+		int numCrafted_Battery_2 = 0;
+		int numCrafted_Battery_3 = 0;
 		
 		// WorldBattery
 		int numCrafted_WorldBattery_Poor = 0;
@@ -323,8 +323,7 @@ public class AchievementsController : MonoBehaviour
 			// spoon bender
 			if(tech.type == BaseMaterialType.Steel_3)
 			{
-				// Counts Steel_3, even though the variable is named for a different item.
-				numCrafted_CrimsonNonwovens += 1;
+				numCrafted_Steel_3 += 1;
 			}
 			
 			// Paperback writer
@@ -344,13 +343,11 @@ public class AchievementsController : MonoBehaviour
 			// power trippin'
 			if(tech.type == BaseMaterialType.Battery_2)
 			{
-				// Battery_2 and Battery_3 are counted under the Solar names used by the power
-				// achievement.
-				numCrafted_Solar_Basic += 1;
+				numCrafted_Battery_2 += 1;
 			}
 			else if(tech.type == BaseMaterialType.Battery_3)
 			{
-				numCrafted_Solar_Medium += 1;
+				numCrafted_Battery_3 += 1;
 			}
 			else if(tech.type == BaseMaterialType.WorldBattery_1)
 			{
@@ -408,7 +405,7 @@ public class AchievementsController : MonoBehaviour
 		{
 			medMan = true;
 		}
-		if(numCrafted_BCICrafted >= 1 && numCrafted_CrimsonNonwovens >= 1)
+		if(numCrafted_BCICrafted >= 1 && numCrafted_Steel_3 >= 1)
 		{
 			spoonBender = true;
 		}
@@ -420,7 +417,7 @@ public class AchievementsController : MonoBehaviour
 		}
 		
 		// power trippin n fuelin
-		if(numCrafted_Battery >= 1 && numCrafted_Solar_Basic >= 1 && numCrafted_Solar_Medium >= 1 && numCrafted_WorldBattery_Poor >= 1 && numCrafted_WorldBattery_Medium >= 1 && numCrafted_FuelCells_Basic >= 1 && numCrafted_FuelCells_Medium >= 1 && numCrafted_AP_1 >= 1 && numCrafted_AP >= 1)
+		if(numCrafted_Battery >= 1 && numCrafted_Battery_2 >= 1 && numCrafted_Battery_3 >= 1 && numCrafted_WorldBattery_Poor >= 1 && numCrafted_WorldBattery_Medium >= 1 && numCrafted_FuelCells_Basic >= 1 && numCrafted_FuelCells_Medium >= 1 && numCrafted_AP_1 >= 1 && numCrafted_AP >= 1)
 		{
 			powerTrippin = true;
 		}
@@ -529,14 +526,14 @@ public class AchievementsController : MonoBehaviour
 			// second craft onward.
 			if(PlayerPrefs.HasKey(key))
 			{
-				int num = PlayerPrefs.GetInt(key);
-				num += 1;
+				int trashCraftCount = PlayerPrefs.GetInt(key);
+				trashCraftCount += 1;
 				// The count is capped at 40 so it cannot grow without limit. The unlock needs 30
 				// trash crafts, and UnlockAchievement ignores repeat calls once it is unlocked.
-				num = Mathf.Clamp(num, 0, 40);
-				PlayerPrefs.SetInt(key, num);
+				trashCraftCount = Mathf.Clamp(trashCraftCount, 0, 40);
+				PlayerPrefs.SetInt(key, trashCraftCount);
 				
-				if(num >= 30)
+				if(trashCraftCount >= 30)
 				{
 					AchievementData data = AchievementsEditor.instance.GetAchievement("You're number 1!");
 					if(data != null)

@@ -11,13 +11,13 @@ public class CraftedTechnologyWidget : MonoBehaviour {
 		
 		if(baseMaterial!=null)
 		{
-			GameObject techNameGO = this.gameObject.transform.FindChild("TechName").gameObject;
+			GameObject techNameGO = transform.FindChild("TechName").gameObject;
 			techNameGO.GetComponent<UILabel>().text = "";
 			
-			GameObject techImageGO = this.gameObject.transform.FindChild("TechImage").gameObject;
+			GameObject techImageGO = transform.FindChild("TechImage").gameObject;
 			techImageGO.GetComponent<UISprite>().spriteName = baseMaterial.iconName;
 
-			GameObject starCountGO = this.gameObject.transform.FindChild("StarCount").gameObject;
+			GameObject starCountGO = transform.FindChild("StarCount").gameObject;
 			starCountGO.GetComponent<UILabel>().text = count.ToString();
 		}
 		else

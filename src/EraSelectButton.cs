@@ -30,7 +30,7 @@ public class EraSelectButton : MonoBehaviour {
     public void SetupButton(TechnologyEra era)
     {
         myEra = era;
-        eraInfo = EraController.@get.GetEraInfo(myEra);
+        eraInfo = EraController.get.GetEraInfo(myEra);
 
         // set the title name
 	    GameObject eraLabel = gameObject.transform.FindChild("PreviewLayer/LabelLayer/Label").gameObject;

@@ -104,8 +104,8 @@ public class EraSelectGUI : MonoBehaviour {
 				continue;
 			i++;
 			GameObject go = NGUITools.AddChild(eraButtonGrid.gameObject, eraButtonPrefab);
-			EraSelectButton script = go.GetComponent<EraSelectButton>();
-			script.SetupButton(era);
+			EraSelectButton button = go.GetComponent<EraSelectButton>();
+			button.SetupButton(era);
 			
 			bool unlocked = ProgressionController.get.HasUnlockedEra(era);
 			
@@ -247,8 +247,7 @@ public class EraSelectGUI : MonoBehaviour {
 	}
 		
 	void ShowLabels(){
-		var ls = labels.ToArray();
-		foreach(var label in ls){
+		foreach(var label in labels.ToArray()){
 			label.gameObject.SetActive(true);
 		}
 	}
@@ -418,8 +417,7 @@ public class EraSelectGUI : MonoBehaviour {
 	}
 
 	void SetTimeString(){
-		string s = SaveController.instance.competitionTimeString;
-		competitionTimeObject.transform.FindChild("Time").gameObject.GetComponent<UILabel>().text = s;
+		competitionTimeObject.transform.FindChild("Time").gameObject.GetComponent<UILabel>().text = SaveController.instance.competitionTimeString;
 	}
 
 	public void ShowScoreSubmissionPrompt(){
@@ -485,16 +483,16 @@ public class EraSelectGUI : MonoBehaviour {
 	/// An id is accepted only if it has exactly 4 characters after trimming; the server then checks
 	/// whether it exists.
 	/// </summary>
-	bool IsValidIdFormat(string s){
-		return s.Length == 4;
+	bool IsValidIdFormat(string id){
+		return id.Length == 4;
 	}
 
 	/// <summary>
 	/// Stores the verified code and general highscore URL, then moves on to the confirm-and-submit
 	/// step.
 	/// </summary>
-	public void OnDoneCheckingSchoolId(string s){
-		SchoolInfoObject info = (SchoolInfoObject)JsonFx.Json.JsonReader.Deserialize<SchoolInfoObject>(s);
+	public void OnDoneCheckingSchoolId(string json){
+		SchoolInfoObject info = JsonFx.Json.JsonReader.Deserialize<SchoolInfoObject>(json);
 		SaveController.instance.schoolId = info.code;
 		SaveController.instance.generalHighscoreUrl = info.highscoreUrl;
 		inputField.label.text = "";
@@ -510,8 +508,8 @@ public class EraSelectGUI : MonoBehaviour {
 	/// After a successful submit the accumulated score is logged and reset to 0, so it cannot be
 	/// sent twice.
 	/// </summary>
-	public void OnDoneSubmittingScore(string s){
-		SubmitScoreResponseObject scoreObj = (SubmitScoreResponseObject)JsonFx.Json.JsonReader.Deserialize<SubmitScoreResponseObject>(s);
+	public void OnDoneSubmittingScore(string json){
+		SubmitScoreResponseObject scoreObj = JsonFx.Json.JsonReader.Deserialize<SubmitScoreResponseObject>(json);
 		SaveController.instance.schoolHighscoreUrl = scoreObj.highscoreUrl;
 		AnalyticsController.instance.LogSubmittedSchoolScore(schoolName, ProgressionController.get.totalScore);
 		ProgressionController.get.SetTotalScore(0);
@@ -522,12 +520,12 @@ public class EraSelectGUI : MonoBehaviour {
 		communicating = false;
 	}
 
-	public void OnError(string s){
+	public void OnError(string error){
 		// Any error text containing "404" is shown as an unknown school id; other errors are shown
 		// as received.
-		if(s.Contains("404"))
-			s = Local.STR["SchoolCompetitionSchoolIdNotFound"];
-		ShowError(s);
+		if(error.Contains("404"))
+			error = Local.STR["SchoolCompetitionSchoolIdNotFound"];
+		ShowError(error);
 		communicating = false;
 	}
 

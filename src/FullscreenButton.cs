@@ -18,7 +18,7 @@ public class FullscreenButton : MonoBehaviour {
 			// Starts from the last listed resolution, but only uses a resolution found in the loop
 			// below.
 			var res = Screen.resolutions[Screen.resolutions.Length-1];
-			bool use169on4 = false;
+			bool foundResolution = false;
 			float ar43 = 4f/3f;
 			float ar169 = 16f/9f;
 			// Searches from the end for a 4:3 or 16:9 mode; if none matches, fullscreen is not
@@ -26,11 +26,11 @@ public class FullscreenButton : MonoBehaviour {
 			for(int i = Screen.resolutions.Length-1;i>=0;i--){
 				if(Mathf.Approximately((float)Screen.resolutions[i].width/(float)Screen.resolutions[i].height,ar43) || Mathf.Approximately((float)Screen.resolutions[i].width/(float)Screen.resolutions[i].height,ar169)){
 					res = Screen.resolutions[i];
-					use169on4 = true;
+					foundResolution = true;
 					break;
 				}
 			}
-			if(use169on4){
+			if(foundResolution){
 				Screen.SetResolution(res.width,res.height,true);
 			}
 		}

@@ -3,16 +3,16 @@ using System;
 
 public class LanguageButton : MonoBehaviour {
 
-	MainMenuGUI script;
+	MainMenuGUI mainMenuGUI;
 	string myLanguage;
 		
 	/// <summary>
 	/// code picks the flag sprites, e.g. "de" gives "BUTTONS_DE_flagNormal"; language is what gets
 	/// passed on click.
 	/// </summary>
-	public void Setup(string language, string code, MainMenuGUI script){
+	public void Setup(string language, string code, MainMenuGUI mainMenuGUI){
 		myLanguage = language;
-		this.script = script;
+		this.mainMenuGUI = mainMenuGUI;
 		var button = gameObject.GetComponent<UIButton>();
 		button.normalSprite = "BUTTONS_"+code.ToUpper()+"_flagNormal";
 		button.pressedSprite = "BUTTONS_"+code.ToUpper()+"_flagSelected";
@@ -20,6 +20,6 @@ public class LanguageButton : MonoBehaviour {
 	}
 
 	void OnClick(){
-		script.ChangeLanguage (myLanguage);
+		mainMenuGUI.ChangeLanguage (myLanguage);
 	}
 }

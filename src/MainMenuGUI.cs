@@ -256,7 +256,7 @@ public class MainMenuGUI : MonoBehaviour {
 	{
 		foreach(AchievementData data in AchievementsEditor.instance.achievements)
 		{
-			GameObject newObject = NGUITools.AddChild(achievementsOverviewGrid.gameObject, achievementButtonPrefab) as GameObject;
+			GameObject newObject = NGUITools.AddChild(achievementsOverviewGrid.gameObject, achievementButtonPrefab);
 			AchievementButton button = newObject.GetComponent<AchievementButton>();
 			button.Setup(data, this);
 		}
@@ -364,7 +364,7 @@ public class MainMenuGUI : MonoBehaviour {
 	
 	private void SpawnLanguage(LocalizationData data)
 	{
-		GameObject newObject = NGUITools.AddChild(localizationGrid.gameObject, localizationButtonPrefab) as GameObject;
+		GameObject newObject = NGUITools.AddChild(localizationGrid.gameObject, localizationButtonPrefab);
 		LanguageButton newButton = newObject.AddComponent<LanguageButton>();
 		newButton.Setup(data.language, data.code, this);
 	}

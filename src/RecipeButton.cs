@@ -17,15 +17,15 @@ public class RecipeButton : MonoBehaviour {
                 if (TutorialController.instance.tutorialIndex == 6 && material == BaseMaterialType.Brick_1) {
                     Sounds.get.PlayPopupOpening();
                     // Click on brick button
-                    var myGo = GameObject.Find("Tutorial_6");
+                    var tutorialObject = GameObject.Find("Tutorial_6");
                     // The continue button is hidden until the brick is clicked. Enabling it and
                     // jumping to extra page 1 moves the tutorial on. FindChild returns null if the
                     // path changes.
-                    var continueButtonGO = myGo.transform.FindChild("SpeechBubble/ContinueButton").gameObject;
+                    var continueButtonGO = tutorialObject.transform.FindChild("SpeechBubble/ContinueButton").gameObject;
                     continueButtonGO.SetActive(true);
                     var continueButton = continueButtonGO.GetComponent<TutorialNextButtonSimple>();
                     continueButton.JumpToAdditionalPageIndex(1);
-                    myGo.transform.FindChild("IndicatorBox").gameObject.SetActive(false);
+                    tutorialObject.transform.FindChild("IndicatorBox").gameObject.SetActive(false);
                     // Started by name, so it can only be stopped by name. It hides the tutorial
                     // character while the popup opens.
                     StartCoroutine("TutorialDelay");
@@ -44,10 +44,10 @@ public class RecipeButton : MonoBehaviour {
     /// is gone by then, the second loop still touches the cached objects.
     /// </summary>
     private IEnumerator TutorialDelay() {
-        GameObject go = GameObject.Find("Tutorial_6");
+        GameObject tutorialObject = GameObject.Find("Tutorial_6");
         UISprite[] sprites = new UISprite[2];
-        sprites[0] = go.transform.FindChild("Max").gameObject.GetComponent<UISprite>();
-        sprites[1] = go.transform.FindChild("SpeechBubble").gameObject.GetComponent<UISprite>();
+        sprites[0] = tutorialObject.transform.FindChild("Max").gameObject.GetComponent<UISprite>();
+        sprites[1] = tutorialObject.transform.FindChild("SpeechBubble").gameObject.GetComponent<UISprite>();
 
         foreach (UISprite sprite in sprites) {
             sprite.gameObject.SetActive(false);

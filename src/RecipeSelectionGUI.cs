@@ -93,7 +93,7 @@ public class RecipeSelectionGUI : MonoBehaviour {
 		// Clean previous elements
 		NGUITools.Destroy(currentGridParent);
 		
-		GameObject newObject = NGUITools.AddChild(recipeGridParent, recipeGridPrefab) as GameObject;
+		GameObject newObject = NGUITools.AddChild(recipeGridParent, recipeGridPrefab);
 		// Fixed placement inside the parent. The existing z value is kept.
 		newObject.transform.localPosition = new Vector3(-300, 140, newObject.transform.localPosition.z);
 		currentGridParent = newObject;
@@ -112,20 +112,20 @@ public class RecipeSelectionGUI : MonoBehaviour {
 				// Tiers set to Undefined get no button, so a column can hold fewer than three buttons.
 				if(thisSet.tierOne != BaseMaterialType.Undefined)
 				{
-					GameObject newButtonObject = NGUITools.AddChild(columnGridParent, recipeButtonPrefab) as GameObject;
+					GameObject newButtonObject = NGUITools.AddChild(columnGridParent, recipeButtonPrefab);
 					SetupMaterialButton(newButtonObject, thisSet.tierOne);
 				}
 				
 				
 				if(thisSet.tierTwo != BaseMaterialType.Undefined)
 				{
-					GameObject newButtonObject = NGUITools.AddChild(columnGridParent, recipeButtonPrefab) as GameObject;
+					GameObject newButtonObject = NGUITools.AddChild(columnGridParent, recipeButtonPrefab);
 					SetupMaterialButton(newButtonObject, thisSet.tierTwo);
 				}
 				
 				if(thisSet.tierThree != BaseMaterialType.Undefined)
 				{
-					GameObject newButtonObject = NGUITools.AddChild(columnGridParent, recipeButtonPrefab) as GameObject;
+					GameObject newButtonObject = NGUITools.AddChild(columnGridParent, recipeButtonPrefab);
 					SetupMaterialButton(newButtonObject, thisSet.tierThree);
 				}
 				
@@ -148,7 +148,7 @@ public class RecipeSelectionGUI : MonoBehaviour {
 		bool shouldBeShown = text != string.Empty;
 		columnHeaderObjects[index - 1].SetActive(shouldBeShown);
 		if(shouldBeShown)
-			columnHeaderObjects[index - 1].gameObject.GetComponentInChildren<UILabel>().text = text;
+			columnHeaderObjects[index - 1].GetComponentInChildren<UILabel>().text = text;
 	}
 	
 	private void SetupMaterialButton(GameObject button, BaseMaterialType materialType)
@@ -160,9 +160,9 @@ public class RecipeSelectionGUI : MonoBehaviour {
 			tutorialLevelButton = button;
 		}
 			
-		RecipeButton newRecipe = button.GetComponent<RecipeButton>();
-		newRecipe.material = materialType;
-		newRecipe.gui = this;
+		RecipeButton recipeButton = button.GetComponent<RecipeButton>();
+		recipeButton.material = materialType;
+		recipeButton.gui = this;
 		
 		bool hasUnlocked = ProgressionController.get.HasUnlockedMaterial(materialType);
 		// During the tutorial every material except Brick_1 shows as locked, whatever the saved
@@ -219,24 +219,24 @@ public class RecipeSelectionGUI : MonoBehaviour {
 			
 			GameObject grid = button.transform.FindChild("Grid").gameObject;
 			
-			int name = 1;
+			int starNumber = 1;
 			int emptyStarCount = 3 - numberOfStars;
 			
 			// Create FILLED stars
 			for(int i = 0; i < numberOfStars; i ++)
 			{
-				GameObject thisStar = NGUITools.AddChild(grid, starPrefab) as GameObject;
+				GameObject thisStar = NGUITools.AddChild(grid, starPrefab);
 				// Sequential names 1..3 keep the UIGrid order: filled stars first, then empty.
-				thisStar.name = name.ToString();
-				name ++;
+				thisStar.name = starNumber.ToString();
+				starNumber ++;
 			}
 			
 			// Create EMPTY stars
 			for(int i = 0; i < emptyStarCount; i ++)
 			{
-				GameObject thisStar = NGUITools.AddChild(grid, emptyStarPrefab) as GameObject;
-				thisStar.name = name.ToString();
-				name ++;
+				GameObject thisStar = NGUITools.AddChild(grid, emptyStarPrefab);
+				thisStar.name = starNumber.ToString();
+				starNumber ++;
 			}
 
 			grid.GetComponent<UIGrid>().Reposition();

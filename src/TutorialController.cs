@@ -459,10 +459,10 @@ public class TutorialController : MonoBehaviour
 
 	void SetupTutorialTwoSpecifics()
 	{
-		Camera ccCam = Camera.main;
+		Camera mainCam = Camera.main;
 		// The habitant lives in the main camera's world, while the indicator is drawn by the GUI
 		// camera, so its position is converted between the two.
-		Camera recipeCam = NGUITools.FindCameraForLayer(LayerDefinitions.GUI_LAYER);
+		Camera guiCam = NGUITools.FindCameraForLayer(LayerDefinitions.GUI_LAYER);
 
 		// get habitant position
 		Habitant habitant = FindObjectOfType(typeof (Habitant)) as Habitant;
@@ -472,8 +472,8 @@ public class TutorialController : MonoBehaviour
 		GameObject indicatorObject = currentTutorialObject.transform.FindChild("IndicatorBox").gameObject;
 		UIWidget indicatorWidget = indicatorObject.GetComponent<UIWidget>();
 
-		// calculate new pos for indicator from habitant position from CC cam to recipe cam
-		Vector3 newWorldPos = GetWorldPositionFromCameraToCamera(ccCam, recipeCam, newWorldHabitantPos,
+		// calculate new pos for indicator from habitant position from main cam to GUI cam
+		Vector3 newWorldPos = GetWorldPositionFromCameraToCamera(mainCam, guiCam, newWorldHabitantPos,
 		                                                         new Vector3(0f, -indicatorWidget.height / 2f, 0f));
 
 		// move indicator to newly calculated position
@@ -627,14 +627,14 @@ public class TutorialController : MonoBehaviour
 	void SetupTutorialEighteenSpecifics()
 	{
 		// get shop button and indicator
-		GameObject closeButton = GameObject.Find("UI Root").transform.FindChild("ToolsContainer/ToolsGrid/z_ToolsShopButton").gameObject;
+		GameObject shopButton = GameObject.Find("UI Root").transform.FindChild("ToolsContainer/ToolsGrid/z_ToolsShopButton").gameObject;
 		
 		Camera cam = NGUITools.FindCameraForLayer(LayerDefinitions.GUI_LAYER);
 		GameObject indicator = currentTutorialObject.transform.FindChild("IndicatorBox").gameObject;
 		UIWidget indicatorWidget = indicator.GetComponent<UIWidget>();
 
 		// move indicator
-		Vector3 newWorldPos = GetWorldPositionFromCameraToCamera(cam, cam, closeButton.transform.position,
+		Vector3 newWorldPos = GetWorldPositionFromCameraToCamera(cam, cam, shopButton.transform.position,
 																 new Vector3(0f, indicatorWidget.height / 2f, 0f));
 		indicator.transform.position = newWorldPos;
 	}
@@ -704,9 +704,7 @@ public class TutorialController : MonoBehaviour
 		newScreenPos += screenOffset;
 
 		// re-calc new world pos from the destination cam
-		Vector3 newWorldPos = destination.ScreenToWorldPoint(newScreenPos);
-
-		return newWorldPos;
+		return destination.ScreenToWorldPoint(newScreenPos);
 	}		
 
 	void ShowWithDelayAndFade(float delayTime, float fadeTime)
