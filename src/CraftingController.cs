@@ -159,7 +159,7 @@ public class CraftingController : MonoBehaviour
         }
         else
         {
-            gui.SetCostLabel(Mathf.RoundToInt(craftingCost), amount > 0 ? true : false);
+            gui.SetCostLabel(Mathf.RoundToInt(craftingCost), amount > 0);
         }
     }
 
@@ -172,7 +172,7 @@ public class CraftingController : MonoBehaviour
         }
         else
         {
-            gui.SetCostLabel(Mathf.RoundToInt(craftingCost), amount > 0 ? true : false);
+            gui.SetCostLabel(Mathf.RoundToInt(craftingCost), amount > 0);
         }
     }
 
@@ -481,9 +481,9 @@ public class CraftingController : MonoBehaviour
         {
             GameObject newItemObject = NGUITools.AddChild(craftingSlotTableObject, craftingSlotItemPrefab);
             newItemObject.name = "1";
-            CraftingSlotItem item0 = newItemObject.GetComponent<CraftingSlotItem>();
-            item0.Setup(material);
-            currentItems.Add(item0);
+            CraftingSlotItem newItem = newItemObject.GetComponent<CraftingSlotItem>();
+            newItem.Setup(material);
+            currentItems.Add(newItem);
 
             // A first item that is garbage coming from a crafting result, not from a drop, still
             // shows the crafting particles.
@@ -508,9 +508,9 @@ public class CraftingController : MonoBehaviour
 
                 GameObject newItemObject = NGUITools.AddChild(craftingSlotTableObject, craftingSlotItemPrefab);
                 newItemObject.name = "3";
-                CraftingSlotItem item1 = newItemObject.GetComponent<CraftingSlotItem>();
-                item1.Setup(material);
-                currentItems.Add(item1);
+                CraftingSlotItem newItem = newItemObject.GetComponent<CraftingSlotItem>();
+                newItem.Setup(material);
+                currentItems.Add(newItem);
             }
             else if (combination == CombinationType.Success)
             {
@@ -530,9 +530,9 @@ public class CraftingController : MonoBehaviour
                 // a single garbage item.
                 GameObject newItemObject = NGUITools.AddChild(craftingSlotTableObject, craftingSlotItemPrefab);
                 newItemObject.name = "3";
-                CraftingSlotItem item1 = newItemObject.GetComponent<CraftingSlotItem>();
-                item1.Setup(material);
-                currentItems.Add(item1);
+                CraftingSlotItem newItem = newItemObject.GetComponent<CraftingSlotItem>();
+                newItem.Setup(material);
+                currentItems.Add(newItem);
 
                 ReplaceMaterialInSlot(BaseMaterialType.Garbage);
             }
@@ -543,9 +543,9 @@ public class CraftingController : MonoBehaviour
 
                 GameObject newItemObject = NGUITools.AddChild(craftingSlotTableObject, craftingSlotItemPrefab);
                 newItemObject.name = "5";
-                CraftingSlotItem item2 = newItemObject.GetComponent<CraftingSlotItem>();
-                item2.Setup(material);
-                currentItems.Add(item2);
+                CraftingSlotItem newItem = newItemObject.GetComponent<CraftingSlotItem>();
+                newItem.Setup(material);
+                currentItems.Add(newItem);
             }
             else if (combination == CombinationType.Success)
             {
@@ -720,14 +720,14 @@ public class CraftingController : MonoBehaviour
     #region Particles
     void PositionParticlesObjects()
     {
-        Vector3 postion = GameObject.Find("Camera").GetComponent<Camera>().WorldToScreenPoint(craftingParticlesPositionDummy.transform.position);
-        Vector3 target = GameObject.Find("Camera_CraftingParticles").GetComponent<Camera>().ScreenToWorldPoint(postion);
+        Vector3 screenPosition = GameObject.Find("Camera").GetComponent<Camera>().WorldToScreenPoint(craftingParticlesPositionDummy.transform.position);
+        Vector3 target = GameObject.Find("Camera_CraftingParticles").GetComponent<Camera>().ScreenToWorldPoint(screenPosition);
 
         craftingParticles.transform.position = target;
         lowTemperatureParticles.transform.position = target;
 
-        postion = GameObject.Find("Camera").GetComponent<Camera>().WorldToScreenPoint(moneyParticlesPositionDummy.transform.position);
-        target = GameObject.Find("Camera_Expenses").GetComponent<Camera>().ScreenToWorldPoint(postion);
+        screenPosition = GameObject.Find("Camera").GetComponent<Camera>().WorldToScreenPoint(moneyParticlesPositionDummy.transform.position);
+        target = GameObject.Find("Camera_Expenses").GetComponent<Camera>().ScreenToWorldPoint(screenPosition);
 
         moneyParticles.transform.position = target;
     }
@@ -769,9 +769,9 @@ public class CraftingController : MonoBehaviour
     {
         // The copy is spawned at the prefab's own position and destroyed after 3 seconds through
         // KillMe.
-        GameObject obj = Instantiate(particlesObject, particlesObject.transform.position, Quaternion.identity) as GameObject;
-        KillMe kill = obj.AddComponent<KillMe>();
-        kill.KillTimer(3);
+        GameObject particlesInstance = Instantiate(particlesObject, particlesObject.transform.position, Quaternion.identity) as GameObject;
+        KillMe killMe = particlesInstance.AddComponent<KillMe>();
+        killMe.KillTimer(3);
     }
     #endregion
 
@@ -890,7 +890,7 @@ public class CraftingController : MonoBehaviour
                 {
                     if (!ruleSetList.Contains(currentMaterial))
                     {
-                        outcome = true; ;
+                        outcome = true;
                     }
                 }
                 if (outcome)
@@ -997,9 +997,9 @@ public class CraftingController : MonoBehaviour
 
         // Links are resolved only after every node exists, because a predecessor may sit in a
         // later cell.
-        foreach (RecipeGridObject go in recipeGridObjects)
+        foreach (RecipeGridObject rgo in recipeGridObjects)
         {
-            go.SetPreviousNodes(GetPreviousNodes(go));
+            rgo.SetPreviousNodes(GetPreviousNodes(rgo));
         }
 
         UpdateRecipeGridObjects();
@@ -1315,9 +1315,9 @@ public class CraftingController : MonoBehaviour
     void HandleChamberConditionParticles()
     {
         bool popupActive = false;
-        foreach (GameObject obj in allPopupObjects)
+        foreach (GameObject popup in allPopupObjects)
         {
-            popupActive |= obj.activeSelf;
+            popupActive |= popup.activeSelf;
         }
 
         // temperature
@@ -1795,8 +1795,7 @@ public class CraftingController : MonoBehaviour
         {
             foreach (ToolInteractionRule toolRule in recipe.ruleSet.toolInteractionRules)
             {
-                BaseMaterialType result = newMat;
-                if (toolRule.resultingMaterials.Length == 1 && toolRule.resultingMaterials[0] == result && toolRule.toolType == InteractionToolType.Temperature)
+                if (toolRule.resultingMaterials.Length == 1 && toolRule.resultingMaterials[0] == newMat && toolRule.toolType == InteractionToolType.Temperature)
                 {
                     Debug.Log("hacking temperature value");
                     temperature = toolRule.conditionalValue;

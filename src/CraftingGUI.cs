@@ -247,14 +247,14 @@ public class CraftingGUI : MonoBehaviour
 
 		costLabel.color = negative ? costLabelFlashNegativeColor : costLabelFlashPositiveColor;
 
-		float time = costLabelFlashTime / 2;
+		float halfTime = costLabelFlashTime / 2;
 		float elapsed;
 		do
 		{
 			elapsed = Time.time - startTime;
 			// Mathf.Lerp clamps t to 0..1, so a frame that overshoots the half time lands exactly
 			// on endSize rather than past it.
-			costLabel.fontSize = Mathf.RoundToInt(Mathf.Lerp(startSize, endSize, elapsed / time));
+			costLabel.fontSize = Mathf.RoundToInt(Mathf.Lerp(startSize, endSize, elapsed / halfTime));
 			yield return 0;
 		}
 		while (elapsed < costLabelFlashTime / 2);
@@ -266,7 +266,7 @@ public class CraftingGUI : MonoBehaviour
 		do
 		{
 			elapsed = Time.time - startTime;
-			costLabel.fontSize = Mathf.RoundToInt(Mathf.Lerp(startSize, endSize, elapsed / time));
+			costLabel.fontSize = Mathf.RoundToInt(Mathf.Lerp(startSize, endSize, elapsed / halfTime));
 			yield return 0;
 		}
 		while (elapsed < costLabelFlashTime / 2);
@@ -515,7 +515,7 @@ public class CraftingGUI : MonoBehaviour
 		}
 		else
 		{
-			UnityEngine.Debug.LogWarning("too many images!");
+			Debug.LogWarning("too many images!");
 		}
 	}
 
@@ -915,13 +915,13 @@ public class CraftingGUI : MonoBehaviour
 		{
 			HideAchievementsPanel();
 
-			TweenAlpha blackBackgroundTween = achievementsPanelObject.transform.FindChild("BlackBackground").GetComponent<TweenAlpha>();
-			blackBackgroundTween.ResetToBeginning();
-			blackBackgroundTween.PlayForward();
+			TweenAlpha alphaTween = achievementsPanelObject.transform.FindChild("BlackBackground").GetComponent<TweenAlpha>();
+			alphaTween.ResetToBeginning();
+			alphaTween.PlayForward();
 
-			blackBackgroundTween = achievementsPanelObject.transform.FindChild("PopupBackground").GetComponent<TweenAlpha>();
-			blackBackgroundTween.ResetToBeginning();
-			blackBackgroundTween.PlayForward();
+			alphaTween = achievementsPanelObject.transform.FindChild("PopupBackground").GetComponent<TweenAlpha>();
+			alphaTween.ResetToBeginning();
+			alphaTween.PlayForward();
 
 			TweenPosition positionTween = achievementsPanelObject.transform.FindChild("PopupBackground").GetComponent<TweenPosition>();
 			positionTween.ResetToBeginning();

@@ -14,6 +14,6 @@ public class DisableMe : MonoBehaviour
 	{
 		yield return new WaitForSeconds(time);
 
-		this.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 }

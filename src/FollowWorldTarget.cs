@@ -10,9 +10,9 @@ public class FollowWorldTarget : MonoBehaviour
 	{
 		if (nguiCam == null)
 		{
-			// Layer 9 must be the layer the NGUI camera renders; the lookup repeats every frame
+			// GUI_LAYER must be the layer the NGUI camera renders; the lookup repeats every frame
 			// until a camera is found.
-			nguiCam = NGUITools.FindCameraForLayer(9);
+			nguiCam = NGUITools.FindCameraForLayer(LayerDefinitions.GUI_LAYER);
 		}
 
 		// Projects the target through the main camera to screen space, then back into the UI
@@ -30,8 +30,6 @@ public class FollowWorldTarget : MonoBehaviour
 	{
 		Vector3 screenPoint = origin.WorldToScreenPoint(position);
 		screenPoint += screenOffset;
-		Vector3 newPoint = destination.ScreenToWorldPoint(screenPoint);
-		
-		return newPoint;
+		return destination.ScreenToWorldPoint(screenPoint);
 	}
 }

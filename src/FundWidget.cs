@@ -51,21 +51,21 @@ public class FundWidget : MonoBehaviour
 	{
 		fundLabel.color = gained ? flashPositiveColor : flashNegativeColor;
 
-		float time = flashTime / 2;
+		float halfFlashTime = flashTime / 2;
 		float startTime = Time.time;
 		float elapsed;
 		do {
 			elapsed = Time.time - startTime;
-			fundLabel.fontSize = Mathf.RoundToInt (Mathf.Lerp (startingFontSize, flashFontSize, elapsed / time));
+			fundLabel.fontSize = Mathf.RoundToInt (Mathf.Lerp (startingFontSize, flashFontSize, elapsed / halfFlashTime));
 			yield return 0;
-		} while (elapsed < time);
+		} while (elapsed < halfFlashTime);
 
 		startTime = Time.time;
 		do {
 			elapsed = Time.time - startTime;
-			fundLabel.fontSize = Mathf.RoundToInt (Mathf.Lerp (flashFontSize, startingFontSize, elapsed / time));
+			fundLabel.fontSize = Mathf.RoundToInt (Mathf.Lerp (flashFontSize, startingFontSize, elapsed / halfFlashTime));
 			yield return 0;
-		} while (elapsed < time);
+		} while (elapsed < halfFlashTime);
 
 		fundLabel.color = startingColor;
 		fundLabel.fontSize = startingFontSize;

@@ -46,17 +46,17 @@ public class GfxFeedback : MonoBehaviour
     {
         if (value == 0) return;
 
-        GameObject go;
+        GameObject prefab;
 
         // Positive and negative amounts use different prefabs; the label text keeps the minus sign
         // from ToString.
         if (value>0)
         {
-            go = Resources.Load("Stimulate/Prefabs/GfxFeedback/MoneyInteraction_Position", typeof (GameObject)) as GameObject;
+            prefab = Resources.Load("Stimulate/Prefabs/GfxFeedback/MoneyInteraction_Position", typeof (GameObject)) as GameObject;
         }
         else
         {
-            go = Resources.Load("Stimulate/Prefabs/GfxFeedback/MoneyInteraction_Negative", typeof (GameObject)) as GameObject;
+            prefab = Resources.Load("Stimulate/Prefabs/GfxFeedback/MoneyInteraction_Negative", typeof (GameObject)) as GameObject;
         }
         
 
@@ -68,7 +68,7 @@ public class GfxFeedback : MonoBehaviour
             return;
         }
 
-        var instantiatedGo = NGUITools.AddChild(myPanel, go);
+        var instantiatedGo = NGUITools.AddChild(myPanel, prefab);
         instantiatedGo.transform.position = worldPos;
         instantiatedGo.GetComponent<UILabel>().text = value.ToString();
 

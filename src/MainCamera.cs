@@ -90,7 +90,7 @@ public class MainCamera : MonoBehaviour
 			inputs.Clear();
 		}
 
-        float camHeight = Camera.main.camera.orthographicSize;
+        float camHeight = Camera.main.orthographicSize;
         // Half width from orthographic size and aspect: size 5 on 1920x1080 gives about 8.9, so x
         // is clamped to about -32.1..32.1.
         float camWidth = camHeight * Screen.width / Screen.height;
@@ -112,8 +112,8 @@ public class MainCamera : MonoBehaviour
     {
         RaycastHit rayHit;
 
-        // Layer 9 is the layer whose camera is used to test for UI hits.
-        Camera NGUICameraUI = NGUITools.FindCameraForLayer(9);
+        // The GUI layer is the layer whose camera is used to test for UI hits.
+        Camera NGUICameraUI = NGUITools.FindCameraForLayer(LayerDefinitions.GUI_LAYER);
 
         Ray NGUIscreenPointRay = NGUICameraUI.ScreenPointToRay(screenPos);
 
@@ -123,7 +123,7 @@ public class MainCamera : MonoBehaviour
         }
 
         // Any child under the drag-drop root means an item is being dragged, which blocks panning.
-        if (UIDragDropRoot.root != null && UIDragDropRoot.root.gameObject.transform.childCount > 0)
+        if (UIDragDropRoot.root != null && UIDragDropRoot.root.childCount > 0)
         {
             return true;
         }

@@ -13,7 +13,7 @@ public class MoneyFeedbackFx : MonoBehaviour
 		{
 			if (_myLabel == null)
 			{
-				_myLabel = this.gameObject.GetComponent<UILabel>();
+				_myLabel = gameObject.GetComponent<UILabel>();
 			}
 
 			return _myLabel;
@@ -65,6 +65,6 @@ public class MoneyFeedbackFx : MonoBehaviour
 			yield return 0; 
 		} while(elapsed < moveTime );
 
-		NGUITools.Destroy (this.gameObject);
+		NGUITools.Destroy (gameObject);
 	}
 }

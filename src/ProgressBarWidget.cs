@@ -88,13 +88,13 @@ public class ProgressBarWidget : MonoBehaviour {
 		headerLabel.text =  header;
 		// Example: width 210 and total 7 give 30 per segment. A total of 0 divides by zero and
 		// creates no segments.
-		float maxWidth = (float)progressBarWidth/(float)total;
+		float segmentWidth = (float)progressBarWidth/(float)total;
 		
-		grid.cellWidth = maxWidth;
+		grid.cellWidth = segmentWidth;
 		
 		for(int i=0;i<total;i++)
 		{
-			GameObject segment = (GameObject) NGUITools.AddChild(grid.gameObject, segmentPrefab);
+			GameObject segment = NGUITools.AddChild(grid.gameObject, segmentPrefab);
 			
 			segments.Add(segment);
 			
@@ -103,7 +103,7 @@ public class ProgressBarWidget : MonoBehaviour {
 			segmentSprite.depth = -1;
 			// Rounding can make segments sum to more or less than the bar; 210/4 = 52.5 becomes 52
 			// or 53 each.
-			segmentSprite.width = Mathf.RoundToInt(maxWidth);
+			segmentSprite.width = Mathf.RoundToInt(segmentWidth);
 			
 			if(i<amount)
 			{

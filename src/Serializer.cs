@@ -13,14 +13,12 @@ public abstract class Serializer : MonoBehaviour
 	
     protected T DeSerializeObject<T>(string input) where T : new()
     {
-        T obj = JsonFx.Json.JsonReader.Deserialize<T>(input);
-        return obj;
+        return JsonFx.Json.JsonReader.Deserialize<T>(input);
     }
 
     protected T[] DeSerializeObjectArray<T>(string input) where T : new()
     {
-        T[] obj = JsonFx.Json.JsonReader.Deserialize<T[]>(input);
-        return obj;
+        return JsonFx.Json.JsonReader.Deserialize<T[]>(input);
     }
 
     /// <summary>
@@ -41,8 +39,7 @@ public abstract class Serializer : MonoBehaviour
 
     protected string SerializeObject<T>(T input) where T : new()
     {
-        string obj = JsonFx.Json.JsonWriter.Serialize(input);
-        return obj;
+        return JsonFx.Json.JsonWriter.Serialize(input);
     }
 
     protected string SerializeObjectList<T>(List<T> input) where T : new()
@@ -52,8 +49,7 @@ public abstract class Serializer : MonoBehaviour
 
     protected string SerializeObjectArray<T>(T[] input) where T : new()
     {
-        string obj = JsonFx.Json.JsonWriter.Serialize(input);
-        return obj;
+        return JsonFx.Json.JsonWriter.Serialize(input);
     }
 	
 	/**

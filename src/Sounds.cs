@@ -216,13 +216,11 @@ public class Sounds : MonoBehaviour
 				// A target of 1 is never reached because the clamp caps volume at
 				// backgroundMusicVolume, so the branch still runs every frame and simply holds the
 				// cap.
-				float newVol = Mathf.Clamp(mainMenuAndEraSelectSource.volume + fadeSpeed * Time.deltaTime, 0f, backgroundMusicVolume);
-				mainMenuAndEraSelectSource.volume = newVol;
+				mainMenuAndEraSelectSource.volume = Mathf.Clamp(mainMenuAndEraSelectSource.volume + fadeSpeed * Time.deltaTime, 0f, backgroundMusicVolume);
 			}
 			else if(mainMenuAndEraSelectSource.volume > mainMenuAndEraSelectTargetVolume)
 			{
-				float newVol = Mathf.Clamp(mainMenuAndEraSelectSource.volume - fadeSpeed * Time.deltaTime, 0f, backgroundMusicVolume);
-				mainMenuAndEraSelectSource.volume = newVol;
+				mainMenuAndEraSelectSource.volume = Mathf.Clamp(mainMenuAndEraSelectSource.volume - fadeSpeed * Time.deltaTime, 0f, backgroundMusicVolume);
 			}
 		}
 		
@@ -230,13 +228,11 @@ public class Sounds : MonoBehaviour
 		{
 			if(introSource.volume < introTargetVolume)
 			{
-				float newVol = Mathf.Clamp(introSource.volume + fadeSpeed * Time.deltaTime, 0f, backgroundMusicVolume);
-				introSource.volume = newVol;
+				introSource.volume = Mathf.Clamp(introSource.volume + fadeSpeed * Time.deltaTime, 0f, backgroundMusicVolume);
 			}
 			else if(introSource.volume > introTargetVolume)
 			{
-				float newVol = Mathf.Clamp(introSource.volume - fadeSpeed * Time.deltaTime, 0f, backgroundMusicVolume);
-				introSource.volume = newVol;
+				introSource.volume = Mathf.Clamp(introSource.volume - fadeSpeed * Time.deltaTime, 0f, backgroundMusicVolume);
 			}
 		}
 		
@@ -244,13 +240,11 @@ public class Sounds : MonoBehaviour
 		{
 			if(materialArchiveAndCitySource.volume < materialArchiveAndCityTargetVolume)
 			{
-				float newVol = Mathf.Clamp(materialArchiveAndCitySource.volume + fadeSpeed * Time.deltaTime, 0f, backgroundMusicVolume);
-				materialArchiveAndCitySource.volume = newVol;
+				materialArchiveAndCitySource.volume = Mathf.Clamp(materialArchiveAndCitySource.volume + fadeSpeed * Time.deltaTime, 0f, backgroundMusicVolume);
 			}
 			else if(materialArchiveAndCitySource.volume > materialArchiveAndCityTargetVolume)
 			{
-				float newVol = Mathf.Clamp(materialArchiveAndCitySource.volume - fadeSpeed * Time.deltaTime, 0f, backgroundMusicVolume);
-				materialArchiveAndCitySource.volume = newVol;
+				materialArchiveAndCitySource.volume = Mathf.Clamp(materialArchiveAndCitySource.volume - fadeSpeed * Time.deltaTime, 0f, backgroundMusicVolume);
 			}
 		}
 		
@@ -259,13 +253,11 @@ public class Sounds : MonoBehaviour
 		{
 			if(materialArchiveAndCitySource2.volume < materialArchiveAndCityTargetVolume)
 			{
-				float newVol = Mathf.Clamp(materialArchiveAndCitySource2.volume + fadeSpeed * Time.deltaTime, 0f, backgroundMusicVolume);
-				materialArchiveAndCitySource2.volume = newVol;
+				materialArchiveAndCitySource2.volume = Mathf.Clamp(materialArchiveAndCitySource2.volume + fadeSpeed * Time.deltaTime, 0f, backgroundMusicVolume);
 			}
 			else if(materialArchiveAndCitySource2.volume > materialArchiveAndCityTargetVolume)
 			{
-				float newVol = Mathf.Clamp(materialArchiveAndCitySource2.volume - fadeSpeed * Time.deltaTime, 0f, backgroundMusicVolume);
-				materialArchiveAndCitySource2.volume = newVol;
+				materialArchiveAndCitySource2.volume = Mathf.Clamp(materialArchiveAndCitySource2.volume - fadeSpeed * Time.deltaTime, 0f, backgroundMusicVolume);
 			}
 		}
 		
@@ -273,13 +265,11 @@ public class Sounds : MonoBehaviour
 		{
 			if(craftingSource.volume < craftingTargetVolume)
 			{
-				float newVol = Mathf.Clamp(craftingSource.volume + fadeSpeed * Time.deltaTime, 0f, backgroundMusicVolume);
-				craftingSource.volume = newVol;
+				craftingSource.volume = Mathf.Clamp(craftingSource.volume + fadeSpeed * Time.deltaTime, 0f, backgroundMusicVolume);
 			}
 			else if(craftingSource.volume > craftingTargetVolume)
 			{
-				float newVol = Mathf.Clamp(craftingSource.volume - fadeSpeed * Time.deltaTime, 0f, backgroundMusicVolume);
-				craftingSource.volume = newVol;
+				craftingSource.volume = Mathf.Clamp(craftingSource.volume - fadeSpeed * Time.deltaTime, 0f, backgroundMusicVolume);
 			}
 		}
 		
@@ -288,13 +278,11 @@ public class Sounds : MonoBehaviour
 		{
 			if(craftingSource2.volume < craftingTargetVolume)
 			{
-				float newVol = Mathf.Clamp(craftingSource2.volume + fadeSpeed * Time.deltaTime, 0f, backgroundMusicVolume);
-				craftingSource2.volume = newVol;
+				craftingSource2.volume = Mathf.Clamp(craftingSource2.volume + fadeSpeed * Time.deltaTime, 0f, backgroundMusicVolume);
 			}
 			else if(craftingSource2.volume > craftingTargetVolume)
 			{
-				float newVol = Mathf.Clamp(craftingSource2.volume - fadeSpeed * Time.deltaTime, 0f, backgroundMusicVolume);
-				craftingSource2.volume = newVol;
+				craftingSource2.volume = Mathf.Clamp(craftingSource2.volume - fadeSpeed * Time.deltaTime, 0f, backgroundMusicVolume);
 			}
 		}
 	}

@@ -474,7 +474,7 @@ public static class Utilities {
     }
 
     public static string GetFilename(string path) {
-        path = GetDirectoryName(path);
+        path = GetFileNameWithExtension(path);
         if (path.LastIndexOf(".") != -1) {
             path = path.Substring(0, path.LastIndexOf("."));
         }
@@ -482,7 +482,7 @@ public static class Utilities {
         return path;
     }
 
-    public static string GetDirectoryName(string path) {
+    public static string GetFileNameWithExtension(string path) {
         path = path.Replace("\\", "/");
         path = path.Substring(path.LastIndexOf("/") + 1, path.Length - path.LastIndexOf("/") - 1);
 
@@ -715,7 +715,7 @@ public static class Utilities {
         var totalProbability = 0f;
 
         foreach (var i in list) {
-            var a = (IProbabilityObject)i;
+            var a = i;
             if (a != null) {
                 totalProbability += a.GetProbability();
             }
@@ -726,7 +726,7 @@ public static class Utilities {
         var total = 0f;
 
         foreach (var i in list) {
-            var a = (IProbabilityObject)i;
+            var a = i;
             if (a != null) {
                 total += a.GetProbability();
 
@@ -1167,17 +1167,17 @@ public static class Utilities {
     */
     public static string Md5Sum(int score, string schoolCode) {
         var encoding = new UTF8Encoding();
-        var strMd5String = encoding.GetBytes(score + schoolCode + salt);
+        var inputBytes = encoding.GetBytes(score + schoolCode + salt);
         
         var md5 = new MD5CryptoServiceProvider();
         
-        var md5HashedString = md5.ComputeHash(strMd5String);
+        var hashBytes = md5.ComputeHash(inputBytes);
 
         var result = string.Empty;
         
-        for (var i = 0; i < md5HashedString.Length; i++) {
+        for (var i = 0; i < hashBytes.Length; i++) {
 
-            result += Convert.ToString(md5HashedString[i], 16).PadLeft(2, '0');
+            result += Convert.ToString(hashBytes[i], 16).PadLeft(2, '0');
 
         }
 
